@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class FriendSummary : MonoBehaviour
+{
+	// Use this for initialization
+	void Start()
+	{
+		DataManager dm  = SingletonMonoBehaviour<DataManager>.Instance;
+		// Shows the friend count as "committed/limit".
+		var txt         = dm.friend_summary["commit_count"].ToString() + "/" + dm.friend_limit.ToString();
+		transform.FindLabel("Value").text = txt;
+	}
+}

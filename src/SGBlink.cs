@@ -1,0 +1,76 @@
+using UnityEngine;
+
+public class SGBlink : MonoBehaviour
+{
+	private UIWidget sp;
+	protected float speed	= 0.05f;
+	private float f;
+	private int __wait;
+	private bool fadein;
+
+	private bool is_update	= true;
+
+	public EventDelegate.Callback OnChange;
+
+	public void Stop()
+	{
+		is_update			= false;
+	}
+	public void Play()
+	{
+		is_update			= true;
+	}
+	public void Reset()
+	{
+		sp					= GetComponent<UIWidget>();
+		sp.alpha			= 1;
+		__wait				= 0;
+		fadein				= false;
+	}
+
+	// Use this for initialization
+	void Start ()
+	{
+		sp					= GetComponent<UIWidget>();
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+	    if (!gameObject.activeSelf){
+	        return;
+	    }
+		if (!is_update)
+		{
+			return;
+		}
+
+		if (__wait > 0) {
+			__wait--;
+			return;
+		}
+
+		// Each cycle fades out by 0.05 per frame, holds 20 frames, fades back in, then holds 40
+		// frames.
+		if (fadein) {
+			sp.alpha += speed;
+			if (sp.alpha >= 1.0f) {
+				fadein		= false;
+				__wait		= 40;
+			}
+		} else {
+			sp.alpha -= speed;
+			if (sp.alpha <= 0.01f) {
+				// Alpha is clamped just above zero, and OnChange fires once per cycle at that low
+				// point.
+				sp.alpha = 0.01f;
+				if (OnChange != null)
+				{
+					OnChange();
+				}
+				fadein		= true;
+				__wait		= 20;
+			}
+		}
+	}
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class ShopEventListProvider : ListProvider<TileListData, ThumbItem>
+{
+	void Start () {
+	
+	}
+
+	/// <summary>
+	/// data.tag must hold a ShopEventListData or the cast throws; the thumbnail shows the event
+	/// unit with need_cnt as its count.
+	/// </summary>
+	override protected ThumbItem setItemProperty(ThumbItem item, TileListData data)
+	{
+		ShopEventListData d = (ShopEventListData)data.tag;
+		item.SetItem(Config.ITEM_TYPE_EVENT, d.master_id, d.need_cnt);
+		return base.setItemProperty(item, data);
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Adds nothing to MonoBehaviourGUI.
+/// </summary>
+public class StoreKitGUIManager : Prime31.MonoBehaviourGUI
+{
+}
