@@ -161,7 +161,7 @@ public class ItemEquipListData: ListData {
 	/// </summary>
 	public double GetParam(string attr,int lv,IDictionary m = null) {
 		if (m == null) { m = master; }
-		Debug.Log (m[attr+"_min"]);
+		UnityEngine.Debug.Log (m[attr+"_min"]);
 		if (level + lv > 10) { lv = 0; }
 		double o = Config.Liner(level + lv, 10, (int)m[attr+"_min"] ,(int)m[attr+"_max"]) / 10.0d;
 		if (level + lv == 10) {

@@ -117,7 +117,7 @@ public class SGWindowEquipContent : MonoBehaviour {
 
 	void SuccessAnimation(){
 		if( (bool)res["success"] ){
-			anime_success.Play( FinishAnimation );
+			anime_success.Play( () => FinishAnimation() );
 		}
 		else{
 			SGTweener.EffectLose( anime_fail.gameObject,FinishAnimation,0.8f,30).appendDelay(0.4f).play();

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Com.Game.Extension;
-using Go;
 using Com.Game.Module;
 using System.Collections;
 using Holoville.HOTween.Plugins;

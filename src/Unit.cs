@@ -370,6 +370,7 @@ public class Unit {
 	}
 
 	// 編成の中からキャプテンを取得
+	public static System.Collections.IDictionary GetCaptain() { return GetCaptain( DataManager.Instance.unit_active_deck_id - 1 ); }
 	public static System.Collections.IDictionary GetCaptain( int deck_number ) {
 		System.Collections.IList deck = (System.Collections.IList)DataManager.Instance.unit_deck[ deck_number ];
 		System.Collections.IDictionary result = null;

@@ -249,7 +249,7 @@ public class UnitDetailScene : SceneObject
 
         if (__IsNotChangeLock()) {
             if (_captain != null && _captain.gameObject.activeSelf) {
-                IDictionary  param = SGUtil.Hash("deck_number",getParam<int>("captain_setting"));
+                Hashtable  param = SGUtil.Hash("deck_number",getParam<int>("captain_setting"));
                 SceneManager.Instance.changeScene("UnitDeckScene",param,false);
             } else {
                 SceneManager.Instance.backScene ();
@@ -283,7 +283,7 @@ public class UnitDetailScene : SceneObject
     {
 
         string path = Config.getUrl ("unit_lock/execute");
-        IDictionary  param = SGUtil.StringDictionary (new string[]{
+        var  param = SGUtil.StringDictionary (new string[]{
             "is_lock",(is_lock ? "1" : "0"),
             "id",data["id"].ToString()
         });

@@ -140,7 +140,7 @@ public class UnitSellScene : UnitMulitSelectListObject
 
             String  path = Config.getUrl("unit_sell/execute");
 
-            IDictionary  param = SGUtil.StringDictionary (new string[] {
+            Dictionary<string, string>  param = SGUtil.StringDictionary (new string[] {
                     "id_list", GetSelectedIdString ()
             });
 

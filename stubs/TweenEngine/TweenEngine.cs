@@ -1,0 +1,2 @@
+// Stand-in for the TweenEngine namespace: src imports it but uses none of its types.
+namespace TweenEngine { }
