@@ -553,7 +553,6 @@ public class Unit {
 					unit.Add( key, data[ key ] );
 				}
 			}
-			deck[ index ] = unit;
 			++index;
 		}
 	}

@@ -160,11 +160,24 @@ namespace UnityEngine
 			catch (Exception e) { Report(e); }
 		}
 
+		static int awakeDepth;
+
 		internal static void Awake(MonoBehaviour m)
 		{
 			if (m.awoken) return;
 			m.awoken = true;
-			Call(m, "Awake");
+			awakeDepth++;
+			try { Call(m, "Awake"); }
+			finally { awakeDepth--; }
+		}
+
+		// Scene content made on demand after the scene woke has been there from the start, so it
+		// has started too.
+		internal static void Found(MonoBehaviour m)
+		{
+			if (awakeDepth > 0 || m.started || !m.awoken || !m.go.live) return;
+			m.started = true;
+			Call(m, "Start");
 		}
 
 		// Awake for every behaviour not yet awoken in the active part of the tree, parents first.

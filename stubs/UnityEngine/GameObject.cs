@@ -41,7 +41,11 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			Component c = FindComponent(type);
-			if (c == null && placeholder && Placeholders.CanMake(type)) c = AddComponent(type);
+			if (c == null && placeholder && Placeholders.CanMake(type))
+			{
+				c = AddComponent(type);
+				if (c is MonoBehaviour m) Engine.Found(m);
+			}
 			return c;
 		}
 		internal Component FindComponent(Type type)

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using Example;
 using UnityEngine;
+using Xunit;
 
 namespace Game.Tests
 {
@@ -25,6 +26,38 @@ namespace Game.Tests
 		protected void Start()
 		{
 			player = new Player();
+		}
+
+		// A new player: Start, the prologue and the first download, to the first quest area.
+		protected void Register()
+		{
+			Start();
+			Assert.True(player.Until("StartScene"));
+			player.Wait(200);
+			player.Send("StartScene", "startListener");
+			Assert.True(player.Until("PrologueMovieScene"));
+			player.Send("PrologueMovieScene", "OnTap");
+			Assert.True(player.Until("FirstDownloadScene"));
+			player.Wait(900);
+			player.Send("FirstDownloadScene", "OnFinish");
+			Assert.True(player.Until("QuestAreaScene"));
+		}
+
+		// The game started again on this device, logging in to the home screen.
+		protected void Login()
+		{
+			Start();
+			Assert.True(player.Until("StartScene"));
+			player.Wait(200);
+			player.Send("StartScene", "startListener");
+			Assert.True(player.Until("HomeScene"));
+		}
+
+		// A registered player at home, as most jobs begin.
+		protected void Home()
+		{
+			Register();
+			Login();
 		}
 
 		public void Dispose()
