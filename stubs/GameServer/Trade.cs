@@ -298,6 +298,16 @@ namespace GameServer
 			return All(p, r.Now);
 		}
 
+		/// <summary>Strength refilled for 10 premium, as the shop's heal page offers.</summary>
+		D ShopHeal(Req r)
+		{
+			Player p = r.P;
+			Pay(p, "premium", 10);
+			p.Strength = p.StrengthMax;
+			p.StrengthAt = r.Now;
+			return All(p, r.Now);
+		}
+
 		/// <summary>One more deck, a copy of the active one.</summary>
 		D ShopDeckLimit(Req r)
 		{
