@@ -31,10 +31,7 @@ namespace Game.Tests
 		// A new player: Start, the prologue and the first download, to the first quest area.
 		protected void Register()
 		{
-			Start();
-			Assert.True(player.Until("StartScene"));
-			player.Wait(200);
-			player.Send("StartScene", "startListener");
+			TapStart();
 			Assert.True(player.Until("PrologueMovieScene"));
 			player.Send("PrologueMovieScene", "OnTap");
 			Assert.True(player.Until("FirstDownloadScene"));
@@ -46,11 +43,17 @@ namespace Game.Tests
 		// The game started again on this device, logging in to the home screen.
 		protected void Login()
 		{
+			TapStart();
+			Assert.True(player.Until("HomeScene"));
+		}
+
+		// The game started, Start tapped once the warning has played.
+		protected void TapStart()
+		{
 			Start();
 			Assert.True(player.Until("StartScene"));
 			player.Wait(200);
 			player.Send("StartScene", "startListener");
-			Assert.True(player.Until("HomeScene"));
 		}
 
 		// A registered player at home, as most jobs begin.
