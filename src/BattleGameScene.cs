@@ -18,6 +18,8 @@ public class BattleGameScene : SceneObject {
 		is_hide_header	= true;
 		is_fade			= false;
 		is_end_fade		= false;
+		// A battle has no drop: its scene sets the result's is_drop_item off (the scene is not here).
+		gameResult.is_drop_item	= false;
 		OnAwake();
 	}
 

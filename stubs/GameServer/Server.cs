@@ -123,6 +123,7 @@ namespace GameServer
 			handlers["battle_event/execute"] = BattleEventExecute;
 			handlers["battle_event/history"] = r => H("list", r.P.EventHistory);
 			handlers["battle_event_ranking/index"] = BattleEventRanking;
+			handlers["battle_event_heal/execute"] = BattleEventHeal;
 			// Friends, invite, social
 			handlers["user_friend/commitlist"] = r => H("friend_list", FriendList(r.P, "commit"));
 			handlers["user_friend/applylist"] = r => H("friend_list", FriendList(r.P, "apply"));
