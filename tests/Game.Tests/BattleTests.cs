@@ -31,6 +31,7 @@ namespace Game.Tests
 			player.Send(list + "/provider/Item0", "click");
 			Assert.True(player.Until("BattleConfirmScene"));
 			player.Wait(60);
+			Assert.Contains("deck_name \"デッキ1\"", player.Dump("BattleConfirmScene"));
 			player.Send("BattleConfirmScene", "OnTap");
 			player.Send("BattleConfirmScene", "OnTap");
 			Assert.True(player.Until("BattleGameScene"));
