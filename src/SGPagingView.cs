@@ -18,8 +18,9 @@ public class SGPagingView : MonoBehaviour
 	private int page;
 
 	/// <summary>
-	/// Lays the pages out from x=0 one root width apart, shows startPage and reports it to cb (which
-	/// may be null), as it reports each later page change: the deck pages name their deck from it.
+	/// Lays the pages out from x=0 one root width apart, shows startPage and reports it to cb
+	/// (which may be null), kept to report each later page change too: the deck scenes take their
+	/// current deck and its name from this call.
 	/// </summary>
 	public void InitPaging(OnFinish cb, int startPage)
 	{
