@@ -152,9 +152,8 @@ public class LeagueRecordScene : SceneObject
 			cnt++;
 		}
 
-		// After the loop, cnt equals list.Count, so paging opens on the last page. For example, 4
-		// weeks gives arrow index 2 and page index 3.
-		sv.arrow.InitPaging (list.Count, cnt - 2);
+		// After the loop, cnt equals list.Count, so paging opens on the last page.
+		sv.arrow.InitPaging (list.Count, cnt - 1);
 		sv.InitPaging (null, cnt - 1);
 	}
 }

@@ -200,6 +200,7 @@ namespace GameServer
 			handlers["league_record/weekly"] = r => H("list", LeagueWeeks(Who(r.F("user_id"), r.P)));
 			handlers["league_unit_record/weekly"] = LeagueUnitRecord;
 			handlers["league_unit_record_ranking/index"] = LeagueUnitRecordRanking;
+			handlers["league_entry/execute"] = LeagueEntry;
 		}
 
 		void AcceptLoop()

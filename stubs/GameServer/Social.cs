@@ -120,7 +120,8 @@ namespace GameServer
 
 		// ---- league --------------------------------------------------------------------------
 		// One league of the week: the user and the master's CPU teams ("e_" ids have no user page).
-		// The first "played" games are made up once from the league deck and kept.
+		// The first "played" games are made up once from the league deck and kept. CPU teams keep no
+		// schedule or weekly records of their own; their standing is the one in the viewer's table.
 
 		D League { get { return Dm(master["league"]); } }
 
@@ -131,11 +132,14 @@ namespace GameServer
 
 		L LeagueGames(Other o)
 		{
-			if (o.P != null && o.P.LeagueGames != null) {
+			if (o.P == null) {
+				return new L();
+			}
+			if (o.P.LeagueGames != null) {
 				return o.P.LeagueGames;
 			}
 			Random rng = Rng(Seed(o.UserId), 99);
-			Func<List<GUnit>> side = () => o.P == null ? Team(o, false) : DeckTeam(o.P, (o.P.LeagueDeck > 0 ? o.P.LeagueDeck : o.P.ActiveDeck) - 1);
+			Func<List<GUnit>> side = () => DeckTeam(o.P, (o.P.LeagueDeck > 0 ? o.P.LeagueDeck : o.P.ActiveDeck) - 1);
 			L games = new L();
 			int k = 0, played = I(League["played"]);
 			foreach (Other cpu in LeagueTeams()) {
@@ -147,9 +151,7 @@ namespace GameServer
 					"s1", play ? Score(game, "sb1") : 0, "s2", play ? Score(game, "sb2") : 0, "hour", 17 + k,
 					"game", game, "captain", H("mid", cpu.CaptainMid, "lv", cpu.CaptainLevel)));
 			}
-			if (o.P != null) {
-				o.P.LeagueGames = games;
-			}
+			o.P.LeagueGames = games;
 			return games;
 		}
 
@@ -170,26 +172,34 @@ namespace GameServer
 			return (w, l, d, w * 3 + d);
 		}
 
-		/// <summary>The standings: the user and the CPU teams (whose points are seeded), best first.</summary>
-		List<(Other who, int point)> LeagueTable(Other o)
+		/// <summary>The standings: the user and the CPU teams (whose results are seeded), best first.</summary>
+		List<(Other who, (int win, int lose, int draw, int point) result)> LeagueTable(Other o)
 		{
 			Random rng = Rng(Seed(o.UserId), 98);
 			int played = I(League["played"]);
-			List<(Other, int)> table = LeagueTeams().Select(t => (t, rng.Next(played * 3 + 1))).ToList();
-			table.Add((o, LeagueResult(o).point));
-			return table.OrderByDescending(t => t.Item2).ThenBy(t => t.Item1.UserId).ToList();
+			List<(Other, (int, int, int, int))> table = LeagueTeams().Select(t => {
+				int w = rng.Next(played + 1), d = rng.Next(played - w + 1);
+				return (t, (w, played - w - d, d, w * 3 + d));
+			}).ToList();
+			table.Add((o, LeagueResult(o)));
+			return table.OrderByDescending(t => t.Item2.Item4).ThenBy(t => t.Item1.UserId).ToList();
 		}
 
-		D LeagueSummary(Other o)
+		/// <summary>A user's line in the standings of the viewer's league (by default the user's own).</summary>
+		D LeagueSummary(Other o, Other viewer = null)
 		{
-			(int w, int l, int d, int pt) = LeagueResult(o);
-			int rank = LeagueTable(o).FindIndex(t => t.who.UserId == o.UserId) + 1;
-			return H("week_id", League["week_id"], "league_id", League["league_id"], "name", League["name"], "rank", rank,
+			var table = LeagueTable(viewer ?? o);
+			int rank = table.FindIndex(t => t.who.UserId == o.UserId);
+			(int w, int l, int d, int pt) = table[rank].result;
+			return H("week_id", League["week_id"], "league_id", League["league_id"], "name", League["name"], "rank", rank + 1,
 				"win", w, "lose", l, "draw", d, "point", pt);
 		}
 
 		L LeagueWeeks(Other o)
 		{
+			if (o.P == null) {
+				return new L();
+			}
 			D week = LeagueSummary(o);
 			week["name"] = "第" + S(League["week_id"]) + "週";
 			week["dates"] = LeagueGames(o).Cast<D>().Select(g => g["date"]).ToList();
@@ -228,7 +238,7 @@ namespace GameServer
 			if (o.P != null && o.P.LeagueDeck > 0) {
 				deck = DeckTeam(o.P, o.P.LeagueDeck - 1).Select(u => (object)H("mid", u.Mid, "lv", u.Level)).ToList();
 			}
-			return H("nickname", o.Name, "summary", LeagueSummary(o), "record", LeagueWeeks(o), "deck", deck);
+			return H("nickname", o.Name, "summary", LeagueSummary(o, o.P == null ? Other(r.P) : o), "record", LeagueWeeks(o), "deck", deck);
 		}
 
 		D LeagueGameList(Req r)
@@ -252,8 +262,8 @@ namespace GameServer
 		{
 			L list = new L();
 			int rank = 1;
-			foreach ((Other o, int point) in LeagueTable(Other(r.P))) {
-				list.Add(H("captain", H("mid", o.CaptainMid, "uid", o.UserId), "user_id", o.UserId, "point", point.ToString(), "rank", rank++, "name", o.TeamName));
+			foreach ((Other o, (int, int, int, int point) result) in LeagueTable(Other(r.P))) {
+				list.Add(H("captain", H("mid", o.CaptainMid, "uid", o.UserId), "user_id", o.UserId, "point", result.point.ToString(), "rank", rank++, "name", o.TeamName));
 			}
 			return H("entity", "{0}pt", "title", League["name"], "list", list);
 		}
@@ -322,7 +332,8 @@ namespace GameServer
 
 		D LeagueRecordTotal(Req r)
 		{
-			D total = LeagueSummary(Who(r.F("user_id"), r.P));
+			Other o = Who(r.F("user_id"), r.P);
+			D total = LeagueSummary(o, o.P == null ? Other(r.P) : o);
 			total["name"] = "通算";
 			return H("data", total);
 		}
