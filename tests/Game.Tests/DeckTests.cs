@@ -1,0 +1,187 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class DeckTests : GameTest
+	{
+		const string Deck = "FrameScene/UnitDeckScene/deck_component/sv/";
+		const string Position = "FrameScene/UnitDeckPositionScene/";
+
+		// A tap on a unit tile or list row, then the frames its cool-down takes.
+		void Tap(string path)
+		{
+			player.Send(path, "click");
+			player.Wait(15);
+		}
+
+		// A tap on the row of the list at path that shows the unit with this bag id.
+		void TapUnit(string list, int bagId)
+		{
+			TileListItem item = Example.Player.Find(list).GetComponentsInChildren<TileListItem>(true)
+				.First(i => i.transform.parent.name == list.Split('/').Last() && i.data != null && (int)i.data.data["id"] == bagId);
+			Tap(list + "/" + item.name);
+		}
+
+		// From home to the unit menu, then one of its rows.
+		void UnitMenu(int row, string scene)
+		{
+			player.Wait(30);
+			player.Send("SceneManager", "unitListener");
+			Assert.True(player.Until("UnitScene"));
+			Tap("FrameScene/UnitScene/provider/Item" + row);
+			Assert.True(player.Until(scene));
+		}
+
+		void OpenDeck()
+		{
+			player.Wait(30);
+			player.Send("HomeScene", "OnDeck");
+			Assert.True(player.Until("UnitDeckScene"));
+		}
+
+		// The deck member on tile n is replaced by the unit with this bag id.
+		void ChangeMember(int deck, int n, int bagId)
+		{
+			Tap(Deck + "Deck" + deck + "/Tile" + n);
+			Assert.True(player.Until("UnitDeckChangeScene"));
+			TapUnit("FrameScene/UnitDeckChangeScene/TileScrollView", bagId);
+			Assert.True(player.Until("UnitDeckScene"));
+		}
+
+		// Runs the steps with the game's log captured; returns the log.
+		static string Logged(Action steps)
+		{
+			TextWriter err = Console.Error;
+			StringWriter log = new StringWriter();
+			Console.SetError(log);
+			try {
+				steps();
+			} finally {
+				Console.SetError(err);
+			}
+			return log.ToString();
+		}
+
+		[Fact]
+		public void DeckEditChangesMembersAndPositionsAndPostsOnce()
+		{
+			Home();
+			// The first friend-point draw of the first player gives a second outfielder (中島, bag 12).
+			player.Wait(30);
+			player.Send("SceneManager", "gachaListener");
+			Assert.True(player.Until("GachaScene"));
+			player.Send("GachaScene", "OnFree");
+			player.Wait(10);
+			player.Send("SGWindow", "OnNg");
+			Assert.True(player.Until("GachaMotionScene"));
+			Login();
+			OpenDeck();
+			string log = Logged(() => {
+				player.Send("SGPagingView", "Next");
+				Assert.Contains("deck_label \"デッキ2\"", player.Dump("UnitDeckScene"));
+				ChangeMember(1, 7, 11);
+				ChangeMember(1, 8, 12);
+				player.Send("UnitDeckScene", "OnChangePosition");
+				Assert.True(player.Until("UnitDeckPositionScene"));
+				Tap(Position + "LF/TileItemRenderer");
+				Tap(Position + "CF/TileItemRenderer");
+				string swapped = player.Dump(Position + "Bg");
+				Assert.Contains("BeforeLabel \"左翼手 : 中島\"", swapped);
+				Assert.Contains("AfterLabel \"左翼手 : 中島\"", swapped);
+				player.Send("SceneManager", "backScene");
+				Assert.True(player.Until("UnitDeckScene"));
+				player.Send("SceneManager", "backScene");
+				Assert.True(player.Until("UnitScene"));
+			});
+			Assert.Single(Regex.Matches(log, "##### .*/unit_deck/execute/"));
+			Assert.Contains("form param = a=2", log);
+			Assert.Contains("form param = deck2=", log);
+			Assert.Contains("7_11_8_", log);
+			Assert.Contains("8_12_7_", log);
+
+			// The next login opens deck 2, the active one, with the new members.
+			Login();
+			OpenDeck();
+			string deck = player.Dump(Deck + "Deck1");
+			Assert.Contains("P7 \"中\n堅\n手\"", deck);
+			Assert.Contains("P8 \"左\n翼\n手\"", deck);
+			player.Send("UnitDeckScene", "OnChangeSort");
+			Assert.True(player.Until("UnitDeckSortScene"));
+			string order = player.Dump("UnitDeckSortScene");
+			Assert.Equal(2, Regex.Matches(order, "Label \"中島\"").Count);
+			Assert.DoesNotContain("村上", order);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void PositionSwapTakesOnlyFittingUnitsAndNoChangePostsNothing()
+		{
+			Home();
+			OpenDeck();
+			string log = Logged(() => {
+				player.Send("UnitDeckScene", "OnChangePosition");
+				Assert.True(player.Until("UnitDeckPositionScene"));
+				// The catcher cannot pitch: the tap on C does nothing.
+				Tap(Position + "P/TileItemRenderer");
+				Tap(Position + "C/TileItemRenderer");
+				string bg = player.Dump(Position + "Bg");
+				Assert.Contains("BeforeLabel \"投手 : 本田\"", bg);
+				Assert.DoesNotContain("AfterLabel", bg);
+				// The same member tapped again cancels.
+				Tap(Position + "P/TileItemRenderer");
+				Assert.Contains("BeforeLabel \"入れ替える選手を選んでください\"", player.Dump(Position + "Bg"));
+				player.Send("SceneManager", "backScene");
+				Assert.True(player.Until("UnitDeckScene"));
+				player.Send("SceneManager", "backScene");
+				Assert.True(player.Until("UnitScene"));
+			});
+			Assert.DoesNotContain("unit_deck/execute", log);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void AlbumShowsEveryUnitAndTheNeverOwnedAsSilhouettes()
+		{
+			Home();
+			UnitMenu(7, "UnitAlbumScene");
+			player.Wait(10);
+			ThumbItem[] items = Example.Player.Find("FrameScene/UnitAlbumScene/provider").GetComponentsInChildren<ThumbItem>(true);
+			Assert.Equal(18, items.Length);
+			// The eleven units of the start are owned and in colour (silhouette true); the other seven are black.
+			Assert.Equal(7, items.Count(i => !i.silhouette));
+			Assert.True(items.Single(i => (string)i.data.data["master_id"] == "000012").silhouette);
+			Assert.False(items.Single(i => (string)i.data.data["master_id"] == "000013").silhouette);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void TrainingRaisesTheBaseUnitAndUsesUpTheMaterials()
+		{
+			Home();
+			UnitMenu(1, "UnitCompositeScene");
+			const string list = "FrameScene/UnitCompositeScene/provider";
+			TapUnit(list, 1);
+			TapUnit(list, 10);
+			TapUnit(list, 11);
+			// 300 exp from 藤原 and 450 from 中島 (the same type as 本田) take 本田 from level 1 to 4.
+			Assert.Contains("Result \"2\n750\nLv:1 → Lv:4\"", player.Dump("UnitCompositeScene"));
+			player.Send("FrameScene/UnitCompositeScene/SubmitBtn", "OnClick");
+			player.Wait(20);
+			player.Send("SGWindow", "OnOk");
+			Assert.True(player.Until("UnitDetailScene"));
+			string detail = player.Dump("UnitDetailScene");
+			Assert.Contains("Name \"本田 剛\"", detail);
+			Assert.Contains("Level \"4 / 40\"", detail);
+			player.Send("UnitDetailScene", "OnBack");
+			Assert.True(player.Until("UnitCompositeScene"));
+			player.Wait(10);
+			Assert.Equal(9, Example.Player.Find(list).GetComponentsInChildren<TileListItem>(true).Length);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+	}
+}
