@@ -233,10 +233,9 @@ public class UnitDeckScene : SceneObject {
 		
 		foreach(IList deck in SingletonMonoBehaviour<DataManager>.Instance.unit_deck)
 		{
-			// The continue skips j++, so after an existing snapshot the later lineups are checked
-			// against the wrong index.
 			if(SingletonMonoBehaviour<DataManager>.Instance.existMemory("before_deck" + j.ToString()))
 			{
+				j++;
 				continue;
 			}
 			string data = _GetResultString(deck);

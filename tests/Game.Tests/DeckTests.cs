@@ -139,7 +139,20 @@ namespace Game.Tests
 				Assert.True(player.Until("UnitDeckScene"));
 				player.Send("SceneManager", "backScene");
 				Assert.True(player.Until("UnitScene"));
+				// A deck bought since then is not a change either.
+				player.Send("SceneManager", "changeScene", "ShopUnitDeckLimitScene");
+				Assert.True(player.Until("ShopUnitDeckLimitScene"));
+				player.Wait(10);
+				player.Send("SGWindow", "OnOk");
+				player.Wait(30);
+				player.Send("SGWindow", "OnOk");
+				Assert.True(player.Until("UnitScene"));
+				Tap("FrameScene/UnitScene/provider/Item0");
+				Assert.True(player.Until("UnitDeckScene"));
+				player.Send("SceneManager", "backScene");
+				Assert.True(player.Until("UnitScene"));
 			});
+			Assert.Contains("shop_deck_limit/execute", log);
 			Assert.DoesNotContain("unit_deck/execute", log);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
