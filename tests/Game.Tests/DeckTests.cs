@@ -68,7 +68,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void DeckEditChangesMembersAndPositionsAndPostsOnce()
+		public void DeckEditIsPostedOnceOnLeavingAndShownAtTheNextLogin()
 		{
 			Home();
 			// The first friend-point draw of the first player gives a second outfielder (中島, bag 12).
@@ -95,14 +95,27 @@ namespace Game.Tests
 				Assert.Contains("AfterLabel \"左翼手 : 中島\"", swapped);
 				player.Send("SceneManager", "backScene");
 				Assert.True(player.Until("UnitDeckScene"));
+				// The 1st and 3rd batters swap.
+				player.Send("UnitDeckScene", "OnChangeSort");
+				Assert.True(player.Until("UnitDeckSortScene"));
+				Tap("FrameScene/UnitDeckSortScene/provider/Item0");
+				Tap("FrameScene/UnitDeckSortScene/provider/Item2");
+				player.Send("SceneManager", "backScene");
+				Assert.True(player.Until("UnitDeckScene"));
+				// A long tap on the first baseman, who becomes captain.
+				player.Send(Deck + "Deck1/Tile3", "OnPress", "True");
+				Assert.True(player.Until("UnitDetailScene"));
+				player.Send("_captain", "OnClick");
+				player.Send("UnitDetailScene", "OnBack");
+				Assert.True(player.Until("UnitDeckScene"));
 				player.Send("SceneManager", "backScene");
 				Assert.True(player.Until("UnitScene"));
 			});
 			Assert.Single(Regex.Matches(log, "##### .*/unit_deck/execute/"));
-			Assert.Contains("form param = a=2", log);
-			Assert.Contains("form param = deck2=", log);
-			Assert.Contains("7_11_8_", log);
-			Assert.Contains("8_12_7_", log);
+			Assert.Contains("form param = a=2\n", log);
+			Assert.Contains("form param = deck2=1_1_1_9:2_2_2_6:3_3_3_1:4_4_4_2:5_5_5_4:6_6_6_8:7_11_8_5:8_12_7_3:9_9_9_7\n", log);
+			Assert.Contains("form param = c2=3\n", log);
+			Assert.DoesNotContain("form param = deck1=", log);
 
 			// The next login opens deck 2, the active one, with the new members.
 			Login();
