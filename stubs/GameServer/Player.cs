@@ -102,7 +102,8 @@ namespace GameServer
 			p.BagLimit = I(start["bag_limit"]);
 			p.DeckLimit = I(start["deck_limit"]);
 			p.FriendLimit = I(start["friend_limit"]);
-			p.RouletteAt = now;
+			// A second back: the client counts the wheel playable only once its time is strictly past (HomeScene.cs:207).
+			p.RouletteAt = now - 1;
 			p.EventStr = I(Dm(master["battle_event"])["strength_max"]);
 			p.EventStrAt = now;
 			p.LastLogin = now;
@@ -437,7 +438,9 @@ namespace GameServer
 					"link_text", m["link_text"], "clear_score", clearScore, "score", score, "item_type", m["item_type"],
 					"item_id", m["item_id"], "item_count", m["item_count"], "is_clear", clear, "is_received", got,
 					"daily", daily, "is_max", clear, "type", m["type"]);
-				if (clear && !got) {
+				// Every unreceived mission carries its form_key: the review flow marks a mission clear on
+				// the client (Social.cs:45), and the mission list then reads its form_key.
+				if (!got) {
 					e["form_key"] = Sha1(p.Id + ":" + key).Substring(0, 16);
 				}
 				(got ? received : active).Add(e);
