@@ -126,7 +126,8 @@ namespace Game.Tests
 			TapJackpot();
 			Assert.True(player.Until("JackpotScene", 600));
 			player.Wait(60);
-			player.Send("SceneManager", "backScene");
+			// Home again, as the wheel scene's button does (it has no header or back button).
+			player.Send("SceneManager", "HomeScene");
 			Assert.True(player.Until("HomeScene", 600));
 			player.Wait(30);
 			Assert.Matches("jackpot_label \"0[78]:[0-5][0-9]:[0-5][0-9]\"", player.Dump("HomeScene"));
