@@ -439,7 +439,7 @@ namespace GameServer
 					"item_id", m["item_id"], "item_count", m["item_count"], "is_clear", clear, "is_received", got,
 					"daily", daily, "is_max", clear, "type", m["type"]);
 				// Every unreceived mission carries its form_key: the review flow marks a mission clear on
-				// the client (Social.cs:45), and the mission list then reads its form_key.
+				// the client (Social.cs:49), and the mission list then reads its form_key (MissionListProvider.cs:112).
 				if (!got) {
 					e["form_key"] = Sha1(p.Id + ":" + key).Substring(0, 16);
 				}
