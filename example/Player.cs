@@ -57,6 +57,13 @@ namespace Example
 				Component component = (Component)UnityEngine.Object.FindObjectOfType(type);
 				go = component == null ? null : component.gameObject;
 			}
+			int cut = name.LastIndexOf('/');
+			if (go == null && cut > 0)
+			{
+				// Scene content that the code has not looked up yet: the missing scene would hold it.
+				Transform child = Find(name.Substring(0, cut)).transform.Find(name.Substring(cut + 1));
+				go = child == null ? null : child.gameObject;
+			}
 			if (go == null)
 			{
 				throw new ArgumentException("no object " + name);

@@ -75,6 +75,7 @@ namespace GameServer
 			s.tcp = new TcpListener(IPAddress.Loopback, port);
 			s.tcp.Start();
 			s.Port = ((IPEndPoint)s.tcp.LocalEndpoint).Port;
+			s.ClockOffset = NoonOffset();
 			s.thread = new Thread(s.AcceptLoop) { IsBackground = true, Name = "GameServer" };
 			s.thread.Start();
 			return s;
@@ -350,7 +351,7 @@ namespace GameServer
 			r.Form = ParseCrypt(contentType, body);
 			D reply;
 			lock (gate) {
-				r.Now = Now();
+				r.Now = Now() + ClockOffset;
 				Player me;
 				if (sessions.TryGetValue(r.F("sk"), out me)) {
 					r.Me = me;
@@ -359,7 +360,7 @@ namespace GameServer
 				try {
 					reply = handler(r) ?? new D();
 					if (!reply.ContainsKey("result")) {
-						reply["result"] = 0;
+						reply["result"] = Result(r);
 					}
 				} catch (GameError e) {
 					reply = H("result", e.Code, "message", e.Message);

@@ -75,7 +75,8 @@ namespace UnityEngine
 		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
 		static T Result<T>(string name) { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(name) : default(T); }
 		public void Call(string methodName, params object[] args) { }
-		public T Call<T>(string methodName, params object[] args) { return Result<T>(className + "." + methodName); }
+		// The stand-in device has no other apps installed: no package has a launch intent.
+		public T Call<T>(string methodName, params object[] args) { return methodName == "getLaunchIntentForPackage" ? default(T) : Result<T>(className + "." + methodName); }
 		public T CallStatic<T>(string methodName, params object[] args) { return Result<T>(className + "." + methodName); }
 		public T GetStatic<T>(string fieldName) { return Result<T>(className + "." + fieldName); }
 		public void Dispose() { }

@@ -1,0 +1,43 @@
+// Stand-in for the game's server: its clock, which a test can move, and the asset version, which a test can raise.
+using System;
+using System.Collections.Generic;
+
+namespace GameServer
+{
+	public sealed partial class Server
+	{
+		/// <summary>
+		/// Seconds added to the real clock. Start sets it so that the server's day begins at noon
+		/// (Japan time) of today, far from a day change whatever the time of day; a test moves the
+		/// clock by changing it.
+		/// </summary>
+		public int ClockOffset;
+
+		/// <summary>The server's clock in epoch seconds: the real clock moved by ClockOffset.</summary>
+		public int Clock {
+			get { return Now() + ClockOffset; }
+		}
+
+		/// <summary>The version of the asset bundles (control/bundles); raising it publishes an asset update.</summary>
+		public int BundleVersion {
+			get { lock (gate) { return I(master["bundle_version"]); } }
+			set { lock (gate) { master["bundle_version"] = value; } }
+		}
+
+		static int NoonOffset()
+		{
+			int now = Now();
+			return Day(now) * 86400 + 3 * 3600 - now;
+		}
+
+		/// <summary>
+		/// A request that names an asset version ("av", sent by POSTs once the client has checked its
+		/// bundles) older than the server's is answered with result 1: the client then updates.
+		/// </summary>
+		int Result(Req r)
+		{
+			int av;
+			return int.TryParse(r.F("av"), out av) && av > 0 && av < I(master["bundle_version"]) ? 1 : 0;
+		}
+	}
+}

@@ -1,0 +1,153 @@
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class ExtraTests : GameTest
+	{
+		// Home once its login stamp and notice have shown and been closed.
+		void HomeQuiet()
+		{
+			Home();
+			player.Wait(300);
+			player.Send("SGWindow", "OnOk");
+		}
+
+		// A row of the Extra menu.
+		void Extra(int row, string scene)
+		{
+			player.Send("SceneManager", "extraListener");
+			Assert.True(player.Until("ExtraScene"));
+			player.Wait(30);
+			player.Send("ExtraScene/provider/Item" + row, "click");
+			Assert.True(player.Until(scene));
+		}
+
+		// Option, the name change, a name typed and OK pressed: the window it shows.
+		string ChangeName(string name)
+		{
+			Extra(1, "OptionScene");
+			player.Send("OptionScene", "OnNameChange");
+			Assert.True(player.Until("UserChangeNameScene"));
+			player.Input("UserChangeNameScene/Bg/Input", name);
+			player.Send("UserChangeNameScene", "OnBtn");
+			player.Wait(10);
+			return player.Dump("FrameScene/Root");
+		}
+
+		[Fact]
+		public void ANewNameShowsInTheHeaderAndStays()
+		{
+			HomeQuiet();
+			Assert.Contains("body_label \"「たろう」でよろしいですか?\"", ChangeName(" たろう "));
+			player.Send("SGWindow", "OnOk");
+			Assert.True(player.Until("OptionScene"));
+			Assert.Contains("Nickname \"たろう\"", player.Dump("FrameScene"));
+			Login();
+			Assert.Contains("Nickname \"たろう\"", player.Dump("FrameScene"));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void ANameWithBracketsBracesOrALineBreakIsRefused()
+		{
+			HomeQuiet();
+			Assert.Contains("body_label \"使用できない文字が含まれています。\"", ChangeName("[たろう]"));
+			foreach (string name in new[] { "{たろう}", "た\nろう" })
+			{
+				player.Send("SGWindow", "OnOk");
+				player.Input("UserChangeNameScene/Bg/Input", name);
+				player.Send("UserChangeNameScene", "OnBtn");
+				player.Wait(10);
+				Assert.Contains("body_label \"使用できない文字が含まれています。\"", player.Dump("FrameScene/Root"));
+			}
+			player.Send("SGWindow", "OnOk");
+			Assert.Equal("UserChangeNameScene", Example.Player.CurrentScene());
+			Login();
+			Assert.Contains("Nickname \"ルーキー\"", player.Dump("FrameScene"));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void HelpListsTheQuestionsOfEitherListAndShowsAnAnswer()
+		{
+			HomeQuiet();
+			Extra(2, "HelpScene");
+			player.Wait(10);
+			string help = player.Dump("HelpScene");
+			Assert.Contains("Label \"スタミナとは？\"", help);
+			Assert.Contains("Label \"よくある質問\"", help);
+			player.Send("HelpScene", "onChange");
+			Assert.True(player.Until("HelpScene"));
+			player.Wait(10);
+			string faq = player.Dump("HelpScene");
+			Assert.Contains("Label \"引き継ぎ方法は？\"", faq);
+			Assert.DoesNotContain("スタミナとは？", faq);
+			player.Send("HelpScene/provider/Item1", "click");
+			Assert.True(player.Until("HelpDetailScene"));
+			string detail = player.Dump("HelpDetailScene");
+			Assert.Contains("Title \"データが消えた\"", detail);
+			Assert.Contains("Body \"お問い合わせください。\"", detail);
+			player.Send("HelpDetailScene", "OnBack");
+			Assert.True(player.Until("HelpScene"));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void TheDayChangeSendsThePlayerToLogInAgain()
+		{
+			Register();
+			Start();
+			Assert.True(player.Until("StartScene"));
+			player.Wait(200);
+			// The server's clock three seconds before the day changes (Japan time) as the player logs in.
+			server.ClockOffset += 86400 - (server.Clock + 9 * 3600) % 86400 - 3;
+			player.Send("StartScene", "startListener");
+			Assert.True(player.Until("HomeScene"));
+			player.Wait(300);
+			player.Send("SGWindow", "OnOk");
+			// The game counts the time to the day change on the device's own clock.
+			Thread.Sleep(3500);
+			player.Send("SceneManager", "questListener");
+			Assert.True(player.Until("QuestScene"));
+			player.Wait(10);
+			Assert.Contains("body_label \"日付が変わりました。ログイン画面に戻ります。\"", player.Dump("FrameScene/Root"));
+			player.Send("SGWindow", "OnOk");
+			Assert.True(player.Until("LoginScene"));
+			Assert.True(player.Until("HomeScene"));
+			player.Wait(300);
+			player.Send("SGWindow", "OnOk");
+			player.Send("SceneManager", "questListener");
+			Assert.True(player.Until("QuestScene"));
+			player.Wait(10);
+			Assert.DoesNotContain("日付が変わりました", player.Dump("FrameScene/Root"));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void AnAssetUpdateDownloadsBeforeTheNextScene()
+		{
+			HomeQuiet();
+			server.BundleVersion += 1;
+			ChangeName("たろう");
+			player.Send("SGWindow", "OnOk");
+			Assert.True(player.Until("OptionScene"));
+			player.Send("SceneManager", "firstListener");
+			Assert.True(player.Until("WindowScene"));
+			player.Wait(30);
+			Assert.Contains("body_label \"新しいバージョンがあります。ストアから更新してください。\"", player.Dump("FrameScene/Root"));
+			player.Send("SGWindow", "OnOk");
+			player.Wait(40);
+			Assert.Contains("Title \"ダウンロード\"", player.Dump("FrameScene/Root"));
+			Assert.True(player.Until("HomeScene"));
+			Assert.Equal(server.BundleVersion, PlayerPrefs.GetInt("v"));
+			ChangeName("じろう");
+			player.Send("SGWindow", "OnOk");
+			Assert.True(player.Until("OptionScene"));
+			player.Send("SceneManager", "firstListener");
+			Assert.True(player.Until("HomeScene"));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+	}
+}
