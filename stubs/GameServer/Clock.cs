@@ -1,7 +1,4 @@
 // Stand-in for the game's server: its clock, which a test can move, and the asset version, which a test can raise.
-using System;
-using System.Collections.Generic;
-
 namespace GameServer
 {
 	public sealed partial class Server

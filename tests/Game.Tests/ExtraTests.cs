@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -22,6 +24,23 @@ namespace Game.Tests
 			player.Wait(30);
 			player.Send("ExtraScene/provider/Item" + row, "click");
 			Assert.True(player.Until(scene));
+		}
+
+		// The Debug output (the mail composer, web views and links log their addresses there) of some steps.
+		static string Log(Action steps)
+		{
+			TextWriter error = Console.Error;
+			StringWriter log = new StringWriter();
+			Console.SetError(log);
+			try
+			{
+				steps();
+			}
+			finally
+			{
+				Console.SetError(error);
+			}
+			return log.ToString();
 		}
 
 		// Option, the name change, a name typed and OK pressed: the window it shows.
@@ -91,6 +110,72 @@ namespace Game.Tests
 			Assert.Contains("Body \"お問い合わせください。\"", detail);
 			player.Send("HelpDetailScene", "OnBack");
 			Assert.True(player.Until("HelpScene"));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void TheExtraAndOptionRowsOpenTheirPagesAndLinks()
+		{
+			HomeQuiet();
+			Extra(0, "ExtraScene");
+			string log = Log(() =>
+			{
+				player.Wait(30);
+				player.Send("SGWindow", "OnOk");
+				for (int row = 4; row <= 6; row++)
+				{
+					player.Send("ExtraScene/provider/Item" + row, "click");
+				}
+				player.Send("ExtraScene/provider/Item1", "click");
+				Assert.True(player.Until("OptionScene"));
+				foreach (string page in new[] { "OnTerm", "OnSettlement", "OnSCTL" })
+				{
+					player.Send("OptionScene", page);
+					player.Wait(30);
+					player.Send("SGWindow", "OnOk");
+				}
+			});
+			foreach (string shown in new[] { "WebViewObject: would show https://app.bc2.example/info/index?user_id=", "OpenURL https://lobi.example/community",
+				"OpenURL https://portal.example/", "OpenURL https://twitter.com/example_account", "would show https://app.bc2.example/webview/term?user_id=",
+				"would show https://app.bc2.example/webview/settlement?user_id=", "would show https://app.bc2.example/webview/sctl?user_id=" })
+			{
+				Assert.Contains(shown, log);
+			}
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void SupportMailsCarryThePlayerAndTheDevice()
+		{
+			HomeQuiet();
+			Extra(3, "SupportScene");
+			string log = Log(() =>
+			{
+				player.Send("SupportScene", "Demand");
+				player.Send("SupportScene", "Defect");
+				player.Send("SupportScene", "Contact");
+			});
+			foreach (string subject in new[] { "ご要望", "不具合報告", "お問い合わせ" })
+			{
+				Assert.Contains("OpenURL mailto:support@mail.example?subject=" + Uri.EscapeDataString(subject) + "&body=", log);
+			}
+			Assert.Contains(Uri.EscapeDataString("名前: ルーキー\nユーザーID: "), log);
+			Assert.Contains(Uri.EscapeDataString("OS: Android OS 4.4.2 / API-19\n端末: Stand-in Device\nバージョン: 2.0.4\n"), log);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void HelpThatCannotLoadGoesBack()
+		{
+			HomeQuiet();
+			Extra(3, "SupportScene");
+			server.Stop();
+			player.Send("SupportScene", "Help");
+			Assert.True(player.Until("HelpScene"));
+			player.Wait(10);
+			Assert.Contains("title_label \"エラー\"", player.Dump("FrameScene/Root"));
+			player.Send("SGWindow", "OnOk");
+			Assert.True(player.Until("SupportScene"));
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
