@@ -75,6 +75,7 @@ namespace GameServer
 			s.tcp = new TcpListener(IPAddress.Loopback, port);
 			s.tcp.Start();
 			s.Port = ((IPEndPoint)s.tcp.LocalEndpoint).Port;
+			s.ClockOffset = NoonOffset();
 			s.thread = new Thread(s.AcceptLoop) { IsBackground = true, Name = "GameServer" };
 			s.thread.Start();
 			return s;
@@ -157,6 +158,7 @@ namespace GameServer
 			handlers["unit_skill/execute"] = UnitSkill;
 			handlers["item_equip_sell/execute"] = EquipSell;
 			handlers["item_equip_intensify/execute"] = EquipIntensify;
+			handlers["unit_composite/execute"] = UnitComposite;
 			// Shop and payment
 			handlers["shop_bag_limit/execute"] = ShopBagLimit;
 			handlers["shop_deck_limit/execute"] = ShopDeckLimit;
@@ -201,6 +203,7 @@ namespace GameServer
 			handlers["league_record/weekly"] = r => H("list", LeagueWeeks(Who(r.F("user_id"), r.P)));
 			handlers["league_unit_record/weekly"] = LeagueUnitRecord;
 			handlers["league_unit_record_ranking/index"] = LeagueUnitRecordRanking;
+			handlers["league_entry/execute"] = LeagueEntry;
 		}
 
 		void AcceptLoop()
@@ -351,7 +354,7 @@ namespace GameServer
 			r.Form = ParseCrypt(contentType, body);
 			D reply;
 			lock (gate) {
-				r.Now = Now();
+				r.Now = Now() + ClockOffset;
 				Player me;
 				if (sessions.TryGetValue(r.F("sk"), out me)) {
 					r.Me = me;
@@ -360,7 +363,7 @@ namespace GameServer
 				try {
 					reply = handler(r) ?? new D();
 					if (!reply.ContainsKey("result")) {
-						reply["result"] = 0;
+						reply["result"] = Result(r);
 					}
 				} catch (GameError e) {
 					reply = H("result", e.Code, "message", e.Message);
