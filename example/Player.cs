@@ -51,14 +51,6 @@ namespace Example
 		public static GameObject Find(string name)
 		{
 			GameObject go = GameObject.Find(name);
-			int cut = name.IndexOf('/');
-			if (go == null && cut > 0)
-			{
-				// Scene content not looked up yet: found under the named object as the code would find it.
-				GameObject top = GameObject.Find(name.Substring(0, cut));
-				Transform t = top == null ? null : top.transform.Find(name.Substring(cut + 1));
-				go = t == null ? null : t.gameObject;
-			}
 			Type type = typeof(SceneManager).Assembly.GetType(name);
 			if (go == null && type != null && type.IsSubclassOf(typeof(Component)))
 			{
