@@ -78,7 +78,17 @@ namespace UnityEngine
 				foreach (Type req in new Type[] { r.m_Type0, r.m_Type1, r.m_Type2 })
 					if (req != null && !req.IsAbstract && FindComponent(req) == null) AddComponent(req);
 			Component c = CreateComponent(type);
-			if (placeholder) Placeholders.Fill(c);
+			if (placeholder)
+			{
+				// The content filled in was in the scene before this script, so it starts first.
+				int at = Engine.behaviours.Count;
+				Placeholders.Fill(c);
+				if (c is MonoBehaviour owner && at < Engine.behaviours.Count)
+				{
+					Engine.behaviours.Remove(owner);
+					Engine.behaviours.Add(owner);
+				}
+			}
 			if (c is MonoBehaviour m && live) Engine.Awake(m);
 			return c;
 		}
