@@ -11,9 +11,9 @@ public class EquipUnitComponent : MonoBehaviour
 	[SerializeField] private ItemEquipListProvider provider;
 	[SerializeField] private EquipDetailComponent detail;
 	[SerializeField] private UILabel none_label;
-	[SerializeField] private GameObject btn_change;
-	[SerializeField] private GameObject btn_intensify;
-	[SerializeField] private GameObject btn_remove;
+	[SerializeField] private SGTapObject btn_change;
+	[SerializeField] private SGTapObject btn_intensify;
+	[SerializeField] private SGTapObject btn_remove;
 	[SerializeField] private UnitParameter parameter;
 
 	private IDictionary unit;
@@ -32,7 +32,20 @@ public class EquipUnitComponent : MonoBehaviour
 		unit_bag_id = unit.Contains("unit_bag_id") ? unit["unit_bag_id"].ToString() : unit["id"].ToString();
 		is_edit = !other && unit_bag_id != LanguageManager.ZERO;
 
+		btn_change.Callback = OnChange;
+		btn_intensify.Callback = OnIntensify;
+		btn_remove.Callback = OnRemove;
+		// The worn item, its buttons and the stats are the unit's page, beside this panel: parts
+		// found inside it go to the page, so that they show while the panel is closed.
+		foreach (Component part in new Component[] { detail, none_label, btn_change, btn_intensify, btn_remove, parameter })
+		{
+			if (part.transform.parent == transform)
+			{
+				part.transform.parent = transform.parent;
+			}
+		}
 		gameObject.SetActive(false);
+		parameter.SetData(unit);
 		ShowEquip();
 	}
 
@@ -125,9 +138,9 @@ public class EquipUnitComponent : MonoBehaviour
 
 		detail.gameObject.SetActive(equip_data != null);
 		none_label.gameObject.SetActive(is_edit && equip_data == null);
-		btn_change.SetActive(is_edit);
-		btn_intensify.SetActive(equip_data != null);
-		btn_remove.SetActive(equip_data != null);
+		btn_change.gameObject.SetActive(is_edit);
+		btn_intensify.gameObject.SetActive(equip_data != null);
+		btn_remove.gameObject.SetActive(equip_data != null);
 
 		if (equip_data != null)
 		{

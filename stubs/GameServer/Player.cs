@@ -302,7 +302,7 @@ namespace GameServer
 			return i <= 0 || p.Cleared.Contains(stageOrder[i - 1]);
 		}
 
-		/// <summary>"id"+unit bag id → {param}: the per-mille bonuses of the equipment the unit wears.</summary>
+		/// <summary>"id"+unit bag id → {param, item_equip_bag_id}: the per-mille bonuses of the equipment the unit wears, and the item.</summary>
 		D EquipData(Player p)
 		{
 			D data = new D();
@@ -316,7 +316,7 @@ namespace GameServer
 					param = Dm(Dm(data["id" + unit])["param"]);
 				} else {
 					param = StatNames.ToDictionary(n => n, n => (object)0);
-					data["id" + unit] = H("param", param);
+					data["id" + unit] = H("param", param, "item_equip_bag_id", e["id"]);
 				}
 				int level = I(e["level"]);
 				foreach (D m in new[] { Dm(equipMaster["id" + S(e["master_id"])]), Dm(equipMaster["id0000" + S(e["sub"])]) }) {

@@ -156,6 +156,7 @@ namespace GameServer
 			handlers["unit_skill/execute"] = UnitSkill;
 			handlers["item_equip_sell/execute"] = EquipSell;
 			handlers["item_equip_intensify/execute"] = EquipIntensify;
+			handlers["unit_equip/execute"] = UnitEquip;
 			// Shop and payment
 			handlers["shop_bag_limit/execute"] = ShopBagLimit;
 			handlers["shop_deck_limit/execute"] = ShopDeckLimit;

@@ -202,7 +202,7 @@ namespace GameServer
 			}
 			foreach (string id in ids) {
 				D u = BagUnit(p, id);
-				p.Coin += I(UnitM(S(u["master_id"]))["sell_price"]) + I(u["level"]) * 10;
+				p.Coin += I(UnitM(S(u["master_id"]))["sell_price"]);
 				p.Bag.Remove("id" + id);
 				foreach (D e in p.Equips.Values.Cast<D>().Where(e => I(e["unit_bag_id"]) == I(id))) {
 					e["unit_bag_id"] = 0;
