@@ -145,6 +145,7 @@ namespace UnityEngine
 	{
 		const int ListCount = 40;
 		static readonly List<Type> chain = new List<Type>();
+		static readonly List<Component> owners = new List<Component>();
 
 		internal static bool IsSceneClass(Type t)
 		{
@@ -200,6 +201,7 @@ namespace UnityEngine
 		internal static void Fill(Component c)
 		{
 			chain.Add(c.GetType());
+			owners.Add(c);
 			try
 			{
 				for (Type t = c.GetType(); t != null && t.Namespace != "UnityEngine"; t = t.BaseType)
@@ -222,9 +224,12 @@ namespace UnityEngine
 						}
 						else if (typeof(Object).IsAssignableFrom(ft) && v == null && Makeable(ft))
 							f.SetValue(c, Make(c, f.Name, ft));
+						// A part's reference to the owner being filled higher up: that owner.
+						else if (typeof(Component).IsAssignableFrom(ft) && v == null && chain.Contains(ft))
+							f.SetValue(c, owners[chain.LastIndexOf(ft)]);
 					}
 			}
-			finally { chain.RemoveAt(chain.Count - 1); }
+			finally { chain.RemoveAt(chain.Count - 1); owners.RemoveAt(owners.Count - 1); }
 		}
 	}
 }

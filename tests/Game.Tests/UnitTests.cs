@@ -1,0 +1,178 @@
+using Example;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class UnitTests : GameTest
+	{
+		// At home with the info window (shown after the login stamp) closed.
+		void AtHome(bool register = true)
+		{
+			if (register)
+			{
+				Home();
+			}
+			else
+			{
+				Login();
+			}
+			player.Wait(300);
+			player.Send("SGWindow", "OnOk");
+		}
+
+		// The footer's unit button, then a row of the unit menu.
+		void Menu(string row, string scene)
+		{
+			player.Send("SceneManager", "unitListener");
+			Assert.True(player.Until("UnitScene"));
+			player.Wait(30);
+			player.Send("FrameScene/UnitScene/provider/" + row, "click");
+			Assert.True(player.Until(scene));
+			player.Wait(30);
+		}
+
+		// The tile of the unit with that name in the scene's list.
+		static string Tile(string scene, string name)
+		{
+			foreach (TileListItem item in Player.Find("FrameScene/" + scene + "/provider").GetComponentsInChildren<TileListItem>(false))
+			{
+				if (item.data != null && item.data.data != null && item.data.data["name"].ToString() == name)
+				{
+					return "FrameScene/" + scene + "/provider/" + item.name;
+				}
+			}
+			return null;
+		}
+
+		void Tap(string scene, string name, int frames = 10)
+		{
+			player.Send(Tile(scene, name), "click");
+			player.Wait(frames);
+		}
+
+		void Lock(string name)
+		{
+			Menu("Item5", "UnitListScene");
+			Tap("UnitListScene", name, 60);
+			player.Send("FrameScene/UnitDetailScene/Lock", "OnClick");
+			player.Send("UnitDetailScene", "OnBack");
+			player.Wait(60);
+		}
+
+		[Fact]
+		public void TheLockIsKeptOnTheNextLogin()
+		{
+			AtHome();
+			Lock("藤原 蓮");
+			Assert.Contains("  Lock\n", player.Dump(Tile("UnitListScene", "藤原 蓮")));
+			Assert.DoesNotContain("  Lock\n", player.Dump(Tile("UnitListScene", "中島 悠真")));
+
+			AtHome(false);
+			Menu("Item5", "UnitListScene");
+			Assert.Contains("  Lock\n", player.Dump(Tile("UnitListScene", "藤原 蓮")));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void SellingPaysTheCoinsShownAndEmptiesTheBagSlot()
+		{
+			AtHome();
+			Menu("Item6", "UnitSellScene");
+			Assert.Contains("Result \"0\n11/30\n0\"", player.Dump("FrameScene/UnitSellScene/Result"));
+			// Submit stays off with nothing picked.
+			player.Send("FrameScene/UnitSellScene/SubmitBtn", "OnClick");
+			player.Wait(30);
+			Assert.DoesNotContain("売却確認", player.Dump());
+
+			Tap("UnitSellScene", "中島 悠真");
+			Assert.Contains("Result \"1\n11/30\n300\"", player.Dump("FrameScene/UnitSellScene/Result"));
+			player.Send("FrameScene/UnitSellScene/SubmitBtn", "OnClick");
+			player.Wait(30);
+			Assert.Contains("売却確認", player.Dump("SGWindow"));
+			player.Send("SGWindow", "OnOk");
+			player.Wait(60);
+
+			Assert.True(player.Until("UnitSellScene"));
+			player.Wait(30);
+			Assert.Contains("Result \"0\n10/30\n0\"", player.Dump("FrameScene/UnitSellScene/Result"));
+			Assert.Null(Tile("UnitSellScene", "中島 悠真"));
+			Assert.Contains("Coin \"3300\"", player.Dump("FrameScene"));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void ALockedUnitCannotBePickedToSell()
+		{
+			AtHome();
+			Lock("藤原 蓮");
+			Menu("Item6", "UnitSellScene");
+			Tap("UnitSellScene", "藤原 蓮");
+			Assert.Contains("Result \"0\n11/30\n0\"", player.Dump("FrameScene/UnitSellScene/Result"));
+			player.Send("FrameScene/UnitSellScene/SubmitBtn", "OnClick");
+			player.Wait(30);
+			Assert.DoesNotContain("売却確認", player.Dump());
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void EvolvingSpendsTheItemAndCoinsAndShowsTheNewUnit()
+		{
+			AtHome();
+			Menu("Item2", "UnitEvolveScene");
+			// A unit with no evolution is greyed and takes no tap.
+			Tap("UnitEvolveScene", "小林 陸", 30);
+			Assert.Equal("UnitEvolveScene", Player.CurrentScene());
+
+			Tap("UnitEvolveScene", "村上 大地");
+			Assert.True(player.Until("UnitEvolveConfirmScene"));
+			player.Wait(30);
+			string page = player.Dump("UnitEvolveConfirmScene");
+			Assert.Contains("Name \"村上 大地【覚醒】\"", page);
+			Assert.Contains("Price \"500コイン\"", page);
+			player.Send("FrameScene/UnitEvolveConfirmScene/ScrollView/Content", "OnSubmit");
+			player.Wait(10);
+			player.Send("SGWindow", "OnOk");
+			Assert.True(player.Until("UnitEvolveMotionScene"));
+			player.Wait(300);
+			// The tap that the scene arms once the stars have played.
+			player.Send("UnitEvolveMotionScene", "_OnComp");
+			Assert.True(player.Until("UnitDetailScene"));
+			player.Wait(30);
+			Assert.Contains("Title \"村上 大地【覚醒】\"", player.Dump("UnitDetailScene"));
+			Assert.Contains("Coin \"2500\"", player.Dump("FrameScene"));
+
+			Menu("Item4", "UnitItemEvolveScene");
+			string items = player.Dump("UnitItemEvolveScene");
+			Assert.Contains("Label \"x0\"\n      Name \"銀のメダル\"", items);
+			Assert.Contains("Label \"x1\"\n      Name \"銅のメダル\"", items);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void ASupportSkillFillsTheUnitsSlot()
+		{
+			AtHome();
+			Menu("Item5", "UnitListScene");
+			Tap("UnitListScene", "本田 剛", 60);
+			Assert.Contains("Label \"-\"", player.Dump("FrameScene/UnitDetailScene/Sv/Support/Support1"));
+			player.Send("FrameScene/UnitDetailScene/Sv/Support/Support1/TileItemRenderer", "click");
+			Assert.True(player.Until("UnitSkillMaterialScene"));
+			player.Wait(30);
+
+			Tap("UnitSkillMaterialScene", "中島 悠真");
+			// One slot: a second pick is not taken.
+			Tap("UnitSkillMaterialScene", "藤原 蓮");
+			string panel = player.Dump("FrameScene/UnitSkillMaterialScene/Panel");
+			Assert.Contains("Label \"広角打法  LV:1\"", panel);
+			Assert.DoesNotContain("奪三振", panel);
+			player.Send("FrameScene/UnitSkillMaterialScene/SubmitBtn", "OnClick");
+			player.Wait(60);
+
+			Menu("Item5", "UnitListScene");
+			Tap("UnitListScene", "本田 剛", 60);
+			Assert.Contains("Label \"広角打法Lv:1\n打球が広く飛ぶ\"", player.Dump("FrameScene/UnitDetailScene/Sv/Support/Support1"));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+	}
+}
