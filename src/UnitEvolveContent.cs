@@ -3,8 +3,8 @@ using System;
 using System.Collections;
 
 /// <summary>
-/// One evolution choice of a unit: the card before and after, the evolved card's stats and the
-/// coin cost, with a submit button.
+/// One evolution choice of a unit: the card before and after, the evolved card's stats, the evolve
+/// items and the coin cost, with a submit button.
 /// </summary>
 public class UnitEvolveContent : MonoBehaviour
 {
@@ -29,6 +29,15 @@ public class UnitEvolveContent : MonoBehaviour
 		// e.g. "Lv:30→Lv:1": a final evolution keeps the level, others start again at 1.
 		transform.FindLabel("Level").text = Unit.GetLevelString(unit) + LanguageManager.ARROW + Unit.GetLevelString(evolve);
 		transform.Find<UnitParameter>("UnitParameter").SetData(evolve);
+
+		// The evolve items it uses: "items" maps an item_evolve id to the count needed.
+		string items = string.Empty;
+		foreach (DictionaryEntry item in (IDictionary)evolve["items"])
+		{
+			IDictionary held = (IDictionary)SingletonMonoBehaviour<DataManager>.Instance.item_evolve["id" + item.Key.ToString()];
+			items += held["name"].ToString() + " x" + item.Value.ToString() + LanguageManager.BR;
+		}
+		transform.FindLabel("Items").text = items;
 
 		transform.FindLabel("Price").text = GetPrice(unit).ToString() + SingletonMonoBehaviour<LanguageManager>.Instance.lang("coin");
 	}

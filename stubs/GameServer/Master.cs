@@ -60,7 +60,7 @@ namespace GameServer
 				if (u.ContainsKey("evolve")) {
 					evolve = new L();
 					foreach (D e in Ls(u["evolve"])) {
-						evolve.Add(H("evolve_master_id", e["evolve_master_id"], "final", e["final"]));
+						evolve.Add(H("evolve_master_id", e["evolve_master_id"], "final", e["final"], "items", e["items"]));
 					}
 				}
 				m["evolve"] = evolve;

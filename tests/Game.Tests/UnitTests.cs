@@ -130,6 +130,7 @@ namespace Game.Tests
 			string page = player.Dump("UnitEvolveConfirmScene");
 			Assert.Contains("Name \"村上 大地【覚醒】\"", page);
 			Assert.Contains("Price \"500コイン\"", page);
+			Assert.Contains("Items \"銀のメダル x1\n\"", page);
 			player.Send("FrameScene/UnitEvolveConfirmScene/ScrollView/Content", "OnSubmit");
 			player.Wait(10);
 			player.Send("SGWindow", "OnOk");
