@@ -197,6 +197,13 @@ namespace UnityEngine
 			return Asset(t, name);
 		}
 
+		// The nearest component of exactly type t being filled above the current one, or null.
+		static Component Owner(Type t)
+		{
+			for (int i = chain.Count - 2; i >= 0; i--) if (chain[i] == t) return owners[i];
+			return null;
+		}
+
 		// Before Awake: null inspector references get placeholders, empty lists get ListCount of them.
 		internal static void Fill(Component c)
 		{
@@ -224,9 +231,9 @@ namespace UnityEngine
 						}
 						else if (typeof(Object).IsAssignableFrom(ft) && v == null && Makeable(ft))
 							f.SetValue(c, Make(c, f.Name, ft));
-						// A part's reference to the owner being filled higher up: that owner.
-						else if (typeof(Component).IsAssignableFrom(ft) && v == null && chain.Contains(ft))
-							f.SetValue(c, owners[chain.LastIndexOf(ft)]);
+						// A part's reference to an owner being filled higher up: that owner.
+						else if (typeof(Component).IsAssignableFrom(ft) && v == null && Owner(ft) != null)
+							f.SetValue(c, Owner(ft));
 					}
 			}
 			finally { chain.RemoveAt(chain.Count - 1); owners.RemoveAt(owners.Count - 1); }
