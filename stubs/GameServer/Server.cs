@@ -159,6 +159,7 @@ namespace GameServer
 			handlers["item_equip_sell/execute"] = EquipSell;
 			handlers["item_equip_intensify/execute"] = EquipIntensify;
 			handlers["unit_composite/execute"] = UnitComposite;
+			handlers["unit_equip/execute"] = UnitEquip;
 			// Shop and payment
 			handlers["shop_bag_limit/execute"] = ShopBagLimit;
 			handlers["shop_deck_limit/execute"] = ShopDeckLimit;

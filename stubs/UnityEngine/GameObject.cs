@@ -80,9 +80,14 @@ namespace UnityEngine
 			Component c = CreateComponent(type);
 			if (placeholder)
 			{
+				// The content filled in was in the scene before this script, so it starts first.
+				int at = Engine.behaviours.Count;
 				Placeholders.Fill(c);
-				// The content its fields reference was in the scene before it, and starts first.
-				if (c is MonoBehaviour filled) { Engine.behaviours.Remove(filled); Engine.behaviours.Add(filled); }
+				if (c is MonoBehaviour owner && at < Engine.behaviours.Count)
+				{
+					Engine.behaviours.Remove(owner);
+					Engine.behaviours.Add(owner);
+				}
 			}
 			if (c is MonoBehaviour m && live) Engine.Awake(m);
 			return c;
@@ -150,6 +155,7 @@ namespace UnityEngine
 	{
 		const int ListCount = 40;
 		static readonly List<Type> chain = new List<Type>();
+		static readonly List<Component> owners = new List<Component>();
 
 		internal static bool IsSceneClass(Type t)
 		{
@@ -201,10 +207,18 @@ namespace UnityEngine
 			return Asset(t, name);
 		}
 
+		// The nearest component of exactly type t being filled above the current one, or null.
+		static Component Owner(Type t)
+		{
+			for (int i = chain.Count - 2; i >= 0; i--) if (chain[i] == t) return owners[i];
+			return null;
+		}
+
 		// Before Awake: null inspector references get placeholders, empty lists get ListCount of them.
 		internal static void Fill(Component c)
 		{
 			chain.Add(c.GetType());
+			owners.Add(c);
 			try
 			{
 				for (Type t = c.GetType(); t != null && t.Namespace != "UnityEngine"; t = t.BaseType)
@@ -227,9 +241,12 @@ namespace UnityEngine
 						}
 						else if (typeof(Object).IsAssignableFrom(ft) && v == null && Makeable(ft))
 							f.SetValue(c, Make(c, f.Name, ft));
+						// A part's reference to an owner being filled higher up: that owner.
+						else if (typeof(Component).IsAssignableFrom(ft) && v == null && Owner(ft) != null)
+							f.SetValue(c, Owner(ft));
 					}
 			}
-			finally { chain.RemoveAt(chain.Count - 1); }
+			finally { chain.RemoveAt(chain.Count - 1); owners.RemoveAt(owners.Count - 1); }
 		}
 	}
 }
