@@ -245,6 +245,9 @@ public class PaymentComponent : SingletonMonoBehaviour<PaymentComponent>
 			"receipt", receipt.receipt,
 			"signature", receipt.signature
 		), (int result, IDictionary data) => {
+			// The reply carries all user data, with the credited premium and monthly total.
+			SingletonMonoBehaviour<DataManager>.Instance.SetAllData(data);
+			SingletonMonoBehaviour<LayoutManager>.Instance.SetStatus();
 			__PostReceipts(receipts, index + 1, data, done);
 		}, (int result) => {
 			done(result, null);

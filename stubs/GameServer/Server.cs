@@ -169,6 +169,7 @@ namespace GameServer
 			handlers["shop_payment_items/index"] = ShopPaymentItems;
 			handlers["user_age/execute"] = UserAge;
 			handlers["shop_heal/execute"] = ShopHeal;
+			handlers["shop_payment/execute"] = ShopPaymentExecute;
 			// Mail, missions, info, options
 			handlers["user_present/index"] = r => H("present", r.P.Presents);
 			handlers["user_present/receive"] = PresentReceive;

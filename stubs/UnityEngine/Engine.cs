@@ -358,6 +358,12 @@ namespace UnityEngine
 		{
 			if (type.IsInstanceOfType(value)) return value;
 			if (type.IsEnum) return Enum.Parse(type, value.ToString(), true);
+			if (type == typeof(Vector2) && value is string xy)
+			{
+				// A drag's delta as text "x,y" (NGUI's OnDrag).
+				string[] f = xy.Split(',');
+				return new Vector2(float.Parse(f[0], CultureInfo.InvariantCulture), float.Parse(f[1], CultureInfo.InvariantCulture));
+			}
 			return System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
 		}
 	}

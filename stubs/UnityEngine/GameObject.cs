@@ -78,7 +78,12 @@ namespace UnityEngine
 				foreach (Type req in new Type[] { r.m_Type0, r.m_Type1, r.m_Type2 })
 					if (req != null && !req.IsAbstract && FindComponent(req) == null) AddComponent(req);
 			Component c = CreateComponent(type);
-			if (placeholder) Placeholders.Fill(c);
+			if (placeholder)
+			{
+				Placeholders.Fill(c);
+				// The content its fields reference was in the scene before it, and starts first.
+				if (c is MonoBehaviour filled) { Engine.behaviours.Remove(filled); Engine.behaviours.Add(filled); }
+			}
 			if (c is MonoBehaviour m && live) Engine.Awake(m);
 			return c;
 		}
