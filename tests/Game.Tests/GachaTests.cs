@@ -1,0 +1,81 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class GachaTests : GameTest
+	{
+		// At home, with the operator's presents (Config item types: 11 friend points, 12 premium) received in the mail.
+		private void HomeWith(int itemType, int count)
+		{
+			Register();
+			server.SendPresent("test", itemType, "000000", count);
+			Login();
+			player.Wait(60);
+			player.Send("HomeScene", "OnMail");
+			Assert.True(player.Until("MailScene"));
+			player.Wait(30);
+			player.Send("MailScene", "ReceiveAll");
+			player.Send("SGWindow", "OnOk");
+			player.Wait(30);
+			player.Send("SGWindow", "OnOk");
+			player.Wait(30);
+		}
+
+		// The pull that starts the draw animation.
+		private void Pull()
+		{
+			Assert.True(player.Until("GachaMotionScene"));
+			player.Wait(30);
+			player.Send("PullObject", "OnDrag", "0,-100");
+			player.Send("PullObject", "OnPress", "false");
+		}
+
+		// The reveal: each new unit's detail page is closed with the header's back button until the
+		// scene drawn from is back.
+		private void Reveal(string back)
+		{
+			for (int i = 0; i < 15 && !player.Until(back, 300); i++)
+			{
+				if (GameObject.Find("UnitDetailScene") != null)
+				{
+					player.Send("SceneManager", "backScene");
+				}
+			}
+			Assert.True(player.Until(back));
+			player.Wait(30);
+		}
+
+		[Fact]
+		public void FriendPointsDrawTenThenOne()
+		{
+			HomeWith(11, 3000);
+			int bag = DataManager.Instance.unit_bag.Count;
+			player.Send("SceneManager", "gachaListener");
+			Assert.True(player.Until("GachaScene"));
+			player.Wait(30);
+			Assert.Contains("Label \"20\"", player.Dump("GachaScene"));
+			player.Send("GachaScene", "OnFree");
+			Assert.Contains("所持フレンドポイント: 4000", player.Dump("FrameScene/Root/sgwindow"));
+			player.Send("SGWindow", "OnOk");
+			// A second tap while the draw runs is ignored.
+			player.Send("GachaScene", "OnFree");
+			player.Send("SGWindow", "OnOk");
+			Pull();
+			player.Wait(200);
+			Assert.Contains("Unit9", player.Dump("GachaMotionScene"));
+			Reveal("GachaScene");
+			Assert.Contains("Label \"10\"", player.Dump("GachaScene"));
+
+			player.Send("GachaScene", "OnFree");
+			player.Send("SGWindow", "OnNg");
+			Pull();
+			Reveal("GachaScene");
+
+			Login();
+			Assert.Equal(bag + 11, DataManager.Instance.unit_bag.Count);
+			Assert.Equal(1800, (int)DataManager.Instance.currency["friendpoint"]);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+	}
+}
