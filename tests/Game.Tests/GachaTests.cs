@@ -77,5 +77,72 @@ namespace Game.Tests
 			Assert.Equal(1800, (int)DataManager.Instance.currency["friendpoint"]);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
+
+		[Fact]
+		public void PremiumDrawsTenThenOneThenTooLittle()
+		{
+			HomeWith(12, 500);
+			player.Send("SceneManager", "gachaListener");
+			Assert.True(player.Until("GachaScene"));
+			player.Wait(30);
+			player.Send("GachaScene", "OnPremium");
+			Assert.True(player.Until("GachaPremiumScene"));
+			player.Wait(30);
+			Assert.Contains("森 晴斗", player.Dump("GachaPremiumScene"));
+			player.Send("GachaPremiumScene", "OnBtn10");
+			Assert.Contains("所持プレミアム: 650", player.Dump("FrameScene/Root/sgwindow"));
+			player.Send("SGWindow", "OnOk");
+			Pull();
+			player.Wait(200);
+			Assert.Contains("Unit9", player.Dump("GachaMotionScene"));
+			Reveal("GachaScene");
+
+			player.Send("GachaScene", "OnPremium");
+			Assert.True(player.Until("GachaPremiumScene"));
+			player.Wait(30);
+			player.Send("GachaPremiumScene", "OnBtn");
+			player.Send("SGWindow", "OnOk");
+			Pull();
+			Reveal("GachaScene");
+			Assert.Contains("Premium \"100\"", player.Dump("FrameScene/Premium"));
+
+			// Too little premium for ten: the window offers the shop.
+			player.Send("GachaScene", "OnPremium");
+			Assert.True(player.Until("GachaPremiumScene"));
+			player.Wait(30);
+			player.Send("GachaPremiumScene", "OnBtn10");
+			Assert.Contains("プレミアムが足りません", player.Dump("FrameScene/Root/sgwindow"));
+			player.Send("SGWindow", "OnOk");
+			Assert.True(player.Until("ShopScene"));
+
+			Login();
+			Assert.Equal(100, (int)DataManager.Instance.currency["premium"]);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void TooFewFriendPointsGiveTheNotReadyWindow()
+		{
+			Home();
+			player.Wait(60);
+			player.Send("SceneManager", "gachaListener");
+			Assert.True(player.Until("GachaScene"));
+			player.Wait(30);
+			for (int i = 0; i < 5; i++)
+			{
+				player.Send("GachaScene", "OnFree");
+				player.Send("SGWindow", "OnNg");
+				Pull();
+				Reveal("GachaScene");
+			}
+			player.Send("GachaScene", "OnFree");
+			string window = player.Dump("FrameScene/Root/sgwindow");
+			Assert.Contains("所持フレンドポイント: 0", window);
+			Assert.Contains("フレンドポイントが足りません", window);
+			player.Send("SGWindow", "OnOk");
+			player.Wait(30);
+			Assert.Equal("GachaScene", Example.Player.CurrentScene());
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
 	}
 }
