@@ -144,5 +144,70 @@ namespace Game.Tests
 			Assert.Equal("GachaScene", Example.Player.CurrentScene());
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
+
+		[Fact]
+		public void TabbedListsDrawWithFriendPointsTicketAndPremium()
+		{
+			Register();
+			server.SetMaster("is_gacha2", true);
+			Login();
+			player.Wait(60);
+			player.Send("SceneManager", "gachaListener");
+			Assert.True(player.Until("Gacha2Scene"));
+			player.Wait(30);
+			string lists = player.Dump("Gacha2Scene");
+			Assert.Contains("label \"50\"", lists);
+			Assert.Contains("label \"200\"", lists);
+
+			// Friend points: ten is too many, one is drawn, and the draw goes back to the list's page.
+			player.Send("FrameScene/Gacha2Scene/providers2/Item0", "click");
+			Assert.True(player.Until("GachaConfirmScene"));
+			player.Wait(30);
+			Assert.Contains("title \"フレンドガチャ\"", player.Dump("FrameScene/title"));
+			player.Send("GachaConfirmScene", "OnBtn10");
+			Assert.Contains("フレンドポイントが足りません", player.Dump("FrameScene/Root/sgwindow"));
+			player.Send("SGWindow", "OnOk");
+			player.Wait(30);
+			player.Send("GachaConfirmScene", "OnBtn");
+			player.Send("SGWindow", "OnOk");
+			Pull();
+			Reveal("GachaConfirmScene");
+			Assert.Contains("title \"フレンドガチャ\"", player.Dump("FrameScene/title"));
+
+			// The ticket: one draw for the one ticket held.
+			player.Send("SceneManager", "backScene");
+			Assert.True(player.Until("Gacha2Scene"));
+			player.Wait(30);
+			player.Send("FrameScene/Gacha2Scene/providers1/Item0", "click");
+			Assert.True(player.Until("GachaConfirmScene"));
+			player.Wait(30);
+			player.Send("GachaConfirmScene", "OnBtn");
+			Assert.Contains("所持枚数: 1", player.Dump("FrameScene/Root/sgwindow"));
+			player.Send("SGWindow", "OnOk");
+			Pull();
+			Reveal("GachaConfirmScene");
+
+			// Premium: too little for ten offers the shop; one is drawn.
+			player.Send("SceneManager", "backScene");
+			Assert.True(player.Until("Gacha2Scene"));
+			player.Wait(30);
+			player.Send("FrameScene/Gacha2Scene/providers0/Item0", "click");
+			Assert.True(player.Until("GachaConfirmScene"));
+			player.Wait(30);
+			player.Send("GachaConfirmScene", "OnBtn");
+			player.Send("SGWindow", "OnOk");
+			Pull();
+			Reveal("GachaConfirmScene");
+			player.Send("GachaConfirmScene", "OnBtn10");
+			Assert.Contains("プレミアムが足りません", player.Dump("FrameScene/Root/sgwindow"));
+			player.Send("SGWindow", "OnOk");
+			Assert.True(player.Until("ShopScene"));
+
+			Login();
+			Assert.Equal(800, (int)DataManager.Instance.currency["friendpoint"]);
+			Assert.Equal(50, (int)DataManager.Instance.currency["premium"]);
+			Assert.Equal(0, (int)((System.Collections.IDictionary)DataManager.Instance.item_ticket["000001"])["cnt"]);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
 	}
 }
