@@ -11,12 +11,25 @@ namespace Game.Tests
 			Register();
 			server.SendPresent("test", itemType, "000000", count);
 			Login();
-			player.Wait(60);
+			CloseInfo();
 			player.Send("HomeScene", "OnMail");
 			Assert.True(player.Until("MailScene"));
 			player.Wait(30);
 			player.Send("MailScene", "ReceiveAll");
 			player.Send("SGWindow", "OnOk");
+			player.Wait(30);
+			player.Send("SGWindow", "OnOk");
+			player.Wait(30);
+		}
+
+		// The day's info (a web view window) that the first visit home shows after the login stamp, closed.
+		private void CloseInfo()
+		{
+			for (int i = 0; i < 20 && !player.Dump("FrameScene/Root").Contains("SGWebView"); i++)
+			{
+				player.Wait(30);
+			}
+			Assert.Contains("SGWebView", player.Dump("FrameScene/Root"));
 			player.Wait(30);
 			player.Send("SGWindow", "OnOk");
 			player.Wait(30);
@@ -124,7 +137,7 @@ namespace Game.Tests
 		public void TooFewFriendPointsGiveTheNotReadyWindow()
 		{
 			Home();
-			player.Wait(60);
+			CloseInfo();
 			player.Send("SceneManager", "gachaListener");
 			Assert.True(player.Until("GachaScene"));
 			player.Wait(30);
@@ -151,7 +164,7 @@ namespace Game.Tests
 			Register();
 			server.SetMaster("is_gacha2", true);
 			Login();
-			player.Wait(60);
+			CloseInfo();
 			player.Send("SceneManager", "gachaListener");
 			Assert.True(player.Until("Gacha2Scene"));
 			player.Wait(30);

@@ -1,0 +1,106 @@
+using System.Collections;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class ShopTests : GameTest
+	{
+		// At home, the day's info (a web view window, after the login stamp) closed.
+		private void AtHome()
+		{
+			Home();
+			for (int i = 0; i < 20 && !Window().Contains("SGWebView"); i++)
+			{
+				player.Wait(30);
+			}
+			Assert.Contains("SGWebView", Window());
+			player.Wait(30);
+			Ok();
+			Assert.DoesNotContain("sgwindow\n    ", Window());
+		}
+
+		private void Shop()
+		{
+			player.Send("HomeScene", "OnShop");
+			Assert.True(player.Until("ShopScene"));
+			player.Wait(30);
+		}
+
+		// A tap on a row of the shop menu (0 payment, 1 exchange, 2 heal, 3 bag, 4 deck, 5 coin, 6 event).
+		private void Row(int index, string scene)
+		{
+			player.Send("FrameScene/ShopScene/provider/Item" + index, "click");
+			Assert.True(player.Until(scene));
+			player.Wait(30);
+		}
+
+		private string Window()
+		{
+			return player.Dump("FrameScene/Root");
+		}
+
+		private void Ok()
+		{
+			player.Send("SGWindow", "OnOk");
+			player.Wait(30);
+		}
+
+		private static bool Enabled(string path)
+		{
+			return Example.Player.Find(path).GetComponent<SGTapObject>().enabled;
+		}
+
+		[Fact]
+		public void PremiumPurchaseIsUnpaidUnlessTheTestSwitchIsSet()
+		{
+			AtHome();
+			Shop();
+			Assert.Contains("label \"ショップへようこそ\"", player.Dump("ShopScene"));
+			Row(0, "ShopPaymentScene");
+
+			// The birth year and month: four digits and a real month.
+			string form = "FrameScene/ShopPaymentScene/Window/";
+			player.Input(form + "Year", "199");
+			player.Input(form + "Month", "5");
+			player.Send(form.TrimEnd('/'), "Change");
+			Assert.False(Enabled(form + "Btn"));
+			player.Input(form + "Year", "2015");
+			player.Input(form + "Month", "13");
+			player.Send(form.TrimEnd('/'), "Change");
+			Assert.False(Enabled(form + "Btn"));
+			player.Input(form + "Month", "5");
+			player.Send(form.TrimEnd('/'), "Change");
+			Assert.True(Enabled(form + "Btn"));
+			player.Send(form.TrimEnd('/'), "Submit");
+			player.Wait(60);
+			string list = player.Dump("ShopPaymentScene");
+			Assert.Contains("Label \"プレミアム 1000個\"", list);
+			Assert.Contains("SubLabel \"¥1800\"", list);
+
+			// The store answers unpaid: the error window, nothing credited, and OK does not loop.
+			player.Send("FrameScene/ShopPaymentScene/provider/Item1800", "click");
+			player.Wait(10);
+			Assert.Contains("購入に失敗しました。", Window());
+			Ok();
+			player.Wait(60);
+			Assert.DoesNotContain("sgwindow\n    ", Window());
+			Assert.Contains("Premium \"100\"", player.Dump("FrameScene/Premium"));
+
+			// Made to succeed by the test: credited once, the success window, then the list again.
+			GoogleIAB.succeedNextPurchaseForTest = true;
+			player.Send("FrameScene/ShopPaymentScene/provider/Item1800", "click");
+			player.Wait(10);
+			Assert.Contains("購入が完了しました。", Window());
+			Assert.Contains("Premium \"1100\"", player.Dump("FrameScene/Premium"));
+			Ok();
+			player.Wait(60);
+			Assert.Contains("Label \"プレミアム 1000個\"", player.Dump("ShopPaymentScene"));
+
+			Login();
+			Assert.Equal(1100, (int)DataManager.Instance.currency["premium"]);
+			Assert.Equal(1800, DataManager.Instance.payment_monthly);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+	}
+}
