@@ -10,6 +10,11 @@ namespace Game.Tests
 		private void AtHome()
 		{
 			Home();
+			CloseInfo();
+		}
+
+		private void CloseInfo()
+		{
 			for (int i = 0; i < 20 && !Window().Contains("SGWebView"); i++)
 			{
 				player.Wait(30);
@@ -100,6 +105,102 @@ namespace Game.Tests
 			Login();
 			Assert.Equal(1100, (int)DataManager.Instance.currency["premium"]);
 			Assert.Equal(1800, DataManager.Instance.payment_monthly);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void HealRefillsStrengthUnlessFull()
+		{
+			AtHome();
+			Shop();
+			Row(2, "ShopHealScene");
+			Assert.Contains("スタミナはすでに満タンです。", Window());
+			Ok();
+			Assert.True(player.Until("ShopScene"));
+
+			// Strength spent on a quest (its games given up at the next start), then refilled.
+			player.Send("SceneManager", "questListener");
+			Assert.True(player.Until("QuestScene"));
+			player.Wait(30);
+			player.Send("QuestScene", "OnNormal");
+			Assert.True(player.Until("QuestAreaScene"));
+			player.Wait(30);
+			player.Send("FrameScene/QuestAreaScene/provider/Item0", "click");
+			Assert.True(player.Until("QuestStageScene"));
+			player.Wait(30);
+			player.Send("FrameScene/QuestStageScene/provider/Item0", "click");
+			Assert.True(player.Until("QuestAssistScene"));
+			player.Wait(30);
+			player.Send("FrameScene/QuestAssistScene/provider/Item0", "click");
+			Assert.True(player.Until("QuestConfirmScene"));
+			player.Wait(30);
+			player.Send("QuestConfirmScene", "OnExecute");
+			Start();
+			Assert.True(player.Until("StartScene"));
+			player.Wait(200);
+			player.Send("StartScene", "startListener");
+			player.Wait(300);
+			Assert.Contains("途中のクエストがあります。", Window());
+			player.Send("SGWindow", "OnNg");
+			Assert.True(player.Until("HomeScene"));
+			player.Wait(60);
+			Assert.DoesNotContain("Strength \"20/20\"", player.Dump("FrameScene/Strength"));
+
+			Shop();
+			Row(2, "ShopHealScene");
+			Assert.Contains("プレミアムを使ってスタミナを全回復しますか?", Window());
+			Ok();
+			Assert.True(player.Until("ShopScene"));
+			Assert.Contains("Strength \"20/20\"", player.Dump("FrameScene/Strength"));
+			Assert.Contains("Premium \"90\"", player.Dump("FrameScene/Premium"));
+
+			Login();
+			Assert.Equal(90, (int)DataManager.Instance.currency["premium"]);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void BagAndDecksExpandUpToTheirMaximum()
+		{
+			Register();
+			server.SetMaster("unit_bag_limit_max", 35);
+			Login();
+			CloseInfo();
+			Shop();
+			Row(3, "ShopUnitBagLimitScene");
+			Assert.Contains("所持枠 30 → 35", Window());
+			Ok();
+			Assert.Contains("ユニット所持枠を拡張しました。", Window());
+			Ok();
+			Assert.True(player.Until("ShopScene"));
+			player.Wait(30);
+			Row(3, "ShopUnitBagLimitScene");
+			Assert.Contains("これ以上拡張できません。", Window());
+			Ok();
+			Assert.True(player.Until("ShopScene"));
+			player.Wait(30);
+
+			for (int decks = 3; decks < 5; decks++)
+			{
+				Row(4, "ShopUnitDeckLimitScene");
+				Assert.Contains("デッキ数 " + decks + " → " + (decks + 1), Window());
+				Ok();
+				Assert.Contains("デッキ数を拡張しました。", Window());
+				Ok();
+				Assert.True(player.Until("ShopScene"));
+				player.Wait(30);
+			}
+			Row(4, "ShopUnitDeckLimitScene");
+			Assert.Contains("これ以上拡張できません。", Window());
+			Ok();
+			Assert.True(player.Until("ShopScene"));
+			Assert.Contains("Premium \"70\"", player.Dump("FrameScene/Premium"));
+
+			Login();
+			Assert.Equal(35, DataManager.Instance.unit_bag_limit);
+			Assert.Equal(5, DataManager.Instance.unit_deck_limit);
+			Assert.Equal(5, DataManager.Instance.unit_deck.Count);
+			Assert.Equal(70, (int)DataManager.Instance.currency["premium"]);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 	}
