@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -201,6 +202,129 @@ namespace Game.Tests
 			Assert.Equal(5, DataManager.Instance.unit_deck_limit);
 			Assert.Equal(5, DataManager.Instance.unit_deck.Count);
 			Assert.Equal(70, (int)DataManager.Instance.currency["premium"]);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void ExchangeSpendsPremiumUntilItRunsShort()
+		{
+			AtHome();
+			Shop();
+			Row(1, "ShopExchangeScene");
+			Assert.Contains("sub \"30プレミアム\"", player.Dump("ShopExchangeScene"));
+			for (int premium = 100; premium > 10; premium -= 30)
+			{
+				player.Send("FrameScene/ShopExchangeScene/provider/Item2", "click");
+				Assert.Contains("金のメダルと交換しますか?\n所持プレミアム " + premium + " → " + (premium - 30), Window());
+				Ok();
+				Assert.Contains("購入が完了しました。", Window());
+				Ok();
+			}
+			player.Send("FrameScene/ShopExchangeScene/provider/Item1", "click");
+			Ok();
+			Ok();
+			Assert.Contains("Premium \"0\"", player.Dump("FrameScene/Premium"));
+
+			// Too little premium: the exchange's window and the shop pages' window both lead to the shop.
+			player.Send("FrameScene/ShopExchangeScene/provider/Item2", "click");
+			Assert.Contains("所持プレミアムが不足しています。", Window());
+			Ok();
+			Assert.True(player.Until("ShopScene"));
+			player.Wait(30);
+			Row(2, "ShopHealScene");
+			Assert.Contains("所持プレミアムが不足しています。", Window());
+			Ok();
+			Assert.True(player.Until("ShopScene"));
+
+			Login();
+			Assert.Equal(0, (int)DataManager.Instance.currency["premium"]);
+			Assert.Equal(2000, (int)DataManager.Instance.currency["friendpoint"]);
+			Assert.Equal(4, (int)((IDictionary)DataManager.Instance.item_evolve["id003101"])["cnt"]);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void CoinShopBuysUntilCoinsRunShortThenRefreshes()
+		{
+			AtHome();
+			Shop();
+			Row(5, "ShopCoinScene");
+			int coin = 3000;
+			bool shortOfCoins = false;
+			Regex row = new Regex("Item(\\d+)\n +title \"[^\"]*\"\n +sub \"(\\d+)コイン\"\n +rest \"残り([1-9]\\d*)個\"");
+			for (int n = 0; n < 12 && !shortOfCoins; n++)
+			{
+				Match m = row.Match(player.Dump("ShopCoinScene"));
+				Assert.True(m.Success);
+				int price = int.Parse(m.Groups[2].Value);
+				player.Send("FrameScene/ShopCoinScene/provider/Item" + m.Groups[1].Value, "click");
+				string window = Window();
+				Assert.Contains("所持コイン " + coin + " → " + (coin - price), window);
+				shortOfCoins = price > coin;
+				if (shortOfCoins)
+				{
+					Assert.Contains("所持コインが不足しています。", window);
+					Ok();
+				}
+				else
+				{
+					Ok();
+					Assert.Contains("購入が完了しました。", Window());
+					Ok();
+					coin -= price;
+				}
+			}
+			Assert.True(shortOfCoins);
+			Assert.Contains("Coin \"" + coin + "\"", player.Dump("FrameScene/Coin"));
+
+			// A new lineup for premium, every row in stock again.
+			player.Send("ShopCoinScene", "OnRefresh");
+			Assert.Contains("5プレミアムでラインナップを更新しますか？", Window());
+			Ok();
+			Assert.Equal(4, row.Matches(player.Dump("ShopCoinScene")).Count);
+			Assert.Contains("Premium \"95\"", player.Dump("FrameScene/Premium"));
+
+			Login();
+			Assert.Equal(coin, (int)DataManager.Instance.currency["coin"]);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void EventTicketsTradeForAUnitWhileEnoughAreHeld()
+		{
+			Register();
+			server.SendPresent("test", 3, "000013", 6);
+			Login();
+			CloseInfo();
+			player.Send("HomeScene", "OnMail");
+			Assert.True(player.Until("MailScene"));
+			player.Wait(30);
+			player.Send("MailScene", "ReceiveAll");
+			Ok();
+			Ok();
+			int bag = DataManager.Instance.unit_bag.Count;
+			player.Send("SceneManager", "shopListener");
+			Assert.True(player.Until("ShopScene"));
+			player.Wait(30);
+			Assert.Contains("Label \"イベント交換所\"", player.Dump("ShopScene"));
+			Row(6, "ShopEventScene");
+
+			player.Send("FrameScene/ShopEventScene/provider/Item0", "click");
+			string window = Window();
+			Assert.Contains("Name \"森 晴斗\"", window);
+			Assert.Contains("BtnOkLabel \"交換する\"", window);
+			Ok();
+			Ok();
+			player.Wait(30);
+
+			// One ticket left, five needed.
+			player.Send("FrameScene/ShopEventScene/provider/Item0", "click");
+			Assert.Contains("交換に必要なアイテムが足りません。", Window());
+			Ok();
+
+			Login();
+			Assert.Equal(1, (int)((IDictionary)DataManager.Instance.item_event["id000013"])["cnt"]);
+			Assert.Equal(bag + 1, DataManager.Instance.unit_bag.Count);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 	}
