@@ -141,7 +141,13 @@ namespace Game.Tests
 			player.Send("SceneManager", "gachaListener");
 			Assert.True(player.Until("GachaScene"));
 			player.Wait(30);
-			for (int i = 0; i < 5; i++)
+			// A unit not seen before opens its detail page.
+			player.Send("GachaScene", "OnFree");
+			player.Send("SGWindow", "OnNg");
+			Pull();
+			Assert.True(player.Until("UnitDetailScene"));
+			Reveal("GachaScene");
+			for (int i = 0; i < 4; i++)
 			{
 				player.Send("GachaScene", "OnFree");
 				player.Send("SGWindow", "OnNg");
@@ -199,6 +205,10 @@ namespace Game.Tests
 			player.Send("SGWindow", "OnOk");
 			Pull();
 			Reveal("GachaConfirmScene");
+			player.Send("GachaConfirmScene", "OnBtn");
+			Assert.Contains("チケットが足りません", player.Dump("FrameScene/Root/sgwindow"));
+			player.Send("SGWindow", "OnOk");
+			player.Wait(30);
 
 			// Premium: too little for ten offers the shop; one is drawn.
 			player.Send("SceneManager", "backScene");
