@@ -80,14 +80,9 @@ namespace UnityEngine
 			Component c = CreateComponent(type);
 			if (placeholder)
 			{
-				// The content filled in was in the scene before this script, so it starts first.
-				int at = Engine.behaviours.Count;
 				Placeholders.Fill(c);
-				if (c is MonoBehaviour owner && at < Engine.behaviours.Count)
-				{
-					Engine.behaviours.Remove(owner);
-					Engine.behaviours.Add(owner);
-				}
+				// The content its fields reference was in the scene before it, and starts first.
+				if (c is MonoBehaviour filled) { Engine.behaviours.Remove(filled); Engine.behaviours.Add(filled); }
 			}
 			if (c is MonoBehaviour m && live) Engine.Awake(m);
 			return c;
