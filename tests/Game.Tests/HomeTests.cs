@@ -60,9 +60,10 @@ namespace Game.Tests
 			foreach (string[] b in new[] {
 				new[] { "HomeScene", "OnTounament", "QuestScene" }, new[] { "HomeScene", "OnLeague", "LeagueScene" },
 				new[] { "HomeScene", "OnMail", "MailScene" }, new[] { "HomeScene", "OnMission", "MissionScene" },
-				new[] { "HomeScene", "OnExtra", "ExtraScene" }, new[] { "SceneManager", "gachaListener", "GachaScene" },
-				new[] { "SceneManager", "questListener", "QuestScene" }, new[] { "SceneManager", "unitListener", "UnitScene" },
-				new[] { "SceneManager", "extraListener", "ExtraScene" } })
+				new[] { "HomeScene", "OnShop", "ShopScene" }, new[] { "HomeScene", "OnExtra", "ExtraScene" },
+				new[] { "SceneManager", "gachaListener", "GachaScene" }, new[] { "SceneManager", "questListener", "QuestScene" },
+				new[] { "SceneManager", "unitListener", "UnitScene" }, new[] { "SceneManager", "shopListener", "ShopScene" },
+				new[] { "SceneManager", "extraListener", "ExtraScene" }, new[] { "SceneManager", "friendListener", "FriendScene" } })
 			{
 				player.Send(b[0], b[1]);
 				Assert.True(player.Until(b[2], 600), b[1]);
