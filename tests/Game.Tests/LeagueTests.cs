@@ -219,5 +219,22 @@ namespace Game.Tests
 			Assert.True(player.Until("LeagueUserScene"));
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
+
+		[Fact]
+		public void ALeagueThatCannotLoadGoesBack()
+		{
+			Home();
+			player.Wait(300);
+			player.Send("SGWindow", "OnOk");
+			server.Stop();
+			player.Send("HomeScene", "OnLeague");
+			Assert.True(player.Until("LeagueScene"));
+			player.Wait(10);
+			Assert.Contains("title_label \"エラー\"", player.Dump("FrameScene/Root"));
+			Assert.DoesNotContain("entry_btn", player.Dump("LeagueScene"));
+			player.Send("SGWindow", "OnOk");
+			Assert.True(player.Until("HomeScene"));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
 	}
 }
