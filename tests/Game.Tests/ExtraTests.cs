@@ -145,6 +145,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void InReviewTheCommunitySiteAndTwitterRowsAreHidden()
+		{
+			server.SetMaster("in_review", true);
+			HomeQuiet();
+			player.Send("SceneManager", "extraListener");
+			Assert.True(player.Until("ExtraScene"));
+			player.Wait(30);
+			string extra = player.Dump("ExtraScene");
+			Assert.Contains("Item3\n      Label \"サポート\"", extra);
+			foreach (string hidden in new[] { "Item4", "コミュニティ", "公式サイト", "公式Twitter" })
+			{
+				Assert.DoesNotContain(hidden, extra);
+			}
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
 		public void SupportMailsCarryThePlayerAndTheDevice()
 		{
 			HomeQuiet();

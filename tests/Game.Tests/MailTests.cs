@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -174,6 +175,43 @@ namespace Game.Tests
 			player.Send("MissionDetailScene", "OnSelect");
 			player.Wait(30);
 			Assert.Contains("Premium \"105\"", player.Dump("FrameScene"));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void AnUnclearedMissionOpensItsServerPathOrWebAddress()
+		{
+			AtHome();
+			player.Send("HomeScene", "OnMission");
+			Assert.True(player.Until("MissionScene", 600));
+			player.Wait(30);
+			// The Debug output, where the opened addresses are logged.
+			TextWriter error = Console.Error;
+			StringWriter log = new StringWriter();
+			Console.SetError(log);
+			try
+			{
+				foreach (string[] m in new[] { new[] { "イベントを見よう", "イベントへ" }, new[] { "公式サイトを見よう", "サイトへ" } })
+				{
+					TapRow("FrameScene/MissionScene/provider", m[0]);
+					Assert.True(player.Until("MissionDetailScene", 600));
+					player.Wait(30);
+					Assert.Contains("Btn\n      Label \"" + m[1] + "\"", player.Dump("MissionDetailScene"));
+					player.Send("MissionDetailScene", "OnSelect");
+					player.Wait(30);
+					Assert.Equal("MissionDetailScene", Example.Player.CurrentScene());
+					player.Send("SceneManager", "backScene");
+					Assert.True(player.Until("MissionScene", 600));
+					player.Wait(30);
+				}
+			}
+			finally
+			{
+				Console.SetError(error);
+			}
+			string sk = (string)SingletonMonoBehaviour<DataManager>.Instance.getMemory("sk");
+			Assert.Contains("OpenURL https://app.bc2.example//webview/event?sk=" + sk + "&form_key=", log.ToString());
+			Assert.Contains("OpenURL https://portal.example/news\n", log.ToString());
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
