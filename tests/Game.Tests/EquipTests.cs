@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -34,18 +35,32 @@ namespace Game.Tests
 			player.Wait(30);
 		}
 
-		// The starting unit 小林 陸 (right fielder, no equipment) in the unit list, then its detail.
-		void UnitDetail()
+		// The starting unit 小林 陸 (right fielder, no equipment) or another in the unit list, then its detail.
+		void UnitDetail(string name = "小林 陸")
 		{
 			Menu("Item5", "UnitListScene");
 			foreach (TileListItem item in Player.Find("FrameScene/UnitListScene/provider").GetComponentsInChildren<TileListItem>(false))
 			{
-				if (item.data != null && item.data.data != null && item.data.data["name"].ToString() == "小林 陸")
+				if (item.data != null && item.data.data != null && item.data.data["name"].ToString() == name)
 				{
 					player.Send("FrameScene/UnitListScene/provider/" + item.name, "click");
 				}
 			}
 			player.Wait(60);
+		}
+
+		// The names of the items that the unit's equipment picker lists.
+		static string Offered()
+		{
+			List<string> names = new List<string>();
+			foreach (ItemEquipListItem item in Player.Find("FrameScene/UnitDetailScene/equip/provider").GetComponentsInChildren<ItemEquipListItem>(false))
+			{
+				if (item.data != null)
+				{
+					names.Add(item.data.master["name"].ToString());
+				}
+			}
+			return string.Join(",", names);
 		}
 
 		// A tap on the equipment window's upgrade button, then the upgrade's animations.
@@ -175,6 +190,40 @@ namespace Game.Tests
 			Assert.Contains("Name \"木製バット+9\"", window);
 			Assert.Contains("  BtnOk\n", window);
 			Assert.Equal(coin, player.Dump("FrameScene/Coin"));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void AnItemForAnotherPositionIsNotOffered()
+		{
+			// The operator's present of a pitcher's rosin (エースのロジン), received in the mail.
+			Register();
+			server.SendPresent("test", 4, "210011", 1);
+			AtHome(false);
+			player.Send("HomeScene", "OnMail");
+			Assert.True(player.Until("MailScene"));
+			player.Wait(30);
+			player.Send("MailScene", "ReceiveAll");
+			player.Send("SGWindow", "OnOk");
+			player.Wait(30);
+			player.Send("SGWindow", "OnOk");
+			player.Wait(30);
+
+			// The right fielder's picker offers the bat but not the rosin.
+			UnitDetail();
+			player.Send("FrameScene/UnitDetailScene/btn_change", "OnClick");
+			player.Wait(30);
+			Assert.Equal("木製バット", Offered());
+
+			// The pitcher's offers both.
+			// Back closes the picker, then the detail.
+			player.Send("UnitDetailScene", "OnBack");
+			player.Send("UnitDetailScene", "OnBack");
+			player.Wait(30);
+			UnitDetail("本田 剛");
+			player.Send("FrameScene/UnitDetailScene/btn_change", "OnClick");
+			player.Wait(30);
+			Assert.Equal("木製バット,エースのロジン", Offered());
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 	}
