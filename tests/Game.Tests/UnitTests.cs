@@ -175,5 +175,39 @@ namespace Game.Tests
 			Assert.Contains("Label \"広角打法Lv:1\n打球が広く飛ぶ\"", player.Dump("FrameScene/UnitDetailScene/Sv/Support/Support1"));
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
+
+		[Fact]
+		public void AnEleventhPickToSellIsIgnored()
+		{
+			// Ten more right fielders, the operator's present received in the mail.
+			Register();
+			server.SendPresent("test", 1, "000009", 10);
+			AtHome(false);
+			player.Send("HomeScene", "OnMail");
+			Assert.True(player.Until("MailScene"));
+			player.Wait(30);
+			player.Send("MailScene", "ReceiveAll");
+			player.Send("SGWindow", "OnOk");
+			player.Wait(30);
+			player.Send("SGWindow", "OnOk");
+			player.Wait(30);
+
+			// Every tile tapped in turn: the nine deck members take no pick, the twelve others are picked
+			// up to ten.
+			Menu("Item6", "UnitSellScene");
+			foreach (TileListItem item in Player.Find("FrameScene/UnitSellScene/provider").GetComponentsInChildren<TileListItem>(false))
+			{
+				if (item.data != null)
+				{
+					player.Send("FrameScene/UnitSellScene/provider/" + item.name, "click");
+					player.Wait(10);
+				}
+			}
+			Assert.Contains("Result \"10\n21/30\n", player.Dump("FrameScene/UnitSellScene/Result"));
+			Assert.Contains("Number\n    Label \"10\"", player.Dump("FrameScene/UnitSellScene/provider/Item18"));
+			Assert.DoesNotContain("Number", player.Dump("FrameScene/UnitSellScene/provider/Item19"));
+			Assert.DoesNotContain("Number", player.Dump("FrameScene/UnitSellScene/provider/Item20"));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
 	}
 }
