@@ -209,5 +209,63 @@ namespace Game.Tests
 			Assert.Equal(9, Example.Player.Find(list).GetComponentsInChildren<TileListItem>(true).Length);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
+
+		// The operator's presents received in the mail, from home.
+		void ReceivePresents()
+		{
+			player.Send("HomeScene", "OnMail");
+			Assert.True(player.Until("MailScene"));
+			player.Wait(30);
+			player.Send("MailScene", "ReceiveAll");
+			player.Send("SGWindow", "OnOk");
+			player.Wait(30);
+			player.Send("SGWindow", "OnOk");
+			player.Wait(30);
+		}
+
+		// The footer's quest button leads to the full-bag screen, whose button then opens the scene.
+		void LimitOver(string button, string scene)
+		{
+			player.Send("SceneManager", "questListener");
+			Assert.True(player.Until("UnitLimitOverScene"));
+			Assert.Contains("title \"限界突破\"", player.Dump("FrameScene/title"));
+			player.Send("UnitLimitOverScene", button);
+			Assert.True(player.Until(scene));
+			player.Wait(30);
+		}
+
+		[Fact]
+		public void AFullBagOffersTheBagShopTrainingSellingAndEquipment()
+		{
+			// Twenty more units, 31 for 30 places.
+			Register();
+			server.SendPresent("test", 1, "000009", 20);
+			Login();
+			player.Wait(300);
+			player.Send("SGWindow", "OnOk");
+			ReceivePresents();
+
+			LimitOver("OnBtn2", "UnitCompositeScene");
+			LimitOver("OnBtn3", "UnitSellScene");
+			Assert.Contains("Result \"0\n31/30\n0\"", player.Dump("FrameScene/UnitSellScene/Result"));
+			// Five more places bought: the quests open.
+			LimitOver("OnBtn1", "ShopUnitBagLimitScene");
+			Assert.Contains("所持枠 30 → 35", player.Dump("SGWindow"));
+			player.Send("SGWindow", "OnOk");
+			player.Wait(30);
+			player.Send("SGWindow", "OnOk");
+			player.Wait(30);
+			Assert.Contains("Premium \"140\"", player.Dump("FrameScene"));
+			player.Send("SceneManager", "questListener");
+			Assert.True(player.Until("QuestScene"));
+
+			// Fifty more equipment items, 51 for 50 places: the equipment bag.
+			player.Send("SceneManager", "firstListener");
+			Assert.True(player.Until("HomeScene"));
+			server.SendPresent("test", 4, "110011", 50);
+			ReceivePresents();
+			LimitOver("OnEquip", "ItemEquipScene");
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
 	}
 }
