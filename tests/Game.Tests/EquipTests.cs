@@ -215,8 +215,7 @@ namespace Game.Tests
 			player.Wait(30);
 			Assert.Equal("木製バット", Offered());
 
-			// The pitcher's offers both.
-			// Back closes the picker, then the detail.
+			// Back closes the picker, then the detail; the pitcher's picker offers both.
 			player.Send("UnitDetailScene", "OnBack");
 			player.Send("UnitDetailScene", "OnBack");
 			player.Wait(30);
