@@ -5,14 +5,6 @@ namespace Game.Tests
 {
 	public class BattleTests : GameTest
 	{
-		// At home, the login stamp gone by itself and the notice closed.
-		void AtHome()
-		{
-			player.Wait(400);
-			player.Send("SGWindow", "OnOk");
-			player.Wait(10);
-		}
-
 		// The battle menu (no caller in src: a link opens it), then its event row.
 		void BattleEvent()
 		{
@@ -54,7 +46,7 @@ namespace Game.Tests
 		public void AFriendBattleIsPlayedOnceAndScored()
 		{
 			Home();
-			AtHome();
+			CloseInfo();
 			player.Send("SceneManager", "friendListener");
 			Assert.True(player.Until("FriendScene"));
 			player.Wait(60);
@@ -78,7 +70,7 @@ namespace Game.Tests
 		public void AnEventBattleGivesPointsForTheRanking()
 		{
 			Home();
-			AtHome();
+			CloseInfo();
 			BattleEvent();
 			Assert.Contains("label \"5/5\"", player.Dump("BattleEventScene/strength"));
 			player.Send("BattleEventScene", "OnHeal");
@@ -109,7 +101,7 @@ namespace Game.Tests
 		public void NoEventStrengthStopsTheBattleUntilHealed()
 		{
 			Home();
-			AtHome();
+			CloseInfo();
 			BattleEvent();
 			for (int i = 0; i < 5; i++)
 			{

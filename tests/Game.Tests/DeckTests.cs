@@ -53,20 +53,6 @@ namespace Game.Tests
 			Assert.True(player.Until("UnitDeckScene"));
 		}
 
-		// Runs the steps with the game's log captured; returns the log.
-		static string Logged(Action steps)
-		{
-			TextWriter err = Console.Error;
-			StringWriter log = new StringWriter();
-			Console.SetError(log);
-			try {
-				steps();
-			} finally {
-				Console.SetError(err);
-			}
-			return log.ToString();
-		}
-
 		[Fact]
 		public void DeckEditIsPostedOnceOnLeavingAndShownAtTheNextLogin()
 		{
@@ -208,19 +194,6 @@ namespace Game.Tests
 			player.Wait(10);
 			Assert.Equal(9, Example.Player.Find(list).GetComponentsInChildren<TileListItem>(true).Length);
 			Assert.Equal(0, Engine.ExceptionCount);
-		}
-
-		// The operator's presents received in the mail, from home.
-		void ReceivePresents()
-		{
-			player.Send("HomeScene", "OnMail");
-			Assert.True(player.Until("MailScene"));
-			player.Wait(30);
-			player.Send("MailScene", "ReceiveAll");
-			player.Send("SGWindow", "OnOk");
-			player.Wait(30);
-			player.Send("SGWindow", "OnOk");
-			player.Wait(30);
 		}
 
 		// The footer's quest button leads to the full-bag screen, whose button then opens the scene.

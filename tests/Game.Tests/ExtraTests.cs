@@ -8,14 +8,6 @@ namespace Game.Tests
 {
 	public class ExtraTests : GameTest
 	{
-		// Home once its login stamp and notice have shown and been closed.
-		void HomeQuiet()
-		{
-			Home();
-			player.Wait(300);
-			player.Send("SGWindow", "OnOk");
-		}
-
 		// A row of the Extra menu.
 		void Extra(int row, string scene)
 		{
@@ -24,23 +16,6 @@ namespace Game.Tests
 			player.Wait(30);
 			player.Send("ExtraScene/provider/Item" + row, "click");
 			Assert.True(player.Until(scene));
-		}
-
-		// The Debug output (the mail composer, web views and links log their addresses there) of some steps.
-		static string Log(Action steps)
-		{
-			TextWriter error = Console.Error;
-			StringWriter log = new StringWriter();
-			Console.SetError(log);
-			try
-			{
-				steps();
-			}
-			finally
-			{
-				Console.SetError(error);
-			}
-			return log.ToString();
 		}
 
 		// Option, the name change, a name typed and OK pressed: the window it shows.
@@ -58,7 +33,7 @@ namespace Game.Tests
 		[Fact]
 		public void ANewNameShowsInTheHeaderAndStays()
 		{
-			HomeQuiet();
+			AtHome();
 			Assert.Contains("body_label \"「たろう」でよろしいですか?\"", ChangeName(" たろう "));
 			player.Send("SGWindow", "OnOk");
 			Assert.True(player.Until("OptionScene"));
@@ -71,7 +46,7 @@ namespace Game.Tests
 		[Fact]
 		public void ANameWithBracketsBracesOrALineBreakIsRefused()
 		{
-			HomeQuiet();
+			AtHome();
 			Assert.Contains("body_label \"使用できない文字が含まれています。\"", ChangeName("[たろう]"));
 			foreach (string name in new[] { "{たろう}", "た\nろう" })
 			{
@@ -91,7 +66,7 @@ namespace Game.Tests
 		[Fact]
 		public void HelpListsTheQuestionsOfEitherListAndShowsAnAnswer()
 		{
-			HomeQuiet();
+			AtHome();
 			Extra(2, "HelpScene");
 			player.Wait(10);
 			string help = player.Dump("HelpScene");
@@ -116,9 +91,9 @@ namespace Game.Tests
 		[Fact]
 		public void TheExtraAndOptionRowsOpenTheirPagesAndLinks()
 		{
-			HomeQuiet();
+			AtHome();
 			Extra(0, "ExtraScene");
-			string log = Log(() =>
+			string log = Logged(() =>
 			{
 				player.Wait(30);
 				player.Send("SGWindow", "OnOk");
@@ -148,7 +123,7 @@ namespace Game.Tests
 		public void InReviewTheCommunitySiteAndTwitterRowsAreHidden()
 		{
 			server.SetMaster("in_review", true);
-			HomeQuiet();
+			AtHome();
 			player.Send("SceneManager", "extraListener");
 			Assert.True(player.Until("ExtraScene"));
 			player.Wait(30);
@@ -164,9 +139,9 @@ namespace Game.Tests
 		[Fact]
 		public void SupportMailsCarryThePlayerAndTheDevice()
 		{
-			HomeQuiet();
+			AtHome();
 			Extra(3, "SupportScene");
-			string log = Log(() =>
+			string log = Logged(() =>
 			{
 				player.Send("SupportScene", "Demand");
 				player.Send("SupportScene", "Defect");
@@ -184,7 +159,7 @@ namespace Game.Tests
 		[Fact]
 		public void HelpThatCannotLoadGoesBack()
 		{
-			HomeQuiet();
+			AtHome();
 			Extra(3, "SupportScene");
 			server.Stop();
 			player.Send("SupportScene", "Help");
@@ -230,7 +205,7 @@ namespace Game.Tests
 		[Fact]
 		public void AnAssetUpdateDownloadsBeforeTheNextScene()
 		{
-			HomeQuiet();
+			AtHome();
 			server.BundleVersion += 1;
 			ChangeName("たろう");
 			player.Send("SGWindow", "OnOk");

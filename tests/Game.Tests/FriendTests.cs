@@ -22,14 +22,6 @@ namespace Game.Tests
 			Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefsFile);
 		}
 
-		// At home, the login stamp gone by itself and the notice closed.
-		void AtHome()
-		{
-			player.Wait(400);
-			player.Send("SGWindow", "OnOk");
-			player.Wait(10);
-		}
-
 		void Friends()
 		{
 			player.Send("SceneManager", "friendListener");
@@ -66,7 +58,7 @@ namespace Game.Tests
 		public void ARequestSentByIdIsAcceptedByTheOtherPlayer()
 		{
 			Home();
-			AtHome();
+			CloseInfo();
 			Friends();
 			string first = MyId();
 			player.Send("FriendSearchScene", "CopyUID");
@@ -74,7 +66,7 @@ namespace Game.Tests
 
 			On(second);
 			Home();
-			AtHome();
+			CloseInfo();
 			Friends();
 			Menu(0, "FriendSearchScene");
 			player.Send("FriendSearchScene", "OnSearch");
@@ -103,7 +95,7 @@ namespace Game.Tests
 			// The first player accepts the second and denies the computer player, who asks to be confirmed again.
 			On(prefs);
 			Login();
-			AtHome();
+			CloseInfo();
 			Friends();
 			Menu(3, "FriendFromListScene");
 			string from = player.Dump("FriendFromListScene/provider");
@@ -136,7 +128,7 @@ namespace Game.Tests
 			// The second player now has the first as a friend, and no request pending.
 			On(second);
 			Login();
-			AtHome();
+			CloseInfo();
 			Friends();
 			Menu(1, "FriendListScene");
 			string list = player.Dump("FriendListScene/provider");
@@ -151,7 +143,7 @@ namespace Game.Tests
 			Register();
 			On(second);
 			Home();
-			AtHome();
+			CloseInfo();
 			Friends();
 			Menu(0, "FriendSearchScene");
 			player.Send("FriendSearchScene", "OnRecommend");
@@ -208,7 +200,7 @@ namespace Game.Tests
 			// The first player sees no request from the second.
 			On(prefs);
 			Login();
-			AtHome();
+			CloseInfo();
 			Friends();
 			Menu(3, "FriendFromListScene");
 			Assert.DoesNotContain("ルーキー", player.Dump("FriendFromListScene/provider"));
@@ -219,13 +211,13 @@ namespace Game.Tests
 		public void AnInviterIdIsEnteredOnce()
 		{
 			Home();
-			AtHome();
+			CloseInfo();
 			Friends();
 			string first = MyId();
 
 			On(second);
 			Home();
-			AtHome();
+			CloseInfo();
 			Assert.Contains("Label \"2\"", player.Dump("HomeScene/mail_btn"));
 			player.Send("SceneManager", "extraListener");
 			Assert.True(player.Until("ExtraScene"));
@@ -262,7 +254,7 @@ namespace Game.Tests
 			// The inviter got a present too.
 			On(prefs);
 			Login();
-			AtHome();
+			CloseInfo();
 			Assert.Contains("Label \"3\"", player.Dump("HomeScene/mail_btn"));
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
@@ -271,7 +263,7 @@ namespace Game.Tests
 		public void NoRequestSentGivesTheNoListWindowAndGoesBack()
 		{
 			Home();
-			AtHome();
+			CloseInfo();
 			Friends();
 			Menu(4, "FriendApplyListScene");
 			Assert.Contains("申請中一覧はありません。", player.Dump("SGWindow"));

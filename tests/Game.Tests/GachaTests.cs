@@ -12,27 +12,7 @@ namespace Game.Tests
 			server.SendPresent("test", itemType, "000000", count);
 			Login();
 			CloseInfo();
-			player.Send("HomeScene", "OnMail");
-			Assert.True(player.Until("MailScene"));
-			player.Wait(30);
-			player.Send("MailScene", "ReceiveAll");
-			player.Send("SGWindow", "OnOk");
-			player.Wait(30);
-			player.Send("SGWindow", "OnOk");
-			player.Wait(30);
-		}
-
-		// The day's info (a web view window) that the first visit home shows after the login stamp, closed.
-		private void CloseInfo()
-		{
-			for (int i = 0; i < 20 && !player.Dump("FrameScene/Root").Contains("SGWebView"); i++)
-			{
-				player.Wait(30);
-			}
-			Assert.Contains("SGWebView", player.Dump("FrameScene/Root"));
-			player.Wait(30);
-			player.Send("SGWindow", "OnOk");
-			player.Wait(30);
+			ReceivePresents();
 		}
 
 		// The pull that starts the draw animation.

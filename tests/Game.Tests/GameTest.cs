@@ -63,6 +63,61 @@ namespace Game.Tests
 			Login();
 		}
 
+		// The day's info window, which the first visit home shows after the login stamp, closed.
+		protected void CloseInfo()
+		{
+			for (int i = 0; i < 20 && !player.Dump("FrameScene/Root").Contains("SGWebView"); i++)
+			{
+				player.Wait(30);
+			}
+			Assert.Contains("SGWebView", player.Dump("FrameScene/Root"));
+			player.Wait(30);
+			player.Send("SGWindow", "OnOk");
+			player.Wait(30);
+		}
+
+		// At home, a new player or one logging in again, with the info window closed.
+		protected void AtHome(bool register = true)
+		{
+			if (register)
+			{
+				Register();
+			}
+			Login();
+			CloseInfo();
+		}
+
+		// Everything in the mail received, from home.
+		protected void ReceivePresents()
+		{
+			player.Send("HomeScene", "OnMail");
+			Assert.True(player.Until("MailScene"));
+			player.Wait(30);
+			player.Send("MailScene", "ReceiveAll");
+			player.Send("SGWindow", "OnOk");
+			player.Wait(30);
+			player.Send("SGWindow", "OnOk");
+			player.Wait(30);
+		}
+
+		// Runs the steps with the game's log captured (the mail composer, web views and links log
+		// their addresses there); returns the log.
+		protected static string Logged(Action steps)
+		{
+			TextWriter error = Console.Error;
+			StringWriter log = new StringWriter();
+			Console.SetError(log);
+			try
+			{
+				steps();
+			}
+			finally
+			{
+				Console.SetError(error);
+			}
+			return log.ToString();
+		}
+
 		public void Dispose()
 		{
 			server.Stop();

@@ -6,15 +6,6 @@ namespace Game.Tests
 {
 	public class HomeTests : GameTest
 	{
-		// At home after the first visit's login stamp and info window.
-		void AtHome()
-		{
-			Home();
-			player.Wait(300);
-			player.Send("SGWindow", "OnOk");
-			player.Wait(30);
-		}
-
 		// The jackpot's tap as the home scene binds it (its onClick runs HomeScene.OnJackpot).
 		void TapJackpot()
 		{

@@ -7,15 +7,6 @@ namespace Game.Tests
 {
 	public class MailTests : GameTest
 	{
-		// At home after the first visit's login stamp and info window.
-		void AtHome()
-		{
-			Home();
-			player.Wait(300);
-			player.Send("SGWindow", "OnOk");
-			player.Wait(30);
-		}
-
 		// A tap on the list row that shows this title.
 		void TapRow(string list, string title)
 		{

@@ -7,25 +7,6 @@ namespace Game.Tests
 {
 	public class ShopTests : GameTest
 	{
-		// At home, the day's info (a web view window, after the login stamp) closed.
-		private void AtHome()
-		{
-			Home();
-			CloseInfo();
-		}
-
-		private void CloseInfo()
-		{
-			for (int i = 0; i < 20 && !Window().Contains("SGWebView"); i++)
-			{
-				player.Wait(30);
-			}
-			Assert.Contains("SGWebView", Window());
-			player.Wait(30);
-			Ok();
-			Assert.DoesNotContain("sgwindow\n    ", Window());
-		}
-
 		private void Shop()
 		{
 			player.Send("HomeScene", "OnShop");

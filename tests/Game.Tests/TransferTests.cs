@@ -21,23 +21,6 @@ namespace Game.Tests
 			Assert.True(player.Until("OptionScene"));
 		}
 
-		// The Debug output (the mail composer and links log their addresses there) of some steps.
-		static string Log(Action steps)
-		{
-			TextWriter error = Console.Error;
-			StringWriter log = new StringWriter();
-			Console.SetError(log);
-			try
-			{
-				steps();
-			}
-			finally
-			{
-				Console.SetError(error);
-			}
-			return log.ToString();
-		}
-
 		[Fact]
 		public void ACodeTakesTheAccountOverToAnEmptyDevice()
 		{
@@ -57,7 +40,7 @@ namespace Game.Tests
 			Match shown = Regex.Match(player.Dump("TransferCompleteScene"), "Value \"(\\w+)\npass1234\n\"");
 			Assert.True(shown.Success);
 			string code = shown.Groups[1].Value;
-			string mail = Log(() => player.Send("TransferCompleteScene", "OnNext"));
+			string mail = Logged(() => player.Send("TransferCompleteScene", "OnNext"));
 			Assert.Contains("OpenURL mailto:?subject=", mail);
 			Assert.Contains(Uri.EscapeDataString(code), mail);
 			Assert.Equal(0, Engine.ExceptionCount);

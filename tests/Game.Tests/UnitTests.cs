@@ -6,21 +6,6 @@ namespace Game.Tests
 {
 	public class UnitTests : GameTest
 	{
-		// At home with the info window (shown after the login stamp) closed.
-		void AtHome(bool register = true)
-		{
-			if (register)
-			{
-				Home();
-			}
-			else
-			{
-				Login();
-			}
-			player.Wait(300);
-			player.Send("SGWindow", "OnOk");
-		}
-
 		// The footer's unit button, then a row of the unit menu.
 		void Menu(string row, string scene)
 		{
