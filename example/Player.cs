@@ -78,6 +78,13 @@ namespace Example
 			Engine.Step();
 		}
 
+		// A tap on the screen itself, where no button is: the game sees the press in the next frame.
+		public void Tap()
+		{
+			Engine.Touch();
+			Engine.Step();
+		}
+
 		public void Input(string name, string text)
 		{
 			UIInput input = Find(name).GetComponent<UIInput>();

@@ -31,6 +31,9 @@ namespace Example
 					case "send":
 						player.Send(w[1], w[2], w.Length > 3 ? w[3] : null);
 						break;
+					case "tap":
+						player.Tap();
+						break;
 					case "input":
 						player.Input(w[1], line.Trim().Split(' ', 3)[2]);
 						break;

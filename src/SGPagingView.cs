@@ -18,8 +18,9 @@ public class SGPagingView : MonoBehaviour
 	private int page;
 
 	/// <summary>
-	/// Lays the pages out from x=0 one root width apart, shows startPage and keeps cb (which may
-	/// be null) to report each later page change.
+	/// Lays the pages out from x=0 one root width apart, shows startPage and reports it to cb
+	/// (which may be null), kept to report each later page change too: the deck scenes take their
+	/// current deck and its name from this call.
 	/// </summary>
 	public void InitPaging(OnFinish cb, int startPage)
 	{
@@ -30,6 +31,10 @@ public class SGPagingView : MonoBehaviour
 			page_list[i].transform.SetLocalX(i * width, false);
 		}
 		__Move(startPage);
+		if (callback != null)
+		{
+			callback(page);
+		}
 	}
 
 	/// <summary>

@@ -18,6 +18,7 @@ namespace UnityEngine
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		static readonly Dictionary<string, Type> sceneTypes = new Dictionary<string, Type>();
 		internal static int frame;
+		internal static int touchFrame = -1;
 		static long invokeSeq;
 
 		class Invocation { public MonoBehaviour target; public string method; public double due; public long seq; }
@@ -89,6 +90,12 @@ namespace UnityEngine
 			frame++;
 		}
 
+		// A tap on the screen (not on a button): the first mouse button is down during the next frame.
+		public static void Touch()
+		{
+			touchFrame = frame;
+		}
+
 		// Clears the whole world for the next test.
 		public static void Reset()
 		{
@@ -100,6 +107,7 @@ namespace UnityEngine
 			GameObject.all.Clear();
 			behaviours.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear(); pendingLoads.Clear();
 			frame = 0;
+			touchFrame = -1;
 			ExceptionCount = 0;
 			Application.targetFrameRate = -1;
 			PlayerPrefs.Load();

@@ -45,12 +45,13 @@ namespace UnityEngine
 		public static int height { get { return 1136; } }
 	}
 
-	// No touches here: the example sends taps as messages instead.
+	// Taps on buttons come as messages from the example; a tap on the screen itself (Engine.Touch)
+	// holds the first button down during one frame.
 	public static class Input
 	{
 		public static Vector3 mousePosition { get { return Vector3.zero; } }
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
+		public static bool GetMouseButton(int button) { return button == 0 && Engine.touchFrame == Engine.frame; }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && Engine.touchFrame == Engine.frame; }
 	}
 
 	public static class SystemInfo
