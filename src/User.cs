@@ -200,12 +200,13 @@ public class User
 		int diff = (int)SingletonMonoBehaviour<DataManager>.Instance.user["strength_max_diff"];
 		int now = SingletonMonoBehaviour<TimeManager>.Instance.Elapsed();
 		int tmp = 0;
-		// The first point arrives after diff mod interval seconds, then one more every interval;
-		// e.g. diff 700 and interval 300 give the first point at 100s and the second at 400s.
+		// The first point arrives after diff mod interval seconds (a whole interval when diff is a
+		// multiple of it), then one more every interval; e.g. diff 700 and interval 300 give the
+		// first point at 100s and the second at 400s, diff 600 at 300s and 600s.
 		if (now < Config.HEAL_STRENGTH_TIME) {
-			tmp = now >= diff % Config.HEAL_STRENGTH_TIME ? 1 : 0;
+			tmp = now >= (diff - 1) % Config.HEAL_STRENGTH_TIME + 1 ? 1 : 0;
 		}else {
-			now -= diff % Config.HEAL_STRENGTH_TIME;
+			now -= (diff - 1) % Config.HEAL_STRENGTH_TIME + 1;
 			tmp = 1 + ((int)now / Config.HEAL_STRENGTH_TIME);
 		}
 		// Strength only ever rises here, so a value already above the computed one is kept.

@@ -11,15 +11,23 @@ namespace Game.Tests
 			player.Send(path, "click");
 		}
 
-		// From home to the deck confirmation of the first stage with the given helper row.
-		void ToConfirm(int helper)
+		// From home to the stages of the first area; returns the areas shown.
+		string ToStages()
 		{
 			player.Send("HomeScene", "OnTounament");
 			Assert.True(player.Until("QuestScene"));
 			player.Send("QuestScene", "OnNormal");
 			Assert.True(player.Until("QuestAreaScene"));
+			string areas = player.Dump("QuestAreaScene");
 			Tap("FrameScene/QuestAreaScene/provider/Item0");
 			Assert.True(player.Until("QuestStageScene"));
+			return areas;
+		}
+
+		// From home to the deck confirmation of the first stage with the given helper row.
+		void ToConfirm(int helper)
+		{
+			ToStages();
 			Tap("FrameScene/QuestStageScene/provider/Item0");
 			Assert.True(player.Until("QuestAssistScene"));
 			Tap("FrameScene/QuestAssistScene/provider/Item" + helper);
@@ -46,10 +54,37 @@ namespace Game.Tests
 			TapUntil("QuestBusScene");
 		}
 
+		// The tournament started, then the game closed: the next start offers it again.
+		void LeaveInProgress()
+		{
+			ToConfirm(0);
+			player.Send("QuestConfirmScene", "OnExecute");
+			Assert.True(player.Until("QuestReadyScene"));
+			TapStart();
+			for (int i = 0; i < 120 && !player.Dump("sgwindow").Contains("破棄する"); i++)
+			{
+				player.Wait(10);
+			}
+			Assert.Contains("途中のクエストがあります。再開しますか?", player.Dump("sgwindow"));
+		}
+
+		// The tournament left in progress destroyed at the start.
+		void Destroy()
+		{
+			LeaveInProgress();
+			player.Send("SGWindow", "OnNg");
+			Assert.True(player.Until("HomeScene"));
+		}
+
 		[Fact]
 		public void PlayedStageShowsTheRewardsAndHomeHasThem()
 		{
 			Home();
+			// Only what can be played is listed: the second area and stage open later.
+			Assert.DoesNotContain("県大会", ToStages());
+			Assert.DoesNotContain("準決勝", player.Dump("QuestStageScene"));
+			player.Send("SceneManager", "firstListener");
+			Assert.True(player.Until("HomeScene"));
 			ToConfirm(1);
 			string confirm = player.Dump("QuestConfirmScene");
 			Assert.Contains("Title \"一回戦\"", confirm);
@@ -80,6 +115,11 @@ namespace Game.Tests
 			Assert.Contains("フレンド申請を送りました。", player.Dump("sgwindow"));
 			player.Send("SGWindow", "OnOk");
 			Assert.True(player.Until("QuestScene"));
+			player.Send("QuestScene", "OnNormal");
+			Assert.True(player.Until("QuestAreaScene"));
+			Tap("FrameScene/QuestAreaScene/provider/Item0");
+			Assert.True(player.Until("QuestStageScene"));
+			Assert.Contains("label \"準決勝\"", player.Dump("QuestStageScene"));
 
 			Login();
 			string header = player.Dump("FrameScene");
@@ -88,6 +128,101 @@ namespace Game.Tests
 			Assert.Contains("Strength \"17/20\"", header);
 			Assert.Contains("Exp \"10/101\"", header);
 			Assert.Equal(12, DataManager.Instance.unit_bag.Count);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void QuestLeftInProgressIsRetriedOrDestroyedAtTheStart()
+		{
+			Home();
+			LeaveInProgress();
+			player.Send("SGWindow", "OnOk");
+			Assert.True(player.Until("QuestReadyScene"));
+			Assert.Contains("Label \"北高校\"", player.Dump("FrameScene/QuestReadyScene/Deck"));
+			Assert.Equal(1, PlayerPrefs.GetInt("tmp_step"));
+			TapStart();
+			player.Wait(600);
+			player.Send("SGWindow", "OnNg");
+			Assert.True(player.Until("HomeScene"));
+			Assert.False(PlayerPrefs.HasKey("tmp_step"));
+			Assert.Contains("Strength \"17/20\"", player.Dump("FrameScene"));
+			// Destroyed on the server too: the next start goes home at once.
+			Login();
+			Assert.DoesNotContain("破棄する", player.Dump("sgwindow"));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void StageCostingMoreThanTheStrengthOffersTheHeal()
+		{
+			Home();
+			for (int i = 0; i < 6; i++)
+			{
+				Destroy();
+			}
+			Assert.Contains("Strength \"2/20\"", player.Dump("FrameScene"));
+			ToStages();
+			Tap("FrameScene/QuestStageScene/provider/Item0");
+			Assert.Contains("スタミナが足りません。", player.Dump("sgwindow"));
+			Assert.True(player.Until("QuestStageScene", 1));
+			player.Send("SGWindow", "OnOk");
+			player.Wait(30);
+			string header = player.Dump("FrameScene");
+			Assert.Contains("Strength \"20/20\"", header);
+			Assert.Contains("Premium \"90\"", header);
+			Tap("FrameScene/QuestStageScene/provider/Item0");
+			Assert.True(player.Until("QuestAssistScene"));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void ScorebookShowsTheGameAndItsPlayers()
+		{
+			Home();
+			Destroy();
+			player.Send("HomeScene", "OnTounament");
+			Assert.True(player.Until("QuestScene"));
+			player.Send("QuestScene", "OnScorebook");
+			Assert.True(player.Until("QuestHistoryScene"));
+			string list = player.Dump("QuestHistoryScene");
+			Assert.Contains("Label \"VS 北高校\"", list);
+			Assert.Contains("Sub \"7 - 1\"", list);
+			Tap("FrameScene/QuestHistoryScene/provider/Item0");
+			Assert.True(player.Until("QuestHistoryLogScene"));
+			string book = player.Dump("QuestHistoryLogScene");
+			Assert.Contains("name1 \"ルーキー\"", book);
+			Assert.Contains("name2 \"北高校\"", book);
+			Assert.Contains("T \"7\"", book);
+			Assert.Contains("title \"[一] 大野 拓海\"", book);
+			player.Wait(30);
+			Tap("FrameScene/QuestHistoryLogScene/scorebook/list1/Item2");
+			// Attached over the scorebook.
+			player.Wait(60);
+			Assert.Contains("title \"[一] 大野 拓海\"", player.Dump("QuestHistoryUnitScene"));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void BagOverItsLimitLeadsToTheLimitScene()
+		{
+			server.SetStartForTest("bag_limit", 11);
+			Home();
+			// Exactly at the limit: the quests open.
+			ToConfirm(0);
+			PlayToBus();
+			player.Wait(600);
+			player.Send("QuestBusScene", "OnNext");
+			Assert.True(player.Until("QuestResultScene"));
+			player.Send("QuestResultScene", "OnNext");
+			player.Send("QuestResultScene", "OnNext");
+			// The dropped unit is the twelfth.
+			Assert.True(player.Until("UnitLimitOverScene"));
+			Assert.Contains("title \"限界突破\"", player.Dump("FrameScene/title"));
+			Assert.Equal(12, DataManager.Instance.unit_bag.Count);
+			player.Send("SceneManager", "firstListener");
+			Assert.True(player.Until("HomeScene"));
+			player.Send("SceneManager", "questListener");
+			Assert.True(player.Until("UnitLimitOverScene"));
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 	}
