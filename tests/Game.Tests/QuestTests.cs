@@ -6,7 +6,8 @@ namespace Game.Tests
 {
 	public class QuestTests : GameTest
 	{
-		void Tap(string path)
+		// A tap on a list row.
+		void TapRow(string path)
 		{
 			player.Send(path, "click");
 		}
@@ -19,7 +20,7 @@ namespace Game.Tests
 			player.Send("QuestScene", "OnNormal");
 			Assert.True(player.Until("QuestAreaScene"));
 			string areas = player.Dump("QuestAreaScene");
-			Tap("FrameScene/QuestAreaScene/provider/Item0");
+			TapRow("FrameScene/QuestAreaScene/provider/Item0");
 			Assert.True(player.Until("QuestStageScene"));
 			return areas;
 		}
@@ -28,9 +29,9 @@ namespace Game.Tests
 		void ToConfirm(int helper)
 		{
 			ToStages();
-			Tap("FrameScene/QuestStageScene/provider/Item0");
+			TapRow("FrameScene/QuestStageScene/provider/Item0");
 			Assert.True(player.Until("QuestAssistScene"));
-			Tap("FrameScene/QuestAssistScene/provider/Item" + helper);
+			TapRow("FrameScene/QuestAssistScene/provider/Item" + helper);
 			Assert.True(player.Until("QuestConfirmScene"));
 		}
 
@@ -60,6 +61,12 @@ namespace Game.Tests
 			ToConfirm(0);
 			player.Send("QuestConfirmScene", "OnExecute");
 			Assert.True(player.Until("QuestReadyScene"));
+			StartInProgress();
+		}
+
+		// The game started again with a tournament in progress: the retry/destroy window.
+		void StartInProgress()
+		{
 			TapStart();
 			for (int i = 0; i < 120 && !player.Dump("sgwindow").Contains("破棄する"); i++)
 			{
@@ -117,7 +124,7 @@ namespace Game.Tests
 			Assert.True(player.Until("QuestScene"));
 			player.Send("QuestScene", "OnNormal");
 			Assert.True(player.Until("QuestAreaScene"));
-			Tap("FrameScene/QuestAreaScene/provider/Item0");
+			TapRow("FrameScene/QuestAreaScene/provider/Item0");
 			Assert.True(player.Until("QuestStageScene"));
 			Assert.Contains("label \"準決勝\"", player.Dump("QuestStageScene"));
 
@@ -140,8 +147,7 @@ namespace Game.Tests
 			Assert.True(player.Until("QuestReadyScene"));
 			Assert.Contains("Label \"北高校\"", player.Dump("FrameScene/QuestReadyScene/Deck"));
 			Assert.Equal(1, PlayerPrefs.GetInt("tmp_step"));
-			TapStart();
-			player.Wait(600);
+			StartInProgress();
 			player.Send("SGWindow", "OnNg");
 			Assert.True(player.Until("HomeScene"));
 			Assert.False(PlayerPrefs.HasKey("tmp_step"));
@@ -162,7 +168,7 @@ namespace Game.Tests
 			}
 			Assert.Contains("Strength \"2/20\"", player.Dump("FrameScene"));
 			ToStages();
-			Tap("FrameScene/QuestStageScene/provider/Item0");
+			TapRow("FrameScene/QuestStageScene/provider/Item0");
 			Assert.Contains("スタミナが足りません。", player.Dump("sgwindow"));
 			Assert.True(player.Until("QuestStageScene", 1));
 			player.Send("SGWindow", "OnOk");
@@ -170,7 +176,7 @@ namespace Game.Tests
 			string header = player.Dump("FrameScene");
 			Assert.Contains("Strength \"20/20\"", header);
 			Assert.Contains("Premium \"90\"", header);
-			Tap("FrameScene/QuestStageScene/provider/Item0");
+			TapRow("FrameScene/QuestStageScene/provider/Item0");
 			Assert.True(player.Until("QuestAssistScene"));
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
@@ -187,7 +193,7 @@ namespace Game.Tests
 			string list = player.Dump("QuestHistoryScene");
 			Assert.Contains("Label \"VS 北高校\"", list);
 			Assert.Contains("Sub \"7 - 1\"", list);
-			Tap("FrameScene/QuestHistoryScene/provider/Item0");
+			TapRow("FrameScene/QuestHistoryScene/provider/Item0");
 			Assert.True(player.Until("QuestHistoryLogScene"));
 			string book = player.Dump("QuestHistoryLogScene");
 			Assert.Contains("name1 \"ルーキー\"", book);
@@ -195,7 +201,7 @@ namespace Game.Tests
 			Assert.Contains("T \"7\"", book);
 			Assert.Contains("title \"[一] 大野 拓海\"", book);
 			player.Wait(30);
-			Tap("FrameScene/QuestHistoryLogScene/scorebook/list1/Item2");
+			TapRow("FrameScene/QuestHistoryLogScene/scorebook/list1/Item2");
 			// Attached over the scorebook.
 			player.Wait(60);
 			Assert.Contains("title \"[一] 大野 拓海\"", player.Dump("QuestHistoryUnitScene"));
