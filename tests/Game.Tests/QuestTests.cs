@@ -55,6 +55,18 @@ namespace Game.Tests
 			TapUntil("QuestBusScene");
 		}
 
+		// The first stage played with a friend's help, through its results back to the quests.
+		void WinFirstStage()
+		{
+			ToConfirm(0);
+			PlayToBus();
+			player.Wait(600);
+			player.Send("QuestBusScene", "OnNext");
+			Assert.True(player.Until("QuestResultScene"));
+			player.Send("QuestResultScene", "OnNext");
+			player.Send("QuestResultScene", "OnNext");
+		}
+
 		// The tournament started, then the game closed: the next start offers it again.
 		void LeaveInProgress()
 		{
@@ -214,13 +226,7 @@ namespace Game.Tests
 			server.SetStartForTest("bag_limit", 11);
 			Home();
 			// Exactly at the limit: the quests open.
-			ToConfirm(0);
-			PlayToBus();
-			player.Wait(600);
-			player.Send("QuestBusScene", "OnNext");
-			Assert.True(player.Until("QuestResultScene"));
-			player.Send("QuestResultScene", "OnNext");
-			player.Send("QuestResultScene", "OnNext");
+			WinFirstStage();
 			// The dropped unit is the twelfth.
 			Assert.True(player.Until("UnitLimitOverScene"));
 			Assert.Contains("title \"限界突破\"", player.Dump("FrameScene/title"));
@@ -229,6 +235,51 @@ namespace Game.Tests
 			Assert.True(player.Until("HomeScene"));
 			player.Send("SceneManager", "questListener");
 			Assert.True(player.Until("UnitLimitOverScene"));
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		// From the quests, the semifinal (the second stage) started with the first helper.
+		void PlaySemifinal()
+		{
+			player.Send("QuestScene", "OnNormal");
+			Assert.True(player.Until("QuestAreaScene"));
+			TapRow("FrameScene/QuestAreaScene/provider/Item0");
+			Assert.True(player.Until("QuestStageScene"));
+			TapRow("FrameScene/QuestStageScene/provider/Item1");
+			Assert.True(player.Until("QuestAssistScene"));
+			TapRow("FrameScene/QuestAssistScene/provider/Item0");
+			Assert.True(player.Until("QuestConfirmScene"));
+			player.Send("QuestConfirmScene", "OnExecute");
+			Assert.True(player.Until("GameScene"));
+			player.Send("GameSubScene", "OnSkip");
+		}
+
+		[Fact]
+		public void ResumeContinuesFromTheSavedRound()
+		{
+			Home();
+			WinFirstStage();
+			Assert.True(player.Until("QuestScene"));
+			// The semifinal has two rounds; the seeded games lose the first round twice, and a
+			// lost game ends the tournament.
+			PlaySemifinal();
+			TapUntil("QuestScene");
+			PlaySemifinal();
+			TapUntil("QuestScene");
+			// The third try wins the first round; the game closes before the second.
+			PlaySemifinal();
+			TapUntil("QuestReadyScene");
+			Assert.Equal(2, PlayerPrefs.GetInt("tmp_step"));
+			StartInProgress();
+			player.Send("SGWindow", "OnOk");
+			Assert.True(player.Until("QuestReadyScene"));
+			Assert.Contains("Label \"東商業\"", player.Dump("FrameScene/QuestReadyScene/Deck"));
+			Assert.True(player.Until("GameScene"));
+			player.Send("GameSubScene", "OnSkip");
+			TapUntil("QuestBusScene");
+			Assert.False(PlayerPrefs.HasKey("tmp_step"));
+			// Exp: the first stage 10, the semifinal 20 and half of that for each lost try.
+			Assert.Contains("Exp \"50/101\"", player.Dump("FrameScene"));
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 	}
