@@ -102,7 +102,8 @@ namespace GameServer
 			p.BagLimit = I(start["bag_limit"]);
 			p.DeckLimit = I(start["deck_limit"]);
 			p.FriendLimit = I(start["friend_limit"]);
-			p.RouletteAt = now;
+			// A second back: the client counts the wheel playable only once its time is strictly past (HomeScene.cs:207).
+			p.RouletteAt = now - 1;
 			p.EventStr = I(Dm(master["battle_event"])["strength_max"]);
 			p.EventStrAt = now;
 			p.LastLogin = now;
@@ -302,7 +303,7 @@ namespace GameServer
 			return i <= 0 || p.Cleared.Contains(stageOrder[i - 1]);
 		}
 
-		/// <summary>"id"+unit bag id → {param}: the per-mille bonuses of the equipment the unit wears.</summary>
+		/// <summary>"id"+unit bag id → {param, item_equip_bag_id}: the per-mille bonuses of the equipment the unit wears, and the item.</summary>
 		D EquipData(Player p)
 		{
 			D data = new D();
@@ -316,7 +317,7 @@ namespace GameServer
 					param = Dm(Dm(data["id" + unit])["param"]);
 				} else {
 					param = StatNames.ToDictionary(n => n, n => (object)0);
-					data["id" + unit] = H("param", param);
+					data["id" + unit] = H("param", param, "item_equip_bag_id", e["id"]);
 				}
 				int level = I(e["level"]);
 				foreach (D m in new[] { Dm(equipMaster["id" + S(e["master_id"])]), Dm(equipMaster["id0000" + S(e["sub"])]) }) {
@@ -437,7 +438,9 @@ namespace GameServer
 					"link_text", m["link_text"], "clear_score", clearScore, "score", score, "item_type", m["item_type"],
 					"item_id", m["item_id"], "item_count", m["item_count"], "is_clear", clear, "is_received", got,
 					"daily", daily, "is_max", clear, "type", m["type"]);
-				if (clear && !got) {
+				// Every unreceived mission carries its form_key: the review flow marks a mission clear on
+				// the client (Social.cs:49), and the mission list then reads its form_key (MissionListProvider.cs:112).
+				if (!got) {
 					e["form_key"] = Sha1(p.Id + ":" + key).Substring(0, 16);
 				}
 				(got ? received : active).Add(e);

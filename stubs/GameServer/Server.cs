@@ -75,6 +75,7 @@ namespace GameServer
 			s.tcp = new TcpListener(IPAddress.Loopback, port);
 			s.tcp.Start();
 			s.Port = ((IPEndPoint)s.tcp.LocalEndpoint).Port;
+			s.ClockOffset = NoonOffset();
 			s.thread = new Thread(s.AcceptLoop) { IsBackground = true, Name = "GameServer" };
 			s.thread.Start();
 			return s;
@@ -123,6 +124,7 @@ namespace GameServer
 			handlers["battle_event/execute"] = BattleEventExecute;
 			handlers["battle_event/history"] = r => H("list", r.P.EventHistory);
 			handlers["battle_event_ranking/index"] = BattleEventRanking;
+			handlers["battle_event_heal/execute"] = BattleEventHeal;
 			// Friends, invite, social
 			handlers["user_friend/commitlist"] = r => H("friend_list", FriendList(r.P, "commit"));
 			handlers["user_friend/applylist"] = r => H("friend_list", FriendList(r.P, "apply"));
@@ -156,6 +158,8 @@ namespace GameServer
 			handlers["unit_skill/execute"] = UnitSkill;
 			handlers["item_equip_sell/execute"] = EquipSell;
 			handlers["item_equip_intensify/execute"] = EquipIntensify;
+			handlers["unit_composite/execute"] = UnitComposite;
+			handlers["unit_equip/execute"] = UnitEquip;
 			// Shop and payment
 			handlers["shop_bag_limit/execute"] = ShopBagLimit;
 			handlers["shop_deck_limit/execute"] = ShopDeckLimit;
@@ -169,6 +173,7 @@ namespace GameServer
 			handlers["shop_payment_items/index"] = ShopPaymentItems;
 			handlers["user_age/execute"] = UserAge;
 			handlers["shop_heal/execute"] = ShopHeal;
+			handlers["shop_payment/execute"] = ShopPaymentExecute;
 			// Mail, missions, info, options
 			handlers["user_present/index"] = r => H("present", r.P.Presents);
 			handlers["user_present/receive"] = PresentReceive;
@@ -200,6 +205,7 @@ namespace GameServer
 			handlers["league_record/weekly"] = r => H("list", LeagueWeeks(Who(r.F("user_id"), r.P)));
 			handlers["league_unit_record/weekly"] = LeagueUnitRecord;
 			handlers["league_unit_record_ranking/index"] = LeagueUnitRecordRanking;
+			handlers["league_entry/execute"] = LeagueEntry;
 		}
 
 		void AcceptLoop()
@@ -350,7 +356,7 @@ namespace GameServer
 			r.Form = ParseCrypt(contentType, body);
 			D reply;
 			lock (gate) {
-				r.Now = Now();
+				r.Now = Now() + ClockOffset;
 				Player me;
 				if (sessions.TryGetValue(r.F("sk"), out me)) {
 					r.Me = me;
@@ -359,7 +365,7 @@ namespace GameServer
 				try {
 					reply = handler(r) ?? new D();
 					if (!reply.ContainsKey("result")) {
-						reply["result"] = 0;
+						reply["result"] = Result(r);
 					}
 				} catch (GameError e) {
 					reply = H("result", e.Code, "message", e.Message);
