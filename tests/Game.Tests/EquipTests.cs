@@ -185,14 +185,7 @@ namespace Game.Tests
 			Register();
 			server.SendPresent("test", 4, "210011", 1);
 			AtHome(false);
-			player.Send("HomeScene", "OnMail");
-			Assert.True(player.Until("MailScene"));
-			player.Wait(30);
-			player.Send("MailScene", "ReceiveAll");
-			player.Send("SGWindow", "OnOk");
-			player.Wait(30);
-			player.Send("SGWindow", "OnOk");
-			player.Wait(30);
+			ReceivePresents();
 
 			// The right fielder's picker offers the bat but not the rosin.
 			UnitDetail();

@@ -275,14 +275,8 @@ namespace Game.Tests
 		{
 			Register();
 			server.SendPresent("test", 3, "000013", 6);
-			Login();
-			CloseInfo();
-			player.Send("HomeScene", "OnMail");
-			Assert.True(player.Until("MailScene"));
-			player.Wait(30);
-			player.Send("MailScene", "ReceiveAll");
-			Ok();
-			Ok();
+			AtHome(false);
+			ReceivePresents();
 			int bag = DataManager.Instance.unit_bag.Count;
 			player.Send("SceneManager", "shopListener");
 			Assert.True(player.Until("ShopScene"));

@@ -168,14 +168,7 @@ namespace Game.Tests
 			Register();
 			server.SendPresent("test", 1, "000009", 10);
 			AtHome(false);
-			player.Send("HomeScene", "OnMail");
-			Assert.True(player.Until("MailScene"));
-			player.Wait(30);
-			player.Send("MailScene", "ReceiveAll");
-			player.Send("SGWindow", "OnOk");
-			player.Wait(30);
-			player.Send("SGWindow", "OnOk");
-			player.Wait(30);
+			ReceivePresents();
 
 			// Every tile tapped in turn: the nine deck members take no pick, the twelve others are picked
 			// up to ten.
