@@ -6,67 +6,6 @@ namespace Game.Tests
 {
 	public class QuestTests : GameTest
 	{
-		// A tap on a list row.
-		void TapRow(string path)
-		{
-			player.Send(path, "click");
-		}
-
-		// From home to the stages of the first area; returns the areas shown.
-		string ToStages()
-		{
-			player.Send("HomeScene", "OnTounament");
-			Assert.True(player.Until("QuestScene"));
-			player.Send("QuestScene", "OnNormal");
-			Assert.True(player.Until("QuestAreaScene"));
-			string areas = player.Dump("QuestAreaScene");
-			TapRow("FrameScene/QuestAreaScene/provider/Item0");
-			Assert.True(player.Until("QuestStageScene"));
-			return areas;
-		}
-
-		// From home to the deck confirmation of the first stage with the given helper row.
-		void ToConfirm(int helper)
-		{
-			ToStages();
-			TapRow("FrameScene/QuestStageScene/provider/Item0");
-			Assert.True(player.Until("QuestAssistScene"));
-			TapRow("FrameScene/QuestAssistScene/provider/Item" + helper);
-			Assert.True(player.Until("QuestConfirmScene"));
-		}
-
-		// Taps the screen (messages, results) until the scene comes.
-		void TapUntil(string scene)
-		{
-			for (int i = 0; i < 300 && Player.CurrentScene() != scene; i++)
-			{
-				player.Wait(30);
-				player.Tap();
-			}
-			Assert.True(player.Until(scene, 1));
-		}
-
-		// The tournament started, its games skipped and tapped through to the drop slot.
-		void PlayToBus()
-		{
-			player.Send("QuestConfirmScene", "OnExecute");
-			Assert.True(player.Until("GameScene"));
-			player.Send("GameSubScene", "OnSkip");
-			TapUntil("QuestBusScene");
-		}
-
-		// The first stage played with a friend's help, through its results back to the quests.
-		void WinFirstStage()
-		{
-			ToConfirm(0);
-			PlayToBus();
-			player.Wait(600);
-			player.Send("QuestBusScene", "OnNext");
-			Assert.True(player.Until("QuestResultScene"));
-			player.Send("QuestResultScene", "OnNext");
-			player.Send("QuestResultScene", "OnNext");
-		}
-
 		// The tournament started, then the game closed: the next start offers it again.
 		void LeaveInProgress()
 		{

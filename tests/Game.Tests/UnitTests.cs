@@ -162,6 +162,37 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheSkillRowOpensOnceTheFirstStageIsWon()
+		{
+			Home();
+			player.Send("SceneManager", "unitListener");
+			Assert.True(player.Until("UnitScene"));
+			player.Wait(30);
+			Assert.DoesNotContain("スキル強化", player.Dump("UnitScene"));
+			player.Send("SceneManager", "firstListener");
+			Assert.True(player.Until("HomeScene"));
+
+			// The first stage's win clears mission 000001, which unlocks the row.
+			WinFirstStage();
+			Assert.True(player.Until("QuestScene"));
+			player.Send("SceneManager", "unitListener");
+			Assert.True(player.Until("UnitScene"));
+			player.Wait(30);
+			Assert.Contains("Label \"スキル強化\"", player.Dump("FrameScene/UnitScene/provider/Item3"));
+			player.Send("FrameScene/UnitScene/provider/Item3", "click");
+			Assert.True(player.Until("UnitSkillScene"));
+			player.Wait(30);
+			Tap("UnitSkillScene", "本田 剛", 30);
+			player.Send("SGWindow", "OnOk");
+			Assert.True(player.Until("UnitSkillMaterialScene"));
+			player.Wait(30);
+			string panel = player.Dump("FrameScene/UnitSkillMaterialScene/Panel");
+			Assert.Contains("Skill \"剛速球\"", panel);
+			Assert.Contains("Skill1\n    Label \"未設定\"", panel);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
 		public void AnEleventhPickToSellIsIgnored()
 		{
 			// Ten more right fielders, the operator's present received in the mail.
