@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -152,6 +153,46 @@ namespace Game.Tests
 				Assert.True(player.Until("UnitScene"));
 			});
 			Assert.Contains("shop_deck_limit/execute", log);
+			Assert.DoesNotContain("unit_deck/execute", log);
+			Assert.Equal(0, Engine.ExceptionCount);
+		}
+
+		[Fact]
+		public void TheLeagueDeckIsLockedWhileNoEditDeckRuns()
+		{
+			// Entered in the league with deck 1; then the server's no-edit period runs from an hour ago for a week.
+			Home();
+			player.Wait(300);
+			player.Send("HomeScene", "OnLeague");
+			Assert.True(player.Until("LeagueScene"));
+			player.Wait(30);
+			player.Send("LeagueEntrySubScene", "OnEntry");
+			player.Wait(10);
+			player.Send("SGWindow", "OnOk");
+			player.Wait(30);
+			player.Send("SGWindow", "OnOk");
+			player.Wait(60);
+			Assert.True(player.Until("LeagueScene"));
+			var period = new Dictionary<string, object> { { "start", -3600 }, { "end", 604800 }, { "comment", "" }, { "end2", "" } };
+			server.SetMaster("league_schedule", new Dictionary<string, object> {
+				{ "NOTICE", new List<object>() }, { "NO_EDIT_DECK", new List<object> { period } } });
+			Login();
+			OpenDeck();
+			string log = Logged(() => {
+				Assert.Contains("Ng", player.Dump(Deck + "Deck0"));
+				// A tap on a member, a long tap, the position and the order buttons: the scene stays.
+				Tap(Deck + "Deck0/Tile1");
+				player.Send(Deck + "Deck0/Tile3", "OnPress", "True");
+				player.Send("UnitDeckScene", "OnChangePosition");
+				player.Send("UnitDeckScene", "OnChangeSort");
+				player.Wait(30);
+				Assert.Equal("UnitDeckScene", Example.Player.CurrentScene());
+				// Deck 2 is not the league deck: it can be edited.
+				player.Send("SGPagingView", "Next");
+				Assert.DoesNotContain("Ng", player.Dump(Deck + "Deck1"));
+				player.Send("UnitDeckScene", "OnChangePosition");
+				Assert.True(player.Until("UnitDeckPositionScene"));
+			});
 			Assert.DoesNotContain("unit_deck/execute", log);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
