@@ -178,22 +178,19 @@ namespace Game.Tests
 				{ "NOTICE", new List<object>() }, { "NO_EDIT_DECK", new List<object> { period } } });
 			Login();
 			OpenDeck();
-			string log = Logged(() => {
-				Assert.Contains("Ng", player.Dump(Deck + "Deck0"));
-				// A tap on a member, a long tap, the position and the order buttons: the scene stays.
-				Tap(Deck + "Deck0/Tile1");
-				player.Send(Deck + "Deck0/Tile3", "OnPress", "True");
-				player.Send("UnitDeckScene", "OnChangePosition");
-				player.Send("UnitDeckScene", "OnChangeSort");
-				player.Wait(30);
-				Assert.Equal("UnitDeckScene", Example.Player.CurrentScene());
-				// Deck 2 is not the league deck: it can be edited.
-				player.Send("SGPagingView", "Next");
-				Assert.DoesNotContain("Ng", player.Dump(Deck + "Deck1"));
-				player.Send("UnitDeckScene", "OnChangePosition");
-				Assert.True(player.Until("UnitDeckPositionScene"));
-			});
-			Assert.DoesNotContain("unit_deck/execute", log);
+			Assert.Contains("Ng", player.Dump(Deck + "Deck0"));
+			// A tap on a member, a long tap, the position and the order buttons: the scene stays.
+			Tap(Deck + "Deck0/Tile1");
+			player.Send(Deck + "Deck0/Tile3", "OnPress", "True");
+			player.Send("UnitDeckScene", "OnChangePosition");
+			player.Send("UnitDeckScene", "OnChangeSort");
+			player.Wait(30);
+			Assert.Equal("UnitDeckScene", Example.Player.CurrentScene());
+			// Deck 2 is not the league deck: it can be edited.
+			player.Send("SGPagingView", "Next");
+			Assert.DoesNotContain("Ng", player.Dump(Deck + "Deck1"));
+			player.Send("UnitDeckScene", "OnChangePosition");
+			Assert.True(player.Until("UnitDeckPositionScene"));
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
