@@ -45,6 +45,23 @@ namespace Game.Tests
 			return shown.Replace(" ", string.Empty);
 		}
 
+		// A row of a list tapped and its window and question confirmed: the list is then empty, and
+		// its no-list window goes back to the friend menu.
+		void ConfirmTwice(string row, string question, string noList)
+		{
+			player.Send(row, "click");
+			player.Wait(10);
+			player.Send("SGWindow", "OnOk");
+			player.Wait(10);
+			Assert.Contains(question, player.Dump("SGWindow"));
+			player.Send("SGWindow", "OnOk");
+			player.Wait(30);
+			Assert.Contains(noList, player.Dump("SGWindow"));
+			player.Send("SGWindow", "OnOk");
+			Assert.True(player.Until("FriendScene"));
+			player.Wait(60);
+		}
+
 		// OK on the window shown, then on the confirmation after it.
 		void OkTwice()
 		{
@@ -165,31 +182,11 @@ namespace Game.Tests
 			player.Wait(60);
 			Menu(4, "FriendApplyListScene");
 			Assert.Contains("Label \"ルーキー\"", player.Dump("FriendApplyListScene/provider"));
-			player.Send("FriendApplyListScene/provider/Item0", "click");
-			player.Wait(10);
-			player.Send("SGWindow", "OnOk");
-			player.Wait(10);
-			Assert.Contains("フレンド申請を取り消しますか?", player.Dump("SGWindow"));
-			player.Send("SGWindow", "OnOk");
-			player.Wait(30);
-			Assert.Contains("申請中一覧はありません。", player.Dump("SGWindow"));
-			player.Send("SGWindow", "OnOk");
-			Assert.True(player.Until("FriendScene"));
-			player.Wait(60);
+			ConfirmTwice("FriendApplyListScene/provider/Item0", "フレンド申請を取り消しますか?", "申請中一覧はありません。");
 
 			Menu(1, "FriendListScene");
 			Assert.Contains("Label \"監督タロウ\"", player.Dump("FriendListScene/provider"));
-			player.Send("FriendListScene/provider/Item0", "click");
-			player.Wait(10);
-			player.Send("SGWindow", "OnOk");
-			player.Wait(10);
-			Assert.Contains("このフレンドを削除しますか?", player.Dump("SGWindow"));
-			player.Send("SGWindow", "OnOk");
-			player.Wait(30);
-			Assert.Contains("フレンド一覧はありません。", player.Dump("SGWindow"));
-			player.Send("SGWindow", "OnOk");
-			Assert.True(player.Until("FriendScene"));
-			player.Wait(60);
+			ConfirmTwice("FriendListScene/provider/Item0", "このフレンドを削除しますか?", "フレンド一覧はありません。");
 
 			// Without friends there is no one to battle either.
 			Menu(2, "BattleFriendScene");
