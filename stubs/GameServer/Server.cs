@@ -130,9 +130,9 @@ namespace GameServer
 			handlers["user_friend/applylist"] = r => H("friend_list", FriendList(r.P, "apply"));
 			handlers["user_friend/fromlist"] = r => H("friend_list", FriendList(r.P, "from"));
 			handlers["user_friend/recommendlist"] = r => H("friend_list", FriendList(r.P, "recommend"));
-			handlers["user_friend_delete/execute"] = FriendDelete;
-			handlers["user_friend_cancel/execute"] = FriendCancel;
-			handlers["user_friend_deny/execute"] = FriendDeny;
+			handlers["user_friend_delete/execute"] = r => FriendUnlink(r, p => p.Friends, p => p.Friends, "commit", "フレンドではありません");
+			handlers["user_friend_cancel/execute"] = r => FriendUnlink(r, p => p.Applied, p => p.From, "apply", "申請が見つかりません");
+			handlers["user_friend_deny/execute"] = r => FriendUnlink(r, p => p.From, p => p.Applied, "from", "申請が見つかりません");
 			handlers["user_friend_commit/execute"] = FriendCommit;
 			handlers["user_friend_apply/execute"] = FriendApply;
 			handlers["user_friend_search/uid"] = FriendSearch;

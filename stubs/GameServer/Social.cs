@@ -18,37 +18,22 @@ namespace GameServer
 			return H("friend_summary", FriendSummary(p), "friend_list", FriendList(p, list));
 		}
 
-		D FriendDelete(Req r)
+		/// <summary>
+		/// Ends a link between two players (a friendship, a sent request or a received one): the id
+		/// leaves this player's set and this player leaves the matching set of the other.
+		/// </summary>
+		D FriendUnlink(Req r, Func<Player, HashSet<string>> mine, Func<Player, HashSet<string>> theirs, string list, string missing)
 		{
 			Player p = r.P;
 			string id = r.F("friend_user_id");
-			if (!p.Friends.Remove(id)) {
-				throw new GameError(-1, "フレンドではありません");
+			if (!mine(p).Remove(id)) {
+				throw new GameError(-1, missing);
 			}
-			Who(id, p).P?.Friends.Remove(p.Id);
-			return FriendReply(p, "commit");
-		}
-
-		D FriendCancel(Req r)
-		{
-			Player p = r.P;
-			string id = r.F("friend_user_id");
-			if (!p.Applied.Remove(id)) {
-				throw new GameError(-1, "申請が見つかりません");
+			Player other = Who(id, p).P;
+			if (other != null) {
+				theirs(other).Remove(p.Id);
 			}
-			Who(id, p).P?.From.Remove(p.Id);
-			return FriendReply(p, "apply");
-		}
-
-		D FriendDeny(Req r)
-		{
-			Player p = r.P;
-			string id = r.F("friend_user_id");
-			if (!p.From.Remove(id)) {
-				throw new GameError(-1, "申請が見つかりません");
-			}
-			Who(id, p).P?.Applied.Remove(p.Id);
-			return FriendReply(p, "from");
+			return FriendReply(p, list);
 		}
 
 		D FriendCommit(Req r)
