@@ -8,16 +8,6 @@ namespace Game.Tests
 {
 	public class ExtraTests : GameTest
 	{
-		// A row of the Extra menu.
-		void Extra(int row, string scene)
-		{
-			player.Send("SceneManager", "extraListener");
-			Assert.True(player.Until("ExtraScene"));
-			player.Wait(30);
-			player.Send("ExtraScene/provider/Item" + row, "click");
-			Assert.True(player.Until(scene));
-		}
-
 		// Option, the name change, a name typed and OK pressed: the window it shows.
 		string ChangeName(string name)
 		{

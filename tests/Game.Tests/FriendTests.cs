@@ -62,6 +62,17 @@ namespace Game.Tests
 			player.Wait(60);
 		}
 
+		// Option's invite page: the inviter's id typed and submitted.
+		void EnterInvite(string id)
+		{
+			Extra(1, "OptionScene");
+			player.Send("OptionScene", "OnInvite");
+			Assert.True(player.Until("InviteReceiveScene"));
+			player.Input("InviteReceiveScene/Content/Input", id);
+			player.Send("InviteReceiveScene", "OnSubmit");
+			player.Wait(10);
+		}
+
 		// OK on the window shown, then on the confirmation after it.
 		void OkTwice()
 		{
@@ -216,16 +227,7 @@ namespace Game.Tests
 			Home();
 			CloseInfo();
 			Assert.Contains("Label \"2\"", player.Dump("HomeScene/mail_btn"));
-			player.Send("SceneManager", "extraListener");
-			Assert.True(player.Until("ExtraScene"));
-			player.Wait(60);
-			player.Send("ExtraScene/provider/Item1", "click");
-			Assert.True(player.Until("OptionScene"));
-			player.Send("OptionScene", "OnInvite");
-			Assert.True(player.Until("InviteReceiveScene"));
-			player.Input("InviteReceiveScene/Content/Input", first);
-			player.Send("InviteReceiveScene", "OnSubmit");
-			player.Wait(10);
+			EnterInvite(first);
 			Assert.Contains("招待コードを受け付けました。", player.Dump("SGWindow"));
 			player.Send("SGWindow", "OnOk");
 			Assert.True(player.Until("HomeScene"));
@@ -233,16 +235,7 @@ namespace Game.Tests
 			Assert.Contains("Label \"3\"", player.Dump("HomeScene/mail_btn"));
 
 			// A second code is refused, and the game stays on the input.
-			player.Send("SceneManager", "extraListener");
-			Assert.True(player.Until("ExtraScene"));
-			player.Wait(60);
-			player.Send("ExtraScene/provider/Item1", "click");
-			Assert.True(player.Until("OptionScene"));
-			player.Send("OptionScene", "OnInvite");
-			Assert.True(player.Until("InviteReceiveScene"));
-			player.Input("InviteReceiveScene/Content/Input", first);
-			player.Send("InviteReceiveScene", "OnSubmit");
-			player.Wait(10);
+			EnterInvite(first);
 			Assert.Contains("招待IDは入力済みです", player.Dump("SGWindow"));
 			player.Send("SGWindow", "OnOk");
 			player.Wait(10);

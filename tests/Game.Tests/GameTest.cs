@@ -87,6 +87,16 @@ namespace Game.Tests
 			CloseInfo();
 		}
 
+		// The footer's Extra menu, then a row of it (1 is Option).
+		protected void Extra(int row, string scene)
+		{
+			player.Send("SceneManager", "extraListener");
+			Assert.True(player.Until("ExtraScene"));
+			player.Wait(30);
+			player.Send("ExtraScene/provider/Item" + row, "click");
+			Assert.True(player.Until(scene));
+		}
+
 		// Everything in the mail received, from home.
 		protected void ReceivePresents()
 		{

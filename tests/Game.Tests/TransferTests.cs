@@ -11,14 +11,8 @@ namespace Game.Tests
 		// Home once its login stamp and notice have shown and been closed, then Extra and Option.
 		void ToOption()
 		{
-			Home();
-			player.Wait(300);
-			player.Send("SGWindow", "OnOk");
-			player.Send("SceneManager", "extraListener");
-			Assert.True(player.Until("ExtraScene"));
-			player.Wait(30);
-			player.Send("ExtraScene/provider/Item1", "click");
-			Assert.True(player.Until("OptionScene"));
+			AtHome();
+			Extra(1, "OptionScene");
 		}
 
 		[Fact]
