@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -93,17 +92,29 @@ namespace Game.Tests
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
+		// The mission list, from home.
+		void Missions()
+		{
+			player.Send("HomeScene", "OnMission");
+			Assert.True(player.Until("MissionScene", 600));
+			player.Wait(30);
+		}
+
+		// A mission of the list opened: its detail, with the button it offers.
+		void Mission(string title, string button)
+		{
+			TapRow("FrameScene/MissionScene/provider", title);
+			Assert.True(player.Until("MissionDetailScene", 600));
+			player.Wait(30);
+			Assert.Contains("Btn\n      Label \"" + button + "\"", player.Dump("MissionDetailScene"));
+		}
+
 		[Fact]
 		public void ReceivingAMissionRewardCreditsItAndAReceivedOneOnlyGoesBack()
 		{
 			AtHome();
-			player.Send("HomeScene", "OnMission");
-			Assert.True(player.Until("MissionScene", 600));
-			player.Wait(30);
-			TapRow("FrameScene/MissionScene/provider", "今日のログイン");
-			Assert.True(player.Until("MissionDetailScene", 600));
-			player.Wait(30);
-			Assert.Contains("Btn\n      Label \"受け取る\"", player.Dump("MissionDetailScene"));
+			Missions();
+			Mission("今日のログイン", "受け取る");
 			player.Send("MissionDetailScene", "OnSelect");
 			player.Wait(30);
 			Assert.Contains("Count \"×300\"", player.Dump("Root"));
@@ -120,10 +131,7 @@ namespace Game.Tests
 			string received = player.Dump("MissionScene");
 			Assert.Contains("btn\n    Label \"進行中のミッション\"", received);
 			Assert.Contains("Title \"今日のログイン\"", received);
-			TapRow("FrameScene/MissionScene/provider", "今日のログイン");
-			Assert.True(player.Until("MissionDetailScene", 600));
-			player.Wait(30);
-			Assert.Contains("Btn\n      Label \"戻る\"", player.Dump("MissionDetailScene"));
+			Mission("今日のログイン", "戻る");
 			player.Send("MissionDetailScene", "OnSelect");
 			Assert.True(player.Until("MissionScene", 600));
 			Assert.Contains("Coin \"3300\"", player.Dump("FrameScene"));
@@ -134,35 +142,22 @@ namespace Game.Tests
 		public void AnUnclearedMissionFollowsItsLink()
 		{
 			AtHome();
-			player.Send("HomeScene", "OnMission");
-			Assert.True(player.Until("MissionScene", 600));
-			player.Wait(30);
-			TapRow("FrameScene/MissionScene/provider", "はじめての大会");
-			Assert.True(player.Until("MissionDetailScene", 600));
-			player.Wait(30);
-			Assert.Contains("Btn\n      Label \"大会へ\"", player.Dump("MissionDetailScene"));
+			Missions();
+			Mission("はじめての大会", "大会へ");
 			player.Send("MissionDetailScene", "OnSelect");
 			Assert.True(player.Until("QuestScene", 600));
 
 			// The review mission: the review page opens and the mission is then cleared and can be received.
 			player.Send("SceneManager", "firstListener");
 			Assert.True(player.Until("HomeScene", 600));
-			player.Send("HomeScene", "OnMission");
-			Assert.True(player.Until("MissionScene", 600));
-			player.Wait(30);
-			TapRow("FrameScene/MissionScene/provider", "レビューを書こう");
-			Assert.True(player.Until("MissionDetailScene", 600));
-			player.Wait(30);
-			Assert.Contains("Btn\n      Label \"レビュー\"", player.Dump("MissionDetailScene"));
+			Missions();
+			Mission("レビューを書こう", "レビュー");
 			player.Send("MissionDetailScene", "OnSelect");
 			player.Wait(30);
 			player.Send("SceneManager", "backScene");
 			Assert.True(player.Until("MissionScene", 600));
 			player.Wait(30);
-			TapRow("FrameScene/MissionScene/provider", "レビューを書こう");
-			Assert.True(player.Until("MissionDetailScene", 600));
-			player.Wait(30);
-			Assert.Contains("Btn\n      Label \"受け取る\"", player.Dump("MissionDetailScene"));
+			Mission("レビューを書こう", "受け取る");
 			player.Send("MissionDetailScene", "OnSelect");
 			player.Wait(30);
 			Assert.Contains("Premium \"105\"", player.Dump("FrameScene"));
@@ -173,21 +168,13 @@ namespace Game.Tests
 		public void AnUnclearedMissionOpensItsServerPathOrWebAddress()
 		{
 			AtHome();
-			player.Send("HomeScene", "OnMission");
-			Assert.True(player.Until("MissionScene", 600));
-			player.Wait(30);
+			Missions();
 			// The Debug output, where the opened addresses are logged.
-			TextWriter error = Console.Error;
-			StringWriter log = new StringWriter();
-			Console.SetError(log);
-			try
+			string log = Logged(() =>
 			{
 				foreach (string[] m in new[] { new[] { "イベントを見よう", "イベントへ" }, new[] { "公式サイトを見よう", "サイトへ" } })
 				{
-					TapRow("FrameScene/MissionScene/provider", m[0]);
-					Assert.True(player.Until("MissionDetailScene", 600));
-					player.Wait(30);
-					Assert.Contains("Btn\n      Label \"" + m[1] + "\"", player.Dump("MissionDetailScene"));
+					Mission(m[0], m[1]);
 					player.Send("MissionDetailScene", "OnSelect");
 					player.Wait(30);
 					Assert.Equal("MissionDetailScene", Example.Player.CurrentScene());
@@ -195,14 +182,10 @@ namespace Game.Tests
 					Assert.True(player.Until("MissionScene", 600));
 					player.Wait(30);
 				}
-			}
-			finally
-			{
-				Console.SetError(error);
-			}
+			});
 			string sk = (string)SingletonMonoBehaviour<DataManager>.Instance.getMemory("sk");
-			Assert.Contains("OpenURL https://app.bc2.example//webview/event?sk=" + sk + "&form_key=", log.ToString());
-			Assert.Contains("OpenURL https://portal.example/news\n", log.ToString());
+			Assert.Contains("OpenURL https://app.bc2.example//webview/event?sk=" + sk + "&form_key=", log);
+			Assert.Contains("OpenURL https://portal.example/news\n", log);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
