@@ -213,6 +213,7 @@ public class SceneManager : SingletonMonoBehaviour<SceneManager>
 		// With no name the attached scene is detached; the main scene's root is shown again
 		// because activateScene hid it.
 		string scene = name == null ? added_scene : name;
+		if (scene == null) return;
 		if (_current != null) {
 			Transform root = transform.Find(_current);
 			if (root != null) root.gameObject.SetActive(true);

@@ -127,6 +127,9 @@ namespace Game.Tests
 			player.Wait(30);
 			Assert.Contains("Title \"村上 大地【覚醒】\"", player.Dump("UnitDetailScene"));
 			Assert.Contains("Coin \"2500\"", player.Dump("FrameScene"));
+			// The detail is the scene itself here, not attached: its support slot still opens the materials.
+			player.Send("FrameScene/UnitDetailScene/Sv/Support/Support1/TileItemRenderer", "click");
+			Assert.True(player.Until("UnitSkillMaterialScene"));
 
 			Menu("Item4", "UnitItemEvolveScene");
 			string items = player.Dump("UnitItemEvolveScene");
