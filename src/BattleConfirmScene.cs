@@ -10,8 +10,8 @@ using System.Collections.Generic;
 public class BattleConfirmScene : SceneObject
 {
 	/// <summary>
-	/// This is the zero-based page index. The deck name shows it plus one, and it is posted as
-	/// deck_id.
+	/// This is the zero-based page index. The deck name shows it plus one, and it is posted plus
+	/// one as deck_id.
 	/// </summary>
 	protected int deck_number;
 	[SerializeField]
@@ -81,7 +81,7 @@ public class BattleConfirmScene : SceneObject
 		FriendListData player = this.getParam<FriendListData> ("data");
 		SingletonMonoBehaviour<NetworkManager>.Instance.POST(
 			Config.getUrl(this.getParam<string>("url")),
-			SGUtil.StringDictionary(new string[]{"enemy_id", player.user_id, "deck_id", this.deck_number.ToString()}),
+			SGUtil.StringDictionary(new string[]{"enemy_id", player.user_id, "deck_id", (this.deck_number + 1).ToString()}),
 		 	new NetworkManager.CompleteHandler(OnResult)
 		);	
 	}

@@ -166,7 +166,7 @@ namespace GameServer
 			return H("list", FriendList(r.P, "commit"));
 		}
 
-		/// <summary>A game against a friend's active deck; deck_id is the 0-based page here.</summary>
+		/// <summary>A game against a friend's active deck.</summary>
 		D BattleFriendExecute(Req r)
 		{
 			Player p = r.P;
@@ -181,10 +181,10 @@ namespace GameServer
 		D Battle(Player p, Req r, Other enemy, L history)
 		{
 			int deck = r.FI("deck_id");
-			if (deck < 0 || deck >= p.Decks.Count) {
+			if (deck < 1 || deck > p.Decks.Count) {
 				throw new GameError(-1, "デッキが正しくありません");
 			}
-			D game = PlayGame(Rng(p.UserId, ++p.Games, 5), DeckTeam(p, deck), Team(enemy, true));
+			D game = PlayGame(Rng(p.UserId, ++p.Games, 5), DeckTeam(p, deck - 1), Team(enemy, true));
 			AddHistory(history, enemy, game);
 			if (Score(game, "sb1") > Score(game, "sb2")) {
 				p.Add("win");

@@ -17,13 +17,13 @@ namespace Game.Tests
 			player.Wait(60);
 		}
 
-		// Picks the first opponent, starts with the first deck (tapped twice) and skips to the end of the game.
-		void Play(string list)
+		// Picks the first opponent, starts with the active deck (tapped twice) and skips to the end of the game.
+		void Play(string list, int deck = 1)
 		{
 			player.Send(list + "/provider/Item0", "click");
 			Assert.True(player.Until("BattleConfirmScene"));
 			player.Wait(60);
-			Assert.Contains("deck_name \"デッキ1\"", player.Dump("BattleConfirmScene"));
+			Assert.Contains("deck_name \"デッキ" + deck + "\"", player.Dump("BattleConfirmScene"));
 			player.Send("BattleConfirmScene", "OnTap");
 			player.Send("BattleConfirmScene", "OnTap");
 			Assert.True(player.Until("BattleGameScene"));
@@ -47,6 +47,20 @@ namespace Game.Tests
 		{
 			Home();
 			CloseInfo();
+			// The second deck, with its 1st and 3rd batters swapped, becomes the active one.
+			player.Send("HomeScene", "OnDeck");
+			Assert.True(player.Until("UnitDeckScene"));
+			player.Send("SGPagingView", "Next");
+			player.Send("UnitDeckScene", "OnChangeSort");
+			Assert.True(player.Until("UnitDeckSortScene"));
+			player.Send("FrameScene/UnitDeckSortScene/provider/Item0", "click");
+			player.Wait(15);
+			player.Send("FrameScene/UnitDeckSortScene/provider/Item2", "click");
+			player.Wait(15);
+			player.Send("SceneManager", "backScene");
+			Assert.True(player.Until("UnitDeckScene"));
+			player.Send("SceneManager", "backScene");
+			Assert.True(player.Until("UnitScene"));
 			player.Send("SceneManager", "friendListener");
 			Assert.True(player.Until("FriendScene"));
 			player.Wait(60);
@@ -54,7 +68,7 @@ namespace Game.Tests
 			Assert.True(player.Until("BattleFriendScene"));
 			player.Wait(60);
 			Assert.Contains("Label \"監督タロウ\"", player.Dump("BattleFriendScene/provider"));
-			Play("BattleFriendScene");
+			Play("BattleFriendScene", 2);
 			Assert.True(player.Until("BattleFriendScene", 9000));
 			player.Wait(60);
 			player.Send("BattleFriendScene", "OnScorebook");
@@ -63,6 +77,10 @@ namespace Game.Tests
 			string history = player.Dump("QuestHistoryScene/provider");
 			Assert.Contains("Label \"VS 北高校\"", history);
 			Assert.DoesNotContain("Item1", history);
+			// Played with the second deck: the first baseman leads off.
+			TapRow("FrameScene/QuestHistoryScene/provider/Item0");
+			Assert.True(player.Until("QuestHistoryLogScene"));
+			Assert.Contains("title \"[一] 大野 拓海\"", player.Dump("FrameScene/QuestHistoryLogScene/scorebook/list1/Item0"));
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
