@@ -11,6 +11,7 @@ public class QuestReadyScene : SceneObject {
 	private List<List<GameObject>> steps;
 	private float scale;
 	private IList seeds = null;
+	private IDictionary battle_seed = null;
 
 	private int step = 0;
 
@@ -316,6 +317,7 @@ public class QuestReadyScene : SceneObject {
 		if(data == null) {
 			data = (IDictionary)seeds[step];
 		}
+		battle_seed = data;
 		IList deck1 = GetDeck(data);
 
 		transform.FindLabel("Deck/Label").text = data["name"] as string;
@@ -508,9 +510,9 @@ public class QuestReadyScene : SceneObject {
 		// SetTournament.
 		bool finish = (step == _data.Count);
 
-		// The seed is indexed by step-1 here, not by battle count as in SetBattleDeck, so the
-		// prologue and ending come from that position.
-		IDictionary seed = (IDictionary)seeds[step-1];
+		// The seed is the opponent SetBattleDeck picked by battle count, so the prologue and
+		// ending come from the team shown.
+		IDictionary seed = battle_seed;
 		IList deck1 = (IList)seed["deck"];
 
 		IDictionary unit_data = (IDictionary)deck1[0];

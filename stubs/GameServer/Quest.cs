@@ -12,8 +12,8 @@ namespace GameServer
 	{
 		/// <summary>
 		/// Plays the whole tournament at once: one game per round until the player fails to win.
-		/// Round 1 is a pairing, later opponents come from byes (is_seed), so the client's bracket
-		/// shows exactly the games played and the k-th battle seed is seeds[k-1].
+		/// Round 1 is the player's pairing; each later opponent comes from a pairing of its own with
+		/// a team the player never meets (is_battle false), listed before it.
 		/// </summary>
 		D QuestExecute(Req r)
 		{
@@ -55,7 +55,13 @@ namespace GameServer
 			for (int k = 0; k < rounds; k++) {
 				Other o = Npc("e_" + k, string.Empty, string.Empty, level, team + k, level + k * 2);
 				opponents.Add(o);
-				seeds.Add(H("name", o.TeamName, "is_seed", k > 0, "is_battle", true,
+				if (k > 0) {
+					Other x = Npc("x_" + k, string.Empty, string.Empty, level, team + rounds + k, level);
+					seeds.Add(H("name", x.TeamName, "is_seed", false, "is_battle", false,
+						"deck", x.Units.Select(u => (object)H("unit_master_id", u.mid, "no", u.p.ToString(), "level", u.level)).ToList(),
+						"prologue", string.Empty, "ending", string.Empty));
+				}
+				seeds.Add(H("name", o.TeamName, "is_seed", false, "is_battle", true,
 					"deck", o.Units.Select(u => (object)H("unit_master_id", u.mid, "no", u.p.ToString(), "level", u.level)).ToList(),
 					"prologue", k == 0 ? o.TeamName + "との試合だ！&全力でいこう！" : string.Empty,
 					"ending", k == rounds - 1 ? "優勝おめでとう！&次の大会も頑張ろう！" : string.Empty));

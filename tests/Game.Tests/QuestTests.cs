@@ -215,6 +215,12 @@ namespace Game.Tests
 			Assert.Contains("Label \"東商業\"", player.Dump("FrameScene/QuestReadyScene/Deck"));
 			Assert.True(player.Until("GameScene"));
 			player.Send("GameSubScene", "OnSkip");
+			// The won final brings its opponent's ending, though a team never met is listed before it.
+			for (int i = 0; i < 300 && !player.Dump("FrameScene").Contains("Body \"優勝おめでとう！\""); i++)
+			{
+				player.Wait(30);
+			}
+			Assert.Contains("Body \"優勝おめでとう！\"", player.Dump("FrameScene"));
 			TapUntil("QuestBusScene");
 			Assert.False(PlayerPrefs.HasKey("tmp_step"));
 			// Exp: the first stage 10, the semifinal 20 and half of that for each lost try.
