@@ -82,9 +82,13 @@ public class GameScene : SceneObject
 			is_win = false;
 			gameResult.ShowDraw (Next).play();
 		} else {
-			// Only a win shows drops and the blackout, then waits for a delay or a tap.
+			// Only a win shows its drop (a step may drop nothing) and the blackout, then waits for a
+			// delay or a tap.
 			is_win = true;
-			gameResult.SetDropItem (getParam<IDictionary> ("drop"));
+			gameResult.is_drop_item = getParam<IDictionary> ("drop") != null;
+			if (gameResult.is_drop_item) {
+				gameResult.SetDropItem (getParam<IDictionary> ("drop"));
+			}
 
 			transform.Find<GameSubScene> ("Game").ShowBlackout ();
 			gameResult.ShowWin (FinishShowWin);
