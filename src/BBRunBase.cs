@@ -113,6 +113,8 @@ public class BBRunBase : MonoBehaviour {
 			RunFirst (1);
 		} else if (fr == 3) {
 			RunFirst (2);
+		} else if (fr == 4) {
+			RunFirst (3);
 		}
 		if (fr == 10) {
 			RemFirst ();
@@ -160,7 +162,7 @@ public class BBRunBase : MonoBehaviour {
 			RunSecond (1);
 		}
 		if (r == 3) {
-			RunThird ();
+			RunSecond (2);
 		}
 	}
 

@@ -294,8 +294,7 @@ namespace GameServer
 				} else if (t >= 1 && t <= 3) {
 					after[t - 1] = runner;
 				}
-				// The runner from first cannot be sent home in the log; the batter's base clears it.
-				if (t != i + 1 && !(i == 0 && t == 4)) {
+				if (t != i + 1) {
 					e[codes[i]] = t;
 				}
 			}
