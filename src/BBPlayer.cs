@@ -82,8 +82,9 @@ public class BBPlayer : MonoBehaviour {
 		var skill_active_master_id = player["skill_active_master_id"].ToString();
 		var skill = Unit.GetSkillActiveMaster(skill_active_master_id);
 
-		// Without an active skill the Skill label keeps whatever text it held before.
+		// Without an active skill the Skill label is cleared.
 		if (skill == null) {
+			transform.FindLabel ("Skill").text = string.Empty;
 			return;
 		}
 

@@ -16,16 +16,16 @@ public class BBScoreResult : MonoBehaviour {
 		} else {
 			// Values of 100 or more show only their first two digits; negatives break the digit
 			// sprite names.
+			transform.FindGo ("A1").SetActive (true);
 			transform.FindSprite ("A1").spriteName = a.ToString().Substring(0,1);
 			transform.FindSprite ("A2").spriteName = a.ToString().Substring(1,1);
 		}
 
-		// A hidden digit object is never reactivated here, so a later two-digit value on the same
-		// object stays partly hidden.
 		if (b < 10) {
 			transform.FindGo ("B2").SetActive (false);
 			transform.FindSprite ("B1").spriteName = b.ToString ();
 		} else {
+			transform.FindGo ("B2").SetActive (true);
 			transform.FindSprite ("B1").spriteName = b.ToString().Substring(0,1);
 			transform.FindSprite ("B2").spriteName = b.ToString().Substring(1,1);
 		}

@@ -151,7 +151,7 @@ public class SBGameListProvider : ItemProvider<SBGameListData, SBGameListItem>
 	/// <summary>
 	/// Keeps only this player's own plays. Plays with r1 4 are kept only when they are this
 	/// player's steal of the matching base, and those are attached to the preceding kept entry
-	/// rather than becoming rows.
+	/// rather than becoming rows; one with no kept entry before it becomes a row.
 	/// </summary>
 	List<SBGameListData> __GetDataList(int id, IList log) {
 		List<SBGameListData> list = new List<SBGameListData>();
@@ -205,8 +205,7 @@ public class SBGameListProvider : ItemProvider<SBGameListData, SBGameListItem>
 			data.rts = i["rts"].ToString();
 			data.rss = i["rss"].ToString();
 			  
-			if(is_steal) {
-				// A steal must come after at least one kept play, or list is empty here.
+			if(is_steal && list.Count > 0) {
 				list[list.Count - 1].steals.Add(data);
 			} else {
 				list.Add(data);
