@@ -94,15 +94,18 @@ public class BBCutinItem : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Clears the playing flag as soon as the flow is built, not when the exit tween ends.
+	/// Clears the playing flag when the exit tween ends.
 	/// </summary>
 	public GoTweenFlow Finish(){
-		_is_playing = false;
-		return Factory.GoFlow()
+		GoTweenFlow flow = Factory.GoFlow()
 			.insert(0f, Factory.GoT(texture.transform, 0.2f, Factory.GoC().vector3XProp("localPosition",finishPos)))
 			.insert(0f, Factory.GoT(label.transform, 0.2f, Factory.GoC().vector3XProp("localPosition",finishPos)))
 			.insert(0f, SGTweener.ScaleY(inazuma.gameObject, 0.2f, 0f))
 			.insert(0f, SGTweener.Fade(gameObject, 0.2f, 0f))
 			.insert(0f, SGTweener.ScaleY(effect.gameObject, 0.2f, 0f));
+		flow.setOnCompleteHandler(Factory.GoComplete(()=>{
+			_is_playing = false;
+		}));
+		return flow;
 	}
 }
