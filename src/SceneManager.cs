@@ -197,6 +197,7 @@ public class SceneManager : SingletonMonoBehaviour<SceneManager>
 		// added_scene.
 		if (added_scene != null) return;
 		
+		is_activate = false;
 		added_scene = name;
 		setParams(name, param);
 		is_lock = true;
@@ -236,9 +237,9 @@ public class SceneManager : SingletonMonoBehaviour<SceneManager>
 			return;
 		}
 		
-		// The scene returns false to handle back itself; if history is empty popHistory gives null
-		// and changeScene gets a null name.
-		if (scene.backScene()) {
+		// The scene returns false to handle back itself; with an empty history there is nothing
+		// to go back to.
+		if (scene.backScene() && _history.Count > 0) {
 			changeScene(popHistory(), null, false);
 		}
 	}

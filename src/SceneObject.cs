@@ -91,9 +91,8 @@ public class SceneObject : MonoBehaviour
         switch (fade_mode)
         {
             case 1:
-                // The step is divided by deltaTime, so at 60 fps one frame moves alpha by about 12
-                // and the fade ends in a single frame.
-                w.alpha -= 0.2f / Time.deltaTime;
+                // The step grows with deltaTime, so the fade takes 0.2 seconds at any frame rate.
+                w.alpha -= Time.deltaTime / 0.2f;
 
                 if (w.alpha <= 0)
                 {
@@ -101,7 +100,7 @@ public class SceneObject : MonoBehaviour
                 }
                 break;
             case 2:
-                w.alpha += 0.2f / Time.deltaTime;
+                w.alpha += Time.deltaTime / 0.2f;
 
                 if (w.alpha >= 1)
                 {

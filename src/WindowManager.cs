@@ -121,6 +121,8 @@ public class WindowManager : SingletonMonoBehaviour<WindowManager>
 		this.wv_ = wv;
 		if (SingletonMonoBehaviour<DataManager>.Instance.user != null) {
 			this.url_ = url + "?user_id=" + SingletonMonoBehaviour<DataManager>.Instance.user["uid"].ToString();
+		} else {
+			this.url_ = url;
 		}
 		Debug.Log(this.url_);
 		wv.SetVisibility(true);
@@ -131,6 +133,8 @@ public class WindowManager : SingletonMonoBehaviour<WindowManager>
 
 	void LoadWebView()
 	{
+		// The window may have been closed before the delay ran out.
+		if (this.wv_ == null) return;
 		this.wv_.SetVisibility(false);
 		this.wv_.Load(this.url_, 20, 85);
 	}
