@@ -196,8 +196,13 @@ public class TileListItem : ListItem<TileListData>
 		{
 			if(_captain == null)
 				this._captain = SingletonMonoBehaviour<Factory>.Instance.createGameObject(this.cap, this.gameObject, null);
+			this._captain.SetActive(true);
 			this._captain.transform.SetLocalXY(15, 15);
 			this._captain.transform.SetLocalScaleXY(0.6f, 0.6f);
+		}
+		else if (_captain != null)
+		{
+			this._captain.SetActive(false);
 		}
 
 	}
@@ -274,8 +279,11 @@ public class TileListItem : ListItem<TileListData>
 
 	private void __SetStatus(TileListData value)
 	{
-		// A new label is made on each call with a status; the earlier one is only destroyed in
-		// OnReturn.
+		// A new label is made on each call with a status; the earlier one goes first.
+		if (use_label != null)
+		{
+			Destroy(use_label.gameObject);
+		}
 		if (value.status == TileListData.STATUS.USE)
 		{
 			use_label = SingletonMonoBehaviour<Factory>.Instance.createGameObject(this.UseLabel, this.gameObject, null).GetComponent<UILabel>();

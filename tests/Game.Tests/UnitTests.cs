@@ -108,6 +108,16 @@ namespace Game.Tests
 			// A unit with no evolution is greyed and takes no tap.
 			Tap("UnitEvolveScene", "小林 陸", 30);
 			Assert.Equal("UnitEvolveScene", Player.CurrentScene());
+			// A deck member is marked in use once, also after a long tap has shown its detail and back.
+			string member = Tile("UnitEvolveScene", "長谷川 俊");
+			player.Send(member, "OnPress", "True");
+			player.Wait(25);
+			player.Send(member, "OnPress", "False");
+			player.Wait(60);
+			player.Send("UnitDetailScene", "OnBack");
+			player.Wait(60);
+			string tile = player.Dump(member);
+			Assert.Single(System.Text.RegularExpressions.Regex.Matches(tile, "UseLabel \"編成中\""));
 
 			Tap("UnitEvolveScene", "村上 大地");
 			Assert.True(player.Until("UnitEvolveConfirmScene"));
