@@ -118,12 +118,20 @@ public class PoolManager : SingletonMonoBehaviour<PoolManager>
 	public void ReturnObject(GameObject prefab, GameObject obj)
 	{
 		int key = prefab.GetInstanceID();
-		// Here borrow_list is indexed by the prefab ID, not by an owner, and the object is not put
-		// back into pooled.
-		borrow_list[key].Remove(obj);
+		// The object is taken off the list of the owner that borrowed it, with its key kept in
+		// step, and put back into the prefab's pool.
+		foreach(int owner in borrow_list.Keys)
+		{
+			int i = borrow_list[owner].IndexOf(obj);
+			if(i < 0) continue;
+			borrow_list[owner].RemoveAt(i);
+			borrow_keys[owner].RemoveAt(i);
+			break;
+		}
 		index--;
 		obj.transform.SetParent(transform);
 		obj.GetComponent<PoolObject>().Return();
 		obj.SetActive(false);
+		pooled[key].Add(obj);
 	}
 }

@@ -25,7 +25,7 @@ public class SGTap : MonoBehaviour
 			_is_check = false;
 			_OnTap();
 
-			if(_one_only) { _OnTap = null; }
+			if(_one_only && !_is_check) { _OnTap = null; }
 		}
 	}
 }
