@@ -30,9 +30,9 @@ public class Finger : MonoBehaviour {
 		}
 		if (wait > 0) {
 			if (wait < 30) {
-				// Fades during the last 29 pause frames; alpha snaps back to 1 when the motion
-				// resumes.
-				w.alpha -= 0.5f;
+				// Fades to nothing over the last 29 pause frames; alpha snaps back to 1 when the
+				// motion resumes.
+				w.alpha -= 1f / 29;
 			}
 			wait--;
 			return;

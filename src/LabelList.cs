@@ -41,6 +41,13 @@ public class LabelListItem : ListItem<LabelListData>
 				label.transform.SetLocalX(label.fontSize * label.transform.localScale.x - 8, true);
 			}
 			emo.spriteName = "em" + num;
+		} else {
+			// A reused row that showed a tag hides its sprite and moves its label back.
+			UISprite emo = label.transform.FindSprite("Emo");
+			if( emo.gameObject.activeSelf ) {
+				emo.gameObject.SetActive(false);
+				label.transform.SetLocalX( - (label.fontSize * label.transform.localScale.x - 8), true);
+			}
 		}
 		label.text = txt;
 		transform.FindLabel("SubLabel").text = data.sub;

@@ -79,8 +79,8 @@ public class ListItem<D> : MonoBehaviour where D : ListData
 	
 	void OnDrag(Vector2 delta)
 	{
-		// Only positive movement is summed, so a drag left or down never counts as a drag.
-		if( delta.x + delta.y > 10 ) {
+		// Movement in any direction counts as a drag.
+		if( System.Math.Abs(delta.x) + System.Math.Abs(delta.y) > 10 ) {
 			is_dragging = true;
 		}
 	}

@@ -30,8 +30,11 @@ public class SGBadge : MonoBehaviour
 	{
 		_SetBadge();
 		badge.transform.FindLabel("Label").text = "!";
-		// Each call adds another SGBlink component, so repeated calls stack blinkers.
-		badge.gameObject.AddComponent<SGBlink>();
+		// One SGBlink blinks the mark however often it is set.
+		if (badge.GetComponent<SGBlink>() == null)
+		{
+			badge.gameObject.AddComponent<SGBlink>();
+		}
 		return this;
 	}
 

@@ -70,6 +70,7 @@ public class SGTapObject : MonoBehaviour
 		}
 
 		if(is_pressed) return;
+		is_pressed = true;
 			
 		if(is_tween) {
 			// Records the resting scale on the first click only, so rapid clicks cannot compound

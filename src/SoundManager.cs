@@ -115,8 +115,8 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 		se1.clip = SE[(int)se];
 		se1.loop = true;
 		se1.pitch = 1f;
-		// Plays at once; with a delay it is started again by Invoke, restarting the clip.
-		_PlaySE1();
+		// Plays at once, or with a delay only when Invoke starts it.
+		if (delay <= 0) _PlaySE1();
 
 		if (delay > 0) {
 			Invoke(METHOD_PlaySE1, delay);
@@ -215,8 +215,12 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 
 	IEnumerator FadeOut()
 	{
-		bgm.volume -= 0.1f;
-		if (bgm.volume > 0) yield return null;
+		// Update must not set the volume back while it fades.
+		is_playing = false;
+		while (bgm.volume > 0) {
+			bgm.volume -= 0.1f;
+			yield return null;
+		}
 		bgm.Stop();
 		bgm.clip = null;
 	}

@@ -28,7 +28,7 @@ public class SwapeObject : MonoBehaviour {
 			RaycastHit2D hit = Physics2D.Raycast(v, -Vector2.up);
 
 			//何かに当たったら
-			if (hit.collider != null && hit.collider.gameObject == gameObject){
+			if (col != null && col.gameObject == gameObject){
 				onMouseDownFlg = true;
 				mouseDownPoint = point;
 			}
