@@ -224,9 +224,9 @@ public class UnitDetailScene : SceneObject
         foreach (IDictionary d in l) {
             d ["captain"] = false;
 
-            // This compares boxed objects by reference, so the match holds only when both entries
-            // refer to the same object.
-            if (d ["unit_bag_id"] == data ["unit_bag_id"]) {
+            // Compared as ints: new data (an equipment change) replaces the deck's entries, so
+            // the boxed values need not be the same objects.
+            if ((int)d ["unit_bag_id"] == (int)data ["unit_bag_id"]) {
                 d ["captain"] = true;
             }
         }

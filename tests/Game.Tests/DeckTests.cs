@@ -115,6 +115,24 @@ namespace Game.Tests
 			string order = player.Dump("UnitDeckSortScene");
 			Assert.Equal(2, Regex.Matches(order, "Label \"中島\"").Count);
 			Assert.DoesNotContain("村上", order);
+
+			// The catcher puts on the bat, which brings new data for every deck, then becomes captain.
+			player.Send("SceneManager", "backScene");
+			Assert.True(player.Until("UnitDeckScene"));
+			log = Logged(() => {
+				player.Send(Deck + "Deck1/Tile2", "OnPress", "True");
+				Assert.True(player.Until("UnitDetailScene"));
+				player.Send("FrameScene/UnitDetailScene/btn_change", "OnClick");
+				player.Wait(30);
+				player.Send("FrameScene/UnitDetailScene/equip/provider/Item0", "click");
+				player.Wait(30);
+				player.Send("_captain", "OnClick");
+				player.Send("UnitDetailScene", "OnBack");
+				Assert.True(player.Until("UnitDeckScene"));
+				player.Send("SceneManager", "backScene");
+				Assert.True(player.Until("UnitScene"));
+			});
+			Assert.Contains("form param = c2=2\n", log);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
