@@ -34,8 +34,8 @@ public class LeagueRecordUnitListScene : ListSceneObject<SBUnitListProvider2, SB
 
 	void OnError (int result)
 	{
-		// A failed request is retried right away, with no limit.
-		Init ();
+		// A failed request leaves the scene, since there is no list to show.
+		SceneManager.Instance.backScene ();
 	}
 
 	void OnCallback (int result, IDictionary data)

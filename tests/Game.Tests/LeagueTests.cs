@@ -189,6 +189,17 @@ namespace Game.Tests
 			Back("LeagueRankingUnitScene");
 			player.Wait(30);
 			Assert.Contains("title \"奪三振ランキング\"", player.Dump("LeagueRankingUnitScene"));
+
+			// The unit records cannot load: after the error the records come back.
+			Back("LeagueRankingScene");
+			Back("LeagueRecordScene");
+			server.Stop();
+			player.Send("LeagueRecordSummary", "OnUnitRecord");
+			Assert.True(player.Until("LeagueRecordUnitListScene"));
+			player.Wait(10);
+			Assert.Contains("title_label \"エラー\"", player.Dump("FrameScene/Root"));
+			player.Send("SGWindow", "OnOk");
+			Assert.True(player.Until("LeagueRecordScene"));
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
