@@ -72,7 +72,10 @@ public class Gacha2Scene : SceneObject
 			// Pages start at 1, so tab n shows providers[n-1] as in OnChange.
 			provider.InitList(page++, list);
 		}
-		current = providers[0];
+		// A tab chosen before the list arrived stays current.
+		if(current == null) {
+			current = providers[0];
+		}
 	}
 
 	public void OnReward()
@@ -91,7 +94,10 @@ public class Gacha2Scene : SceneObject
 
 	void OnChange()
 	{
-		// current is only set once the list arrives, so a tab change before that fails.
+		// Before the list arrives (or when it fails) the first tab's list is the one shown.
+		if(current == null) {
+			current = providers[0];
+		}
 		current.gameObject.SetActive(false);
 		current = providers[tabs.tab-1];
 		current.gameObject.SetActive(true);

@@ -210,6 +210,25 @@ namespace Game.Tests
 			Assert.Equal(800, (int)DataManager.Instance.currency["friendpoint"]);
 			Assert.Equal(50, (int)DataManager.Instance.currency["premium"]);
 			Assert.Equal(0, (int)((System.Collections.IDictionary)DataManager.Instance.item_ticket["000001"])["cnt"]);
+
+			// The lists cannot load: after the error the second tab still shows its list.
+			CloseInfo();
+			server.Stop();
+			player.Send("SceneManager", "gachaListener");
+			Assert.True(player.Until("Gacha2Scene"));
+			player.Wait(10);
+			Assert.Contains("title_label \"エラー\"", player.Dump("FrameScene/Root"));
+			player.Send("SGWindow", "OnOk");
+			player.Wait(10);
+			// The tabs' ids, 1 to 3, as the scene's prefab sets them.
+			SGTabs tabs = Example.Player.Find("FrameScene/Gacha2Scene/tabs").GetComponent<SGTabs>();
+			for (int i = 0; i < 3; i++)
+			{
+				tabs.list[i].id = i + 1;
+			}
+			player.Send("FrameScene/Gacha2Scene/tabs/list1", "OnClick");
+			Assert.False(Example.Player.Find("FrameScene/Gacha2Scene/providers0").activeSelf);
+			Assert.True(Example.Player.Find("FrameScene/Gacha2Scene/providers1").activeSelf);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 	}
