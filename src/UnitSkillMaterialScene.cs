@@ -71,6 +71,10 @@ public class UnitSkillMaterialScene : UnitMulitSelectListObject
 		for (int i = 1; i < skills.Count; i++) {
 			IDictionary skill = (IDictionary)skills [i];
 			SetSkill (i, skill);
+			// An empty slot shows "no_setting" and is not part of the baseline.
+			if (skill == null) {
+				continue;
+			}
 			// result_str is the baseline that isEditing compares against. It uses the same id +
 			// COLON form as GetResultStr, e.g. ids 12 and 40 give "12" COLON "40" COLON.
 			result_str += skill ["unit_bag_id"] + LanguageManager.COLON ;
@@ -131,6 +135,9 @@ public class UnitSkillMaterialScene : UnitMulitSelectListObject
 		List<int> equiped_list = new List<int> ();
 		for (int i = 1; i < skills.Count; i++) {
 			IDictionary skill = (IDictionary)skills [i];
+			if (skill == null) {
+				continue;
+			}
 			Debug.Log ("use" + skill ["use_unit_bag_id"]);
 			equiped_list.Add ((int)skill ["unit_bag_id"]);
 		}
