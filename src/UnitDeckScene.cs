@@ -195,9 +195,8 @@ public class UnitDeckScene : SceneObject {
 			string dech_data = null;
 			string captain = null;
 			
-			// Reads only the first character of the snapshot as the old captain, so this compare
-			// holds for single-character numbers only.
-			string before_captain = data.Substring (0, 1);
+			// The snapshot's text before ";" is the old captain's number, of any length.
+			string before_captain = data.Substring (0, data.IndexOf (';'));
 			foreach(IDictionary d in deck)
 			{
 				dech_data += ((d["no"] as string) + "_" + d["unit_bag_id"] + "_" + d["position_id"] + "_" + d["sort_num"]) + ":";
