@@ -29,6 +29,10 @@ public class ShopListItem : LabelListItem
 		{
 			transform.FindGo("Sprite").SetActive(false);
 		}
+		else
+		{
+			transform.FindGo("Sprite").SetActive(true);
+		}
 		base.SetData(value);
 
 		// Runs after base.SetData because __IsLimit reads this.data.index.
