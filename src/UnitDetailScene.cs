@@ -353,6 +353,12 @@ public class UnitDetailScene : SceneObject
                 continue;
             }
 
+            // An empty slot keeps the "-" set above.
+            if (d == null) {
+                idx++;
+                continue;
+            }
+
             // 並び順とスキルスロット数を一致させる
             Transform trans = Sv.transform.Find("Support/Support" + idx.ToString());
 
