@@ -162,7 +162,8 @@ public class UnitDeckScene : SceneObject {
 			
 			SingletonMonoBehaviour<SceneManager>.Instance.changeScene(name, param, is_save);
 		}, (result)=> {
-
+			// The change that was taken for the post went nowhere, so the next leave posts again.
+			SingletonMonoBehaviour<SceneManager>.Instance.ChangeSceneHack = changeSceneHack;
 		}, true);
 	}
 	

@@ -133,6 +133,27 @@ namespace Game.Tests
 				Assert.True(player.Until("UnitScene"));
 			});
 			Assert.Contains("form param = c2=2\n", log);
+
+			// A post that fails keeps the change for the next leave, which posts it again.
+			Tap("FrameScene/UnitScene/provider/Item0");
+			Assert.True(player.Until("UnitDeckScene"));
+			log = Logged(() => {
+				player.Send("UnitDeckScene", "OnChangeSort");
+				Assert.True(player.Until("UnitDeckSortScene"));
+				Tap("FrameScene/UnitDeckSortScene/provider/Item0");
+				Tap("FrameScene/UnitDeckSortScene/provider/Item1");
+				player.Send("SceneManager", "backScene");
+				Assert.True(player.Until("UnitDeckScene"));
+				server.Stop();
+				player.Send("SceneManager", "backScene");
+				player.Wait(30);
+				player.Send("SGWindow", "OnOk");
+				player.Wait(30);
+				player.Send("SceneManager", "backScene");
+				player.Wait(30);
+				Assert.Contains("title_label \"エラー\"", player.Dump("FrameScene/Root"));
+			});
+			Assert.Equal(2, Regex.Matches(log, "##### .*/unit_deck/execute/").Count);
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 
