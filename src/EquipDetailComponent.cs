@@ -64,10 +64,12 @@ public class EquipIntensify : MonoBehaviour
 
         int count = data.GetParamCount();
         int i = 0;
-        // Arrows are switched on only for the first count entries of the list.
+        // Arrows are switched on for the first count entries of the list and off for the rest.
         foreach (GameObject arrow in arrows) {
             if (count > i) {
                 arrow.SetActive(true);
+            } else {
+                arrow.SetActive(false);
             }
             ++i;
         }
