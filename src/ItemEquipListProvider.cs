@@ -253,11 +253,11 @@ public class ItemEquipListProvider : MultiSelectListProvider<ItemEquipListData, 
 	}
 
 	/// <summary>
-	/// Compares ids as strings, descending, so "9" sorts before "10".
+	/// Compares ids as numbers, descending, so "10" sorts before "9".
 	/// </summary>
 	private int __CompareNew(ItemEquipListItem a, ItemEquipListItem b)
 	{
-		return b.data.id.CompareTo(a.data.id);
+		return int.Parse(b.data.id).CompareTo(int.Parse(a.data.id));
 	}
 
 }
