@@ -26,11 +26,14 @@ public class ShopExchangeListItem : ListItem<ShopExchangeListData>
 		this.sub.text = value.price_str;
 		this.rest.text = value.rest;
 		item.SetSprite(value.icon);
-		// rest_bg is only ever switched on here, so a reused row keeps it visible after an offer
-		// with an empty rest.
+		// rest_bg shows only for an offer with a rest text.
 		if (value.rest != string.Empty)
 		{
 			rest_bg.SetActive(true);
+		}
+		else
+		{
+			rest_bg.SetActive(false);
 		}
 		base.SetData(value);
 	}
