@@ -162,7 +162,8 @@ public class UnitDeckScene : SceneObject {
 			
 			SingletonMonoBehaviour<SceneManager>.Instance.changeScene(name, param, is_save);
 		}, (result)=> {
-
+			// The change that was taken for the post went nowhere, so the next leave posts again.
+			SingletonMonoBehaviour<SceneManager>.Instance.ChangeSceneHack = changeSceneHack;
 		}, true);
 	}
 	
@@ -195,9 +196,8 @@ public class UnitDeckScene : SceneObject {
 			string dech_data = null;
 			string captain = null;
 			
-			// Reads only the first character of the snapshot as the old captain, so this compare
-			// holds for single-character numbers only.
-			string before_captain = data.Substring (0, 1);
+			// The snapshot's text before ";" is the old captain's number, of any length.
+			string before_captain = data.Substring (0, data.IndexOf (';'));
 			foreach(IDictionary d in deck)
 			{
 				dech_data += ((d["no"] as string) + "_" + d["unit_bag_id"] + "_" + d["position_id"] + "_" + d["sort_num"]) + ":";

@@ -224,9 +224,9 @@ public class UnitDetailScene : SceneObject
         foreach (IDictionary d in l) {
             d ["captain"] = false;
 
-            // This compares boxed objects by reference, so the match holds only when both entries
-            // refer to the same object.
-            if (d ["unit_bag_id"] == data ["unit_bag_id"]) {
+            // Compared as ints: new data (an equipment change) replaces the deck's entries, so
+            // the boxed values need not be the same objects.
+            if ((int)d ["unit_bag_id"] == (int)data ["unit_bag_id"]) {
                 d ["captain"] = true;
             }
         }
@@ -349,6 +349,12 @@ public class UnitDetailScene : SceneObject
             // Support/Support n.
             if (idx == 0) {
                 // 自信のスキルは上限チェックの為スルー
+                idx++;
+                continue;
+            }
+
+            // An empty slot keeps the "-" set above.
+            if (d == null) {
                 idx++;
                 continue;
             }
