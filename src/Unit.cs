@@ -540,7 +540,7 @@ public class Unit {
 	// 編成に表示に必要な情報を統合
 	public static void MergeUnitForDeck( System.Collections.IList deck ) {
 		int index = 0;
-		foreach ( System.Collections.IDictionary unit in deck ) {
+		foreach ( System.Collections.IDictionary unit in new System.Collections.ArrayList( deck ) ) {
 			// Bag data overwrites matching keys in the deck entry, so the bag is the source of
 			// truth for shared fields.
 			string unit_bag_id = unit[ "unit_bag_id" ].ToString();
@@ -553,6 +553,7 @@ public class Unit {
 					unit.Add( key, data[ key ] );
 				}
 			}
+			deck[ index ] = unit;
 			++index;
 		}
 	}
