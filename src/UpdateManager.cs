@@ -64,6 +64,7 @@ public class UpdateManager : SingletonMonoBehaviour<UpdateManager>
 			if (save_data.Contains(splits[0])) {
 				IDictionary save_bundles = (IDictionary)save_data[splits[0]];
 				if (uint.Parse(save_bundles["v"].ToString()) >= uint.Parse(splits[2])) {
+					continue;
 				}
 			}
 			data_table.Add("name", splits[0]);
@@ -72,7 +73,7 @@ public class UpdateManager : SingletonMonoBehaviour<UpdateManager>
 			downloads.Add(data_table);
 		}
 		Debug.Log("download count = " + downloads.Count);
-		// The handler gets true whenever the server lists at least one bundle.
+		// The handler gets true whenever a listed bundle is newer than the saved one.
 		if (downloads.Count == 0) {
 			finish(false);
 		} else {

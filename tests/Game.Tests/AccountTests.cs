@@ -19,7 +19,9 @@ namespace Game.Tests
 		[Fact]
 		public void LoginShowsThePlayerAtHome()
 		{
-			Home();
+			Register();
+			// The first download saved every bundle at the server's version: none is fetched again.
+			Assert.Contains("download count = 0", Logged(Login));
 			string header = player.Dump("FrameScene");
 			Assert.Contains("Coin \"3000\"", header);
 			Assert.Contains("Premium \"100\"", header);
