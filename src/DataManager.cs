@@ -280,9 +280,7 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
 				IDictionary ie = (IDictionary)item_event[key];
 				if((int)ie["cnt"] > 0){
 					Score.Set(Score.ITEM_EVENT, "first", true);
-					// This return skips the change notice and status refresh below for this
-					// update.
-					return;
+					break;
 				}
 			}
 		}
@@ -366,7 +364,7 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
 	protected byte[] ConvertStringToBit(string item)
 	{
 		string str = item;
-		if(!str.Contains("-")){
+		if(str.Length == 0){
 			return null;
 		}
 		string[] wk = str.Split('-');

@@ -277,6 +277,8 @@ namespace Game.Tests
 			server.SendPresent("test", 3, "000013", 6);
 			AtHome(false);
 			ReceivePresents();
+			// The first event tickets held: the header shows the premium received with them.
+			Assert.Contains("Premium \"150\"", player.Dump("FrameScene"));
 			int bag = DataManager.Instance.unit_bag.Count;
 			player.Send("SceneManager", "shopListener");
 			Assert.True(player.Until("ShopScene"));
