@@ -138,15 +138,14 @@ public class Loader
 		foreach (IDictionary unit in Unit.GetActiveDeck()) {
 			SingletonMonoBehaviour<AssetLoader>.Instance.loadAsset("unit_" + unit["master_id"].ToString(), (int result, Object data)=>{
 				++count;
-				// Two assets per deck unit, so 18 completions means a nine-unit deck; with any
-				// other deck size the callback never fires.
-				if (count == 18) {
+				// Two assets per deck unit, so a nine-unit deck completes at 18.
+				if (count == Unit.GetActiveDeck().Count * 2) {
 					callback();
 				}
 			}, string.Empty);
 			SingletonMonoBehaviour<AssetLoader>.Instance.loadAsset("unit_" + unit["master_id"].ToString() + ".msk", (int result, Object data)=>{
 				++count;
-				if (count == 18) {
+				if (count == Unit.GetActiveDeck().Count * 2) {
 					callback();
 				}
 			}, string.Empty);
