@@ -51,14 +51,19 @@ public class SGAES
 		ICryptoTransform transform = rijndaelCipher.CreateDecryptor();
 		
 		byte[] cryptBytes = System.Convert.FromBase64String(cryptText);
-		// Sized to the ciphertext, which is at least as long as the plaintext. Bytes not filled by
-		// Read stay zero, so callers get trailing zeros.
+		// Sized to the ciphertext, which is at least as long as the plaintext, then cut to the bytes
+		// that Read filled.
 		byte[] bytes = new byte[cryptBytes.Length];
 		
 		MemoryStream encryptedStream = new MemoryStream(cryptBytes);
 		CryptoStream decryptStream = new CryptoStream(encryptedStream, transform, CryptoStreamMode.Read);
 		
-		decryptStream.Read(bytes,0,bytes.Length);
+		int length = 0;
+		int read;
+		while ((read = decryptStream.Read(bytes, length, bytes.Length - length)) > 0) {
+			length += read;
+		}
+		System.Array.Resize(ref bytes, length);
 		return bytes;
 	}
 	
