@@ -122,7 +122,7 @@ public class FirstDownloadScene : SceneObject {
 		if(is_debug_only) {
 			counter++;
 			if(counter == 3) {
-				_ReadyComplete();
+				download_finish = true;
 			}
 		}
 
