@@ -1,4 +1,4 @@
-// Stand-in for the game's server: its clock, which a test can move, and the asset version, which a test can raise.
+// Stand-in for the game's server: its clock, which a test can move, the asset version, which a test can raise, and the asset host, which a test can take down.
 namespace GameServer
 {
 	public sealed partial class Server
@@ -20,6 +20,9 @@ namespace GameServer
 			get { lock (gate) { return I(master["bundle_version"]); } }
 			set { lock (gate) { master["bundle_version"] = value; } }
 		}
+
+		/// <summary>While set, asset bundle requests fail (500), as when the asset host is down.</summary>
+		public bool BundlesDown;
 
 		static int NoonOffset()
 		{

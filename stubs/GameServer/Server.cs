@@ -333,6 +333,11 @@ namespace GameServer
 			outType = "application/x-msgpack";
 			string path = target.Split('?')[0].Trim('/');
 			if (path.StartsWith("assetbundles/")) {
+				if (BundlesDown) {
+					status = 500;
+					outType = "text/plain";
+					return Encoding.UTF8.GetBytes("unavailable: " + path);
+				}
 				// The engine stand-in turns any bytes into a bundle with a blank main asset.
 				outType = "application/octet-stream";
 				return Encoding.ASCII.GetBytes("BUNDLE " + path.Substring(path.LastIndexOf('/') + 1));
