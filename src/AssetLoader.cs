@@ -12,7 +12,8 @@ public class AssetLoader : SingletonMonoBehaviour<AssetLoader>
 	public delegate void DownloadHandler (int result, string file, uint crc, int ver);
 	public delegate void CompleteHandler (int result, UnityEngine.Object data);
 
-	protected bool is_disposed = false;
+	// The downloads that timed out; each download checks for its own request.
+	protected ArrayList disposed = new ArrayList();
 
 	public string GetBundleUrl(string file, int ver)
 	{
@@ -77,7 +78,7 @@ public class AssetLoader : SingletonMonoBehaviour<AssetLoader>
 	private void Dispose(WWW www){
 		Debug.Log ("TimeOut");
 		www.Dispose();
-		is_disposed = true;
+		disposed.Add(www);
 
 	}
 
@@ -91,14 +92,17 @@ public class AssetLoader : SingletonMonoBehaviour<AssetLoader>
 
 
 	/// <summary>
-	/// Polls every frame until the asset appears; on a failed download the asset never appears, so
-	/// this loops without end.
+	/// Polls every frame until the asset appears; a failed download removes its loading marker, and
+	/// the waiter then fails too.
 	/// </summary>
 	private IEnumerator WaitCache(string file, uint crc, int ver, DownloadHandler dc = null, CompleteHandler callback = null, string name = "")
 	{
 		while (true) {
 			if (DataManager.Instance.existMemory (file + ver.ToString ())) {
 				callback (1, (UnityEngine.Object)DataManager.Instance.getMemory (file + ver.ToString ()));
+				yield break;
+			} else if (!DataManager.Instance.existMemory ("loading_" + file + ver.ToString ())) {
+				callback (-1, null);
 				yield break;
 			} else {
 				yield return null;
@@ -117,17 +121,20 @@ public class AssetLoader : SingletonMonoBehaviour<AssetLoader>
 
 		using(WWW www = WWW.LoadFromCacheOrDownload(url, ver, crc)){
 
-			// is_disposed is one shared field, so overlapping downloads can overwrite each other's
-			// timeout flag.
-			is_disposed = false;
-			// Blocks until the download finishes or the timeout coroutine disposes it; is_disposed
-			// is the only signal of the timeout.
+			// Blocks until the download finishes or the timeout coroutine disposes it; its entry in
+			// disposed is the only signal of the timeout.
 			yield return StartCoroutine(ResponceCheckForTimeOutWWW (www, DataManager.Instance.asset_timeout));
 					
-			if(is_disposed == true){
+			if(disposed.Contains(www)){
+				disposed.Remove(www);
 				if(dc != null)
 				{
 					dc(-1, file, crc, ver);
+				}
+				if(callback != null)
+				{
+					DataManager.Instance.removeMemory("loading_" + file + ver.ToString());
+					callback(-1, null);
 				}
 				yield break;
 			}
@@ -137,6 +144,11 @@ public class AssetLoader : SingletonMonoBehaviour<AssetLoader>
 				if(dc != null)
 				{
 					dc(-1, file, crc, ver);
+				}
+				if(callback != null)
+				{
+					DataManager.Instance.removeMemory("loading_" + file + ver.ToString());
+					callback(-1, null);
 				}
 				www.Dispose();
 				yield break;

@@ -25,6 +25,9 @@ namespace Game.Tests
 			string header = player.Dump("FrameScene");
 			Assert.Contains("Coin \"3000\"", header);
 			Assert.Contains("Premium \"100\"", header);
+			// The asset host down at the next start: the deck's images fail and home still opens.
+			server.BundlesDown = true;
+			Login();
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 	}
