@@ -97,14 +97,14 @@ public class DownLoadComponent : SingletonMonoBehaviour<DownLoadComponent>
 	protected void _StartDownload(){
 		SingletonMonoBehaviour<WindowManager>.Instance.closeWindowAll();
 
-		win				= SingletonMonoBehaviour<WindowManager>.Instance.createWindow(SGUtil.Hash(
+		SGWindow progress	= SingletonMonoBehaviour<WindowManager>.Instance.createWindow(SGUtil.Hash(
 			"type", WindowManager.TYPE_NONE,
 			"height", 180,
 			"blackout", true,
 			"title", null,
 			"body", null
 		));
-		var t			= win.addContents(content);
+		var t			= progress.addContents(content);
 		t.transform.FindLabel("Title").text = SingletonMonoBehaviour<LanguageManager>.Instance.lang("download_title");
 		t.transform.FindLabel("Body").text = SingletonMonoBehaviour<LanguageManager>.Instance.lang("download_body");
 		bar				= t.transform.Find<SGBar>("ExpBar");
@@ -116,7 +116,7 @@ public class DownLoadComponent : SingletonMonoBehaviour<DownLoadComponent>
 
 	protected void Download()
 	{
-		if(list.Count == 0)
+		if(list.Count == 0 || thread >= (Config.iOs() ? 4 : 3))
 		{
 			return;
 		}
@@ -250,6 +250,7 @@ public class DownLoadComponent : SingletonMonoBehaviour<DownLoadComponent>
 			"body", SingletonMonoBehaviour<LanguageManager>.Instance.lang("err_download"),
 			"callbackOk", (Action)delegate {
 				SingletonMonoBehaviour<WindowManager>.Instance.closeWindow(win);
+				win = null;
 				if(onRestart != null)
 				{
 					onRestart();

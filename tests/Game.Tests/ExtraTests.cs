@@ -204,9 +204,14 @@ namespace Game.Tests
 			Assert.True(player.Until("WindowScene"));
 			player.Wait(30);
 			Assert.Contains("body_label \"新しいバージョンがあります。ストアから更新してください。\"", player.Dump("FrameScene/Root"));
+			// The asset host down: the download's retries run out and the error shows over it.
+			server.BundlesDown = true;
 			player.Send("SGWindow", "OnOk");
 			player.Wait(40);
-			Assert.Contains("Title \"ダウンロード\"", player.Dump("FrameScene/Root"));
+			string windows = player.Dump("FrameScene/Root");
+			Assert.Contains("Title \"ダウンロード\"", windows);
+			Assert.Contains("body_label \"ダウンロードに失敗しました。電波の良い所で再度お試しください。\"", windows);
+			server.BundlesDown = false;
 			Assert.True(player.Until("HomeScene"));
 			Assert.Equal(server.BundleVersion, PlayerPrefs.GetInt("v"));
 			ChangeName("じろう");
