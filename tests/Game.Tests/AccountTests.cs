@@ -19,10 +19,15 @@ namespace Game.Tests
 		[Fact]
 		public void LoginShowsThePlayerAtHome()
 		{
-			Home();
+			Register();
+			// The first download saved every bundle at the server's version: none is fetched again.
+			Assert.Contains("download count = 0", Logged(Login));
 			string header = player.Dump("FrameScene");
 			Assert.Contains("Coin \"3000\"", header);
 			Assert.Contains("Premium \"100\"", header);
+			// The asset host down at the next start: the deck's images fail and home still opens.
+			server.BundlesDown = true;
+			Login();
 			Assert.Equal(0, Engine.ExceptionCount);
 		}
 	}
