@@ -309,6 +309,10 @@ public class Unit {
 			System.Collections.IDictionary unit = GetUnitData( equip_unit_id );
 			System.Collections.IList skill_actives = (System.Collections.IList)unit[ "skill_active" ];
 			foreach ( System.Collections.IDictionary skill_active in skill_actives ) {
+				// An empty slot holds no skill.
+				if ( skill_active == null ) {
+					continue;
+				}
 				string use_id = skill_active[ "unit_bag_id" ].ToString();
 				if ( target_id == use_id ) {
 					return unit;
