@@ -51,14 +51,7 @@ namespace Game.Tests
 			player.Send("HomeScene", "OnDeck");
 			Assert.True(player.Until("UnitDeckScene"));
 			player.Send("SGPagingView", "Next");
-			player.Send("UnitDeckScene", "OnChangeSort");
-			Assert.True(player.Until("UnitDeckSortScene"));
-			player.Send("FrameScene/UnitDeckSortScene/provider/Item0", "click");
-			player.Wait(15);
-			player.Send("FrameScene/UnitDeckSortScene/provider/Item2", "click");
-			player.Wait(15);
-			player.Send("SceneManager", "backScene");
-			Assert.True(player.Until("UnitDeckScene"));
+			SwapBatters(0, 2);
 			player.Send("SceneManager", "backScene");
 			Assert.True(player.Until("UnitScene"));
 			player.Send("SceneManager", "friendListener");

@@ -83,12 +83,7 @@ namespace Game.Tests
 				player.Send("SceneManager", "backScene");
 				Assert.True(player.Until("UnitDeckScene"));
 				// The 1st and 3rd batters swap.
-				player.Send("UnitDeckScene", "OnChangeSort");
-				Assert.True(player.Until("UnitDeckSortScene"));
-				Tap("FrameScene/UnitDeckSortScene/provider/Item0");
-				Tap("FrameScene/UnitDeckSortScene/provider/Item2");
-				player.Send("SceneManager", "backScene");
-				Assert.True(player.Until("UnitDeckScene"));
+				SwapBatters(0, 2);
 				// A long tap on the first baseman, who becomes captain.
 				player.Send(Deck + "Deck1/Tile3", "OnPress", "True");
 				Assert.True(player.Until("UnitDetailScene"));
@@ -138,12 +133,7 @@ namespace Game.Tests
 			Tap("FrameScene/UnitScene/provider/Item0");
 			Assert.True(player.Until("UnitDeckScene"));
 			log = Logged(() => {
-				player.Send("UnitDeckScene", "OnChangeSort");
-				Assert.True(player.Until("UnitDeckSortScene"));
-				Tap("FrameScene/UnitDeckSortScene/provider/Item0");
-				Tap("FrameScene/UnitDeckSortScene/provider/Item1");
-				player.Send("SceneManager", "backScene");
-				Assert.True(player.Until("UnitDeckScene"));
+				SwapBatters(0, 1);
 				server.Stop();
 				player.Send("SceneManager", "backScene");
 				player.Wait(30);

@@ -151,11 +151,7 @@ namespace Game.Tests
 		{
 			AtHome();
 			Extra(3, "SupportScene");
-			server.Stop();
-			player.Send("SupportScene", "Help");
-			Assert.True(player.Until("HelpScene"));
-			player.Wait(10);
-			Assert.Contains("title_label \"エラー\"", player.Dump("FrameScene/Root"));
+			OpenWithServerDown("SupportScene", "Help", "HelpScene");
 			player.Send("SGWindow", "OnOk");
 			Assert.True(player.Until("SupportScene"));
 			Assert.Equal(0, Engine.ExceptionCount);

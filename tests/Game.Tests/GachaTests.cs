@@ -213,11 +213,7 @@ namespace Game.Tests
 
 			// The lists cannot load: after the error the second tab still shows its list.
 			CloseInfo();
-			server.Stop();
-			player.Send("SceneManager", "gachaListener");
-			Assert.True(player.Until("Gacha2Scene"));
-			player.Wait(10);
-			Assert.Contains("title_label \"エラー\"", player.Dump("FrameScene/Root"));
+			OpenWithServerDown("SceneManager", "gachaListener", "Gacha2Scene");
 			player.Send("SGWindow", "OnOk");
 			player.Wait(10);
 			// The tabs' ids, 1 to 3, as the scene's prefab sets them.

@@ -116,6 +116,30 @@ namespace Game.Tests
 			player.Send(path, "click");
 		}
 
+		// On the deck screen, two rows of the batting order swapped, back to the deck.
+		protected void SwapBatters(int first, int second)
+		{
+			player.Send("UnitDeckScene", "OnChangeSort");
+			Assert.True(player.Until("UnitDeckSortScene"));
+			foreach (int row in new[] { first, second })
+			{
+				TapRow("FrameScene/UnitDeckSortScene/provider/Item" + row);
+				player.Wait(15);
+			}
+			player.Send("SceneManager", "backScene");
+			Assert.True(player.Until("UnitDeckScene"));
+		}
+
+		// The server down, the tap that opens the scene: its request fails with the error window.
+		protected void OpenWithServerDown(string target, string method, string scene)
+		{
+			server.Stop();
+			player.Send(target, method);
+			Assert.True(player.Until(scene));
+			player.Wait(10);
+			Assert.Contains("title_label \"エラー\"", player.Dump("FrameScene/Root"));
+		}
+
 		// From home to the stages of the first area; returns the areas shown.
 		protected string ToStages()
 		{

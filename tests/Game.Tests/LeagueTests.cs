@@ -193,11 +193,7 @@ namespace Game.Tests
 			// The unit records cannot load: after the error the records come back.
 			Back("LeagueRankingScene");
 			Back("LeagueRecordScene");
-			server.Stop();
-			player.Send("LeagueRecordSummary", "OnUnitRecord");
-			Assert.True(player.Until("LeagueRecordUnitListScene"));
-			player.Wait(10);
-			Assert.Contains("title_label \"エラー\"", player.Dump("FrameScene/Root"));
+			OpenWithServerDown("LeagueRecordSummary", "OnUnitRecord", "LeagueRecordUnitListScene");
 			player.Send("SGWindow", "OnOk");
 			Assert.True(player.Until("LeagueRecordScene"));
 			Assert.Equal(0, Engine.ExceptionCount);
@@ -237,11 +233,7 @@ namespace Game.Tests
 			Home();
 			player.Wait(300);
 			player.Send("SGWindow", "OnOk");
-			server.Stop();
-			player.Send("HomeScene", "OnLeague");
-			Assert.True(player.Until("LeagueScene"));
-			player.Wait(10);
-			Assert.Contains("title_label \"エラー\"", player.Dump("FrameScene/Root"));
+			OpenWithServerDown("HomeScene", "OnLeague", "LeagueScene");
 			Assert.DoesNotContain("entry_btn", player.Dump("LeagueScene"));
 			player.Send("SGWindow", "OnOk");
 			Assert.True(player.Until("HomeScene"));
