@@ -401,7 +401,7 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
 			return null;
 		}
 
-		ret = (object)this.packer.Unpack(this.ConvertStringToBit(this.getString(key)));
+		ret = this.packer.Unpack(this.ConvertStringToBit(this.getString(key)));
 
 		// Caches the decoded value so later loads skip decoding.
 		setMemory(key, ret);

@@ -42,7 +42,7 @@ public class Loader
 
 	public static void Ready(EventDelegate.Callback callback)
 	{
-		int max = (int)SingletonMonoBehaviour<DataManager>.Instance.unit_max_thumb_number;
+		int max = SingletonMonoBehaviour<DataManager>.Instance.unit_max_thumb_number;
 		_ReadyThumbnail(max);
 
 		// The Banner atlas is set up before the deck images begin loading.

@@ -80,7 +80,7 @@ public class PrologueScene : SceneObject
 				SingletonMonoBehaviour<DataManager>.Instance.Remove("form_key");
 				SingletonMonoBehaviour<DataManager>.Instance.Save ("first_download", 1);
 				SingletonMonoBehaviour<DataManager>.Instance.setMemory ("sk", (string)data["sk"]);
-				SingletonMonoBehaviour<DataManager>.Instance.SetAllData ((IDictionary)data);	
+				SingletonMonoBehaviour<DataManager>.Instance.SetAllData (data);	
 				if (data.Contains ("login_stamp")) {
 					SingletonMonoBehaviour<DataManager>.Instance.Save ("login_stamp", (IDictionary)data ["login_stamp"]);
 					}
@@ -139,7 +139,7 @@ public class PrologueScene : SceneObject
 	}
 	private void OnResponse(int result, IDictionary data)
 	{
-		SingletonMonoBehaviour<DataManager>.Instance.SetMasterData ((IDictionary)data);
+		SingletonMonoBehaviour<DataManager>.Instance.SetMasterData (data);
 		this.log = (IDictionary)data ["log"];
 
 		Loader.ReadyPrologue(this.StartGameScene);

@@ -8,7 +8,7 @@ public class TransferCompleteScene : SceneObject
 {
     void Start () {
         this.is_back_btn = true;
-        transform.FindLabel("Bg/Value").text = (string)this.getParam<string>("code") + LanguageManager.BR + (string)this.getParam<string>("password") + LanguageManager.BR;
+        transform.FindLabel("Bg/Value").text = this.getParam<string>("code") + LanguageManager.BR + this.getParam<string>("password") + LanguageManager.BR;
         OnStart();
     } 
 
@@ -32,8 +32,8 @@ public class TransferCompleteScene : SceneObject
     
     private string GetBody()
     {
-        string body = SingletonMonoBehaviour<LanguageManager>.Instance.lang("code") + LanguageManager.COLON + (string)this.getParam<string>("code") + LanguageManager.BR
-        + SingletonMonoBehaviour<LanguageManager>.Instance.lang("password") + LanguageManager.COLON + (string)this.getParam<string>("password");
+        string body = SingletonMonoBehaviour<LanguageManager>.Instance.lang("code") + LanguageManager.COLON + this.getParam<string>("code") + LanguageManager.BR
+        + SingletonMonoBehaviour<LanguageManager>.Instance.lang("password") + LanguageManager.COLON + this.getParam<string>("password");
         return body;
     }
 }

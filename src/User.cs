@@ -207,7 +207,7 @@ public class User
 			tmp = now >= (diff - 1) % Config.HEAL_STRENGTH_TIME + 1 ? 1 : 0;
 		}else {
 			now -= (diff - 1) % Config.HEAL_STRENGTH_TIME + 1;
-			tmp = 1 + ((int)now / Config.HEAL_STRENGTH_TIME);
+			tmp = 1 + (now / Config.HEAL_STRENGTH_TIME);
 		}
 		// Strength only ever rises here, so a value already above the computed one is kept.
 		if ((int)SingletonMonoBehaviour<DataManager>.Instance.user["strength"] < User.start_strength + tmp) {
