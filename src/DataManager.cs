@@ -363,15 +363,13 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
 
 	protected byte[] ConvertStringToBit(string item)
 	{
-		string str = item;
-		if(str.Length == 0){
+		if(item.Length == 0){
 			return null;
 		}
-		string[] wk = str.Split('-');
+		string[] wk = item.Split('-');
 		byte[] ret = new byte[wk.Length];
 		for(int i = 0; i < wk.Length; i++){
-			byte b = System.Convert.ToByte(wk[i], 16);
-			ret[i] = b;
+			ret[i] = System.Convert.ToByte(wk[i], 16);
 		}
 		return ret;
 	}

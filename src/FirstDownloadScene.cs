@@ -35,7 +35,6 @@ public class FirstDownloadScene : SceneObject {
 
 	private void StartAnimation() {
 		transform.FindGo("Ready").SetActive(true);
-		var txt		= transform.FindGo("Ready");
 		var t3		= transform.FindGo("Ready/Title3");
 		t3.transform.SetLocalScaleXY(0f, 0f);
 

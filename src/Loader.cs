@@ -62,8 +62,6 @@ public class Loader
 
 	private static void _ReadyBG()
 	{
-		int count = 0;
-		
 		List<string> ary = new List<string>();
 		ary.Add("bg_quest");
 		ary.Add("bg_quest_no");

@@ -27,8 +27,7 @@ public class TimeManager : SingletonMonoBehaviour<TimeManager>
 	public void SetLoginTime(IDictionary data)
 	{
 		if (!data.Contains("tomorrow")) return;
-		int tomorrow = (int)data["tomorrow"];
-		this.tomorrow_time = tomorrow;
+		this.tomorrow_time = (int)data["tomorrow"];
 		this._login_time = DateTime.Now;
 	}
 

@@ -26,14 +26,12 @@ public class TransferCompleteScene : SceneObject
     
     private string GetSubject()
     {
-        string subject = SingletonMonoBehaviour<LanguageManager>.Instance.lang("mail_transfer_subject");
-        return subject;
+        return SingletonMonoBehaviour<LanguageManager>.Instance.lang("mail_transfer_subject");
     }
     
     private string GetBody()
     {
-        string body = SingletonMonoBehaviour<LanguageManager>.Instance.lang("code") + LanguageManager.COLON + this.getParam<string>("code") + LanguageManager.BR
+        return SingletonMonoBehaviour<LanguageManager>.Instance.lang("code") + LanguageManager.COLON + this.getParam<string>("code") + LanguageManager.BR
         + SingletonMonoBehaviour<LanguageManager>.Instance.lang("password") + LanguageManager.COLON + this.getParam<string>("password");
-        return body;
     }
 }

@@ -117,8 +117,7 @@ public class User
 	{
 		// Equals level squared plus 100, e.g. level 4 gives 4*4+100 = 116; floating-point roots
 		// may round a little below an exact square.
-		int count = (int)(Math.Sqrt(level)*Math.Sqrt(level)*Math.Sqrt(level)*level+100);
-		return count;
+		return (int)(Math.Sqrt(level)*Math.Sqrt(level)*Math.Sqrt(level)*level+100);
 	}
 	
 	public static string GetUID(bool is_view=true)
