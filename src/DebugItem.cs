@@ -20,9 +20,9 @@ public class DebugItem : MonoBehaviour
 	private void Update() { 
 		if(Input.GetMouseButtonDown(0)) {
 			Vector3 p = c.ScreenToWorldPoint(Input.mousePosition);
-			Collider2D d = Physics2D.OverlapPoint (p);
-			if (d) {
-				GameObject hit = d.transform.gameObject;
+			Collider2D hitCollider = Physics2D.OverlapPoint (p);
+			if (hitCollider) {
+				GameObject hit = hitCollider.transform.gameObject;
 				Debug.Log(hit.name);
 				
 			}

@@ -170,8 +170,8 @@ public class FirstDownloadScene : SceneObject {
 	/// ダウンロードの進捗
 	private void OnProgress (int index){
 		// Percent of files done, truncated, e.g. 2 of 3 gives 66.
-		int rate = (int)((float)index / (float)SingletonMonoBehaviour<DownLoadComponent>.Instance.GetCount() * 100f);
-	    label.text = rate.ToString() + "/100%";
+		int percent = (int)((float)index / (float)SingletonMonoBehaviour<DownLoadComponent>.Instance.GetCount() * 100f);
+	    label.text = percent.ToString() + "/100%";
 	}
 
 	// 最終のロード完了

@@ -105,11 +105,11 @@ public class PrologueScene : SceneObject
 
 		SHA1 sha1 = new SHA1CryptoServiceProvider ();
 
-		Byte[] p1 = sha1.ComputeHash (Encoding.ASCII.GetBytes (form_key));
+		Byte[] hash = sha1.ComputeHash (Encoding.ASCII.GetBytes (form_key));
 
 		String password = String.Empty;
 
-		foreach (Byte b in (IEnumerable)p1) {
+		foreach (Byte b in (IEnumerable)hash) {
 
 			password += String.Format ("{0,0:x2}", b);
 

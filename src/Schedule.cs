@@ -141,13 +141,13 @@ public class Schedule {
 			return;
 		}
 
-		IDictionary needs = Schedule.GetValidSchedule("COMPOSITE");
+		IDictionary schedule = Schedule.GetValidSchedule("COMPOSITE");
 
 		// The label is redrawn only when the remaining-time text changes, not on every tick.
-		if( needs != null ){
-			scene.provider.getData(1).sub = GetComment(needs);
+		if( schedule != null ){
+			scene.provider.getData(1).sub = GetComment(schedule);
 
-			string value = GetInterval(needs);
+			string value = GetInterval(schedule);
 			if( scene.provider.getData(1).rest != value )
 			{
 				scene.provider.getData(1).rest = value;

@@ -47,10 +47,10 @@ public class TransferCreateScene : SceneObject
     
     private string GetInputError()
     {
-        var big = SingletonMonoBehaviour<LanguageManager>.Instance;
+        var lm = SingletonMonoBehaviour<LanguageManager>.Instance;
         // The message is built from the same limits, 4 and 12. Keep it in step with the check
         // above.
-        string message = "4" + big.lang("string") + big.lang("over") + "12" + big.lang("under");
+        string message = "4" + lm.lang("string") + lm.lang("over") + "12" + lm.lang("under");
         return SingletonMonoBehaviour<LanguageManager>.Instance.lang("err_str_length", message);
     }
 }

@@ -20,10 +20,10 @@ public class UpdateObserver : Observer
 	override void
 	UpdateGetResponse( Hashtable p )
 	{
-		var success = (int)p["result"];
-		Debug.Log("### result" + success);
+		var result = (int)p["result"];
+		Debug.Log("### result" + result);
 		// A result below 1 leaves any earlier pending update untouched.
-		if(success < 1){ return; }
+		if(result < 1){ return; }
 		Debug.Log("### update assetbundle");
 		is_update = true;
 	}

@@ -143,16 +143,16 @@ public class User
 		// strength_max_diff is the seconds to full strength when the data arrived; elapsed time
 		// counts it down, clamped at 0.
 		int max = (int)SingletonMonoBehaviour<DataManager>.Instance.user["strength_max_diff"];
-		int now = max - SingletonMonoBehaviour<TimeManager>.Instance.Elapsed();
-		return now > 0 ? now : 0;
+		int rest = max - SingletonMonoBehaviour<TimeManager>.Instance.Elapsed();
+		return rest > 0 ? rest : 0;
 	}
 	
 	public static void SetHealLabel()
 	{
-		int elapsed = GetMaxHealTime();
+		int rest = GetMaxHealTime();
 		// Shows only the time left until the next single point, e.g. 700 seconds left with a
 		// 300-second interval shows 1:40.
-		int tsec = elapsed % Config.HEAL_STRENGTH_TIME;
+		int tsec = rest % Config.HEAL_STRENGTH_TIME;
 		int m = tsec / 60;
 		int s = tsec - (m * 60);
 		SingletonMonoBehaviour<LayoutManager>.Instance.SetHealLabel(m, s);
@@ -184,10 +184,10 @@ public class User
 
 		counter = 10;
 		
-		int elapsed = User.GetMaxHealTime();
+		int rest = User.GetMaxHealTime();
 		// Once full recovery time has passed, strength is set straight to the maximum and the
 		// label is hidden, which also stops later ticks here.
-		if (elapsed == 0) {
+		if (rest == 0) {
 			SingletonMonoBehaviour<LayoutManager>.Instance.healLabel.gameObject.SetActive(false);
 			SingletonMonoBehaviour<DataManager>.Instance.user["strength"] = SingletonMonoBehaviour<DataManager>.Instance.user["strength_max"];
 			SingletonMonoBehaviour<LayoutManager>.Instance.SetStrength();
@@ -198,19 +198,19 @@ public class User
 		
 		int diff = (int)SingletonMonoBehaviour<DataManager>.Instance.user["strength_max_diff"];
 		int now = SingletonMonoBehaviour<TimeManager>.Instance.Elapsed();
-		int tmp = 0;
+		int recovered = 0;
 		// The first point arrives after diff mod interval seconds (a whole interval when diff is a
 		// multiple of it), then one more every interval; e.g. diff 700 and interval 300 give the
 		// first point at 100s and the second at 400s, diff 600 at 300s and 600s.
 		if (now < Config.HEAL_STRENGTH_TIME) {
-			tmp = now >= (diff - 1) % Config.HEAL_STRENGTH_TIME + 1 ? 1 : 0;
+			recovered = now >= (diff - 1) % Config.HEAL_STRENGTH_TIME + 1 ? 1 : 0;
 		}else {
 			now -= (diff - 1) % Config.HEAL_STRENGTH_TIME + 1;
-			tmp = 1 + (now / Config.HEAL_STRENGTH_TIME);
+			recovered = 1 + (now / Config.HEAL_STRENGTH_TIME);
 		}
 		// Strength only ever rises here, so a value already above the computed one is kept.
-		if ((int)SingletonMonoBehaviour<DataManager>.Instance.user["strength"] < User.start_strength + tmp) {
-			SingletonMonoBehaviour<DataManager>.Instance.user["strength"] = User.start_strength + tmp;
+		if ((int)SingletonMonoBehaviour<DataManager>.Instance.user["strength"] < User.start_strength + recovered) {
+			SingletonMonoBehaviour<DataManager>.Instance.user["strength"] = User.start_strength + recovered;
 			SingletonMonoBehaviour<LayoutManager>.Instance.SetStrength();
 		}
 	}
