@@ -7,7 +7,7 @@ using UnityEngine;
 public static class ErrorHelper
 {
 	// Result code of a server under maintenance.
-	private const int MAINTENANCE = -3000;
+	public const int MAINTENANCE = -3000;
 
 	/// <summary>
 	/// Runs once the player has pressed OK on a request's error dialog. During maintenance nothing

@@ -194,7 +194,7 @@ public class NetworkManager : SingletonMonoBehaviour<NetworkManager> {
 		string title = SingletonMonoBehaviour<LanguageManager>.Instance.lang ("error");
 		// -3000 marks maintenance and only changes the dialog title; the result still goes to
 		// ErrorHelper.
-		if (result == -3000) {
+		if (result == ErrorHelper.MAINTENANCE) {
 			title = SingletonMonoBehaviour<LanguageManager>.Instance.lang ("mainte");
 		}
 		SingletonMonoBehaviour<WindowManager>.Instance.createWindow (SGUtil.Hash (
