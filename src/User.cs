@@ -115,8 +115,8 @@ public class User
 	// レベル に応じた累計Exp
 	public static int GetNeedExp(int level)
 	{
-		// Equals level squared plus 100, e.g. level 4 gives 4*4+100 = 116; floating-point roots
-		// may round a little below an exact square.
+		// Level to the power 2.5 plus 100, cut to a whole number: level 4 gives 2*2*2*4+100 = 132,
+		// level 3 gives 115.
 		return (int)(Math.Sqrt(level)*Math.Sqrt(level)*Math.Sqrt(level)*level+100);
 	}
 	
