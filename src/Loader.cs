@@ -42,7 +42,7 @@ public class Loader
 
 	public static void Ready(EventDelegate.Callback callback)
 	{
-		int max = (int)SingletonMonoBehaviour<DataManager>.Instance.unit_max_thumb_number;
+		int max = SingletonMonoBehaviour<DataManager>.Instance.unit_max_thumb_number;
 		_ReadyThumbnail(max);
 
 		// The Banner atlas is set up before the deck images begin loading.
@@ -62,8 +62,6 @@ public class Loader
 
 	private static void _ReadyBG()
 	{
-		int count = 0;
-		
 		List<string> ary = new List<string>();
 		ary.Add("bg_quest");
 		ary.Add("bg_quest_no");

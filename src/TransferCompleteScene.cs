@@ -8,7 +8,7 @@ public class TransferCompleteScene : SceneObject
 {
     void Start () {
         this.is_back_btn = true;
-        transform.FindLabel("Bg/Value").text = (string)this.getParam<string>("code") + LanguageManager.BR + (string)this.getParam<string>("password") + LanguageManager.BR;
+        transform.FindLabel("Bg/Value").text = this.getParam<string>("code") + LanguageManager.BR + this.getParam<string>("password") + LanguageManager.BR;
         OnStart();
     } 
 
@@ -26,14 +26,12 @@ public class TransferCompleteScene : SceneObject
     
     private string GetSubject()
     {
-        string subject = SingletonMonoBehaviour<LanguageManager>.Instance.lang("mail_transfer_subject");
-        return subject;
+        return SingletonMonoBehaviour<LanguageManager>.Instance.lang("mail_transfer_subject");
     }
     
     private string GetBody()
     {
-        string body = SingletonMonoBehaviour<LanguageManager>.Instance.lang("code") + LanguageManager.COLON + (string)this.getParam<string>("code") + LanguageManager.BR
-        + SingletonMonoBehaviour<LanguageManager>.Instance.lang("password") + LanguageManager.COLON + (string)this.getParam<string>("password");
-        return body;
+        return SingletonMonoBehaviour<LanguageManager>.Instance.lang("code") + LanguageManager.COLON + this.getParam<string>("code") + LanguageManager.BR
+        + SingletonMonoBehaviour<LanguageManager>.Instance.lang("password") + LanguageManager.COLON + this.getParam<string>("password");
     }
 }
