@@ -330,11 +330,11 @@ public class GameSubScene : MonoBehaviour {
     if((int)data["r1"] == 1) {
       Effect.SetActive(true);
       Effect.transform.SetLocalXY (-30.0f, -70.0f);
-      GoTweenFlow flowe = Factory.GoFlow (SGTweener.TweenX(Effect, 0.5f, 0.0f,ease:GoEaseType.QuadIn), SGTweener.TweenY (Effect, 0.5f, -60.0f,ease:GoEaseType.QuadIn));
-      flowe.setOnCompleteHandler (Factory.GoComplete (() => {
+      GoTweenFlow effect_flow = Factory.GoFlow (SGTweener.TweenX(Effect, 0.5f, 0.0f,ease:GoEaseType.QuadIn), SGTweener.TweenY (Effect, 0.5f, -60.0f,ease:GoEaseType.QuadIn));
+      effect_flow.setOnCompleteHandler (Factory.GoComplete (() => {
         Effect.SetActive(false);
       }));
-      flowe.play ();
+      effect_flow.play ();
     }
 
     if ((int)data ["fid"] > 0) {
@@ -346,20 +346,20 @@ public class GameSubScene : MonoBehaviour {
 
       GoTweenFlow bflow = ball.Play (dp,!is_middle);
 
-      GoTweenFlow die = Factory.GoFlow ();
+      GoTweenFlow fielding = Factory.GoFlow ();
 
       // On this outcome the fielder's move is layered 0.5 s into the ball flight.
       if(is_middle) {
-        die.insert (0, GoSE.Go( Factory.GoFlow ().insert (0, bflow)
+        fielding.insert (0, GoSE.Go( Factory.GoFlow ().insert (0, bflow)
           .insert (0.5f, deck.SetFielding ((int)data ["fid"])),SoundManager.SE_LIST.GAME_HIT));
       } else {
-        die.insert (0,  GoSE.Go (bflow, SoundManager.SE_LIST.GAME_HIT));
+        fielding.insert (0,  GoSE.Go (bflow, SoundManager.SE_LIST.GAME_HIT));
       }
     
       // defencer must be set before this call, since fielding skills read its master id.
       __SetAfterSkillTween(c, data);
 
-      c.append (die);
+      c.append (fielding);
     }
 
 
@@ -400,28 +400,28 @@ public class GameSubScene : MonoBehaviour {
     List<string> ps = new List<string> ();
 
 
-    string u1 = string.Empty;
-    string u2 = string.Empty;
+    string pitcher_skill = string.Empty;
+    string batter_skill = string.Empty;
 
-    string ueff = string.Empty;
-    string eid = string.Empty;
+    string runner_skill = string.Empty;
+    string runner_mid = string.Empty;
 
     if (data ["rss"].ToString () != string.Empty) {
-      ueff = data ["rss"].ToString ().Substring (0, 6);
-      IDictionary bu = (IDictionary)at ["id"+data["b2"].ToString()];
-      eid = bu ["mid"].ToString ();
+      runner_skill = data ["rss"].ToString ().Substring (0, 6);
+      IDictionary runner = (IDictionary)at ["id"+data["b2"].ToString()];
+      runner_mid = runner ["mid"].ToString ();
     } else if (data ["rfs"].ToString () != string.Empty) {
-      ueff = data ["rfs"].ToString ().Substring (0, 6);
-      IDictionary bu = (IDictionary)at ["id"+data["b1"].ToString()];
-      eid = bu ["mid"].ToString ();
+      runner_skill = data ["rfs"].ToString ().Substring (0, 6);
+      IDictionary runner = (IDictionary)at ["id"+data["b1"].ToString()];
+      runner_mid = runner ["mid"].ToString ();
     }
 
     if (data ["ps"].ToString () != string.Empty) {
       ps = __GetSkills (0, data ["ps"].ToString ());
 
       if ((int)data ["pe"] > 0) {
-        u1 = __GetEffectSkill (pitcher ["mid"].ToString (), ps);
-        ps.Remove (u1);
+        pitcher_skill = __GetEffectSkill (pitcher ["mid"].ToString (), ps);
+        ps.Remove (pitcher_skill);
       }
     }
 
@@ -429,8 +429,8 @@ public class GameSubScene : MonoBehaviour {
       bs = __GetSkills (1, data ["bs"].ToString ());
 
       if ((int)data ["be"] > 0) {
-        u2 = __GetEffectSkill (batter ["mid"].ToString (), bs);
-        bs.Remove (u2);
+        batter_skill = __GetEffectSkill (batter ["mid"].ToString (), bs);
+        bs.Remove (batter_skill);
       }
     }
 
@@ -450,16 +450,16 @@ public class GameSubScene : MonoBehaviour {
       c.append(flow);
     }
 
-    if (ueff != string.Empty) {
-      c.append (cutin.Cutin (turn, eid, ueff));
+    if (runner_skill != string.Empty) {
+      c.append (cutin.Cutin (turn, runner_mid, runner_skill));
     }
 
-    if (u1 != string.Empty) {
-      c.append (cutin.Cutin (!turn, pitcher ["mid"].ToString (), u1));
+    if (pitcher_skill != string.Empty) {
+      c.append (cutin.Cutin (!turn, pitcher ["mid"].ToString (), pitcher_skill));
     }
 
-    if (u2 != string.Empty) {
-      c.append (cutin.Cutin (turn, batter ["mid"].ToString (), u2));
+    if (batter_skill != string.Empty) {
+      c.append (cutin.Cutin (turn, batter ["mid"].ToString (), batter_skill));
     }
   }
 
@@ -473,16 +473,16 @@ public class GameSubScene : MonoBehaviour {
 
     List<string> dfs = new List<string> ();
 
-    string u1 = string.Empty;
-    string u2 = string.Empty;
+    string batter_skill = string.Empty;
+    string fielder_skill = string.Empty;
 
     if (data ["bs"].ToString () != string.Empty) {
       bs = __GetSkills (2, data ["bs"].ToString ());
       Debug.Log ("after");
 
       if ((int)data ["be"] > 0) {
-        u1 = __GetEffectSkill (batter ["mid"].ToString (), bs);
-        bs.Remove (u1);
+        batter_skill = __GetEffectSkill (batter ["mid"].ToString (), bs);
+        bs.Remove (batter_skill);
       }
     }
 
@@ -491,22 +491,22 @@ public class GameSubScene : MonoBehaviour {
       dfs = __GetSkills (2, data ["fs"].ToString ());
 
       if ((int)data ["fe"] > 0) {
-        u2 = __GetEffectSkill (defencer ["mid"].ToString (), dfs);
-        dfs.Remove (u2);
+        fielder_skill = __GetEffectSkill (defencer ["mid"].ToString (), dfs);
+        dfs.Remove (fielder_skill);
       }
     }
 
-    if (u1 != string.Empty || u2 != string.Empty) {
+    if (batter_skill != string.Empty || fielder_skill != string.Empty) {
       GoTweenFlow flow0 = Factory.GoFlow ();
 
       GoTweenChain cut = Factory.GoChain ();
 
-      if (u1 != string.Empty) {
-        cut.append(cutin.Cutin (turn, batter ["mid"].ToString (), u1));
+      if (batter_skill != string.Empty) {
+        cut.append(cutin.Cutin (turn, batter ["mid"].ToString (), batter_skill));
       }
 
-      if (u2 != string.Empty) {
-        cut.append(cutin.Cutin (!turn, defencer ["mid"].ToString(), u2));
+      if (fielder_skill != string.Empty) {
+        cut.append(cutin.Cutin (!turn, defencer ["mid"].ToString(), fielder_skill));
       }
 
       cut.setOnInitHandler (delegate(AbstractGoTween gt) {
@@ -540,10 +540,10 @@ public class GameSubScene : MonoBehaviour {
     foreach (string sk in arr) {
       string id = sk.Substring (0, 6);
 
-      IDictionary sam = (IDictionary)DataManager.Instance.unit_skill_active_master ["id"+id];
+      IDictionary skill_master = (IDictionary)DataManager.Instance.unit_skill_active_master ["id"+id];
 
       Debug.Log (id);
-      int when = (int)sam ["when"];
+      int when = (int)skill_master ["when"];
 
       Debug.Log (type);
       Debug.Log (when);
@@ -575,12 +575,12 @@ public class GameSubScene : MonoBehaviour {
       return string.Empty;
     }
 
-    IDictionary mt = Unit.GetMaster (master_id);
+    IDictionary master = Unit.GetMaster (master_id);
 
-    string s1 = mt ["skill_active_master_id"].ToString ();
+    string own_skill = master ["skill_active_master_id"].ToString ();
 
-    if (skills.Contains (s1)) {
-      return s1;
+    if (skills.Contains (own_skill)) {
+      return own_skill;
     }
 
     return skills[0];
