@@ -101,7 +101,7 @@ public class QuestReadyScene : SceneObject {
 
 		SetTournament();
 
-		List<IList> _step = new List<IList>();
+		List<IList> bracket = new List<IList>();
 
 		// Entries are paired off by alternating is_battle_flag. A seeded entry closes a group on
 		// its own, because it has no first-round opponent. This leaves groups of one or two
@@ -112,12 +112,12 @@ public class QuestReadyScene : SceneObject {
 			Debug.Log((bool)dic["is_battle"]);
 			if(is_battle_flag || (bool)dic["is_seed"]) {
 				if((bool)dic["is_seed"]) {
-					_step.Add(tmp);
+					bracket.Add(tmp);
 					tmp = new List<IDictionary>();
 					count++;
 				}
 			} else {
-				_step.Add(tmp);
+				bracket.Add(tmp);
 				tmp = new List<IDictionary>();
 				count++;
 			}
@@ -125,11 +125,11 @@ public class QuestReadyScene : SceneObject {
 		}
 		// The range is taken before deepStep regroups the list, so it counts slots for twice the
 		// number of first-round groups, rounded up to 2, 4 or 8.
-		int range = GetOffsetRange(_step.Count*2);
-		_step = deepStep(_step);
+		int range = GetOffsetRange(bracket.Count*2);
+		bracket = deepStep(bracket);
 		// Line height shrinks as the bracket gets more top-level blocks. With 2 blocks the scale
 		// is 40/5 = 8.
-		scale = 40f / (_step.Count+3);
+		scale = 40f / (bracket.Count+3);
 
 		Debug.Log("range="+range);
 		Debug.Log("max="+max);
@@ -145,21 +145,21 @@ public class QuestReadyScene : SceneObject {
 		GameObject rbox;
 		ThumbItem thumb;
 
-		foreach(List<IList> _steps in _step) {
+		foreach(List<IList> block in bracket) {
 			j = 0;
-			float x = GetDX(i * (offset*4), offset, _steps);
+			float x = GetDX(i * (offset*4), offset, block);
 			Debug.Log("a");
 			List<bool> sei_battles = new List<bool>();
-			foreach(List<IDictionary> __steps in _steps) {
-				float bx  = GetDX(j * offset * x_dim + x - (max/2), offset, _steps);
+			foreach(List<IDictionary> group in block) {
+				float bx  = GetDX(j * offset * x_dim + x - (max/2), offset, block);
 				Debug.Log(bx);
 				k = 0;
 				bool battles = false;
-				foreach(IDictionary data in __steps) {
+				foreach(IDictionary data in group) {
 					Debug.Log(data["name"].ToString());
 					GameObject go1 = Factory.Instance.createGameObject(border, seed, null);
 					go1.transform.SetLocalScaleY(scale);
-					float x1 = GetDX(bx + offset * k - x_dim, offset, __steps);
+					float x1 = GetDX(bx + offset * k - x_dim, offset, group);
 					go1.transform.SetLocalX(x1);
 
 					thumb = Factory.Instance.createGameObject(this.thumb, seed, null).GetComponent<ThumbItem>();
@@ -207,7 +207,7 @@ public class QuestReadyScene : SceneObject {
 
 				// A diagonal joins the two members of a pair. It leans toward whichever side holds
 				// the is_battle entrant, which is the side the highlighted path climbs from.
-				if(__steps.Count == 2) {
+				if(group.Count == 2) {
 					Debug.Log("####"+j);
 					box = Factory.Instance.createGameObject(border, seed, null);
 					box.transform.SetLocalScaleY(offset/4);
@@ -217,7 +217,7 @@ public class QuestReadyScene : SceneObject {
 					if(step > 1) {
 						rbox = Factory.Instance.createGameObject(rborder, seed, null);
 						rbox.GetComponent<UIWidget>().depth = 10;
-						if((bool)__steps[0]["is_battle"]) {
+						if((bool)group[0]["is_battle"]) {
 							rbox.transform.SetLocalRotatinZ(-1);
 							rbox.transform.SetLocalXY(bx-x_dim, scale * 4);
 							rbox.transform.SetLocalScaleY(offset/7.25f);
@@ -236,7 +236,7 @@ public class QuestReadyScene : SceneObject {
 			}
 			
 
-			if(_steps.Count == 2) {
+			if(block.Count == 2) {
 				box = Factory.Instance.createGameObject(border, seed, null);
 				box.transform.SetLocalScaleY(scale);
 				box.transform.SetLocalXY(offset/2 + offset + x - (max/2) - x_dim, scale * 8);
@@ -263,7 +263,7 @@ public class QuestReadyScene : SceneObject {
 					}
 					steps[0].Add(rbox);
 				}
-			} else if(_step.Count > 1) {
+			} else if(bracket.Count > 1) {
 				box = Factory.Instance.createGameObject(border, seed, null);
 				box.transform.SetLocalScaleY(scale);
 				box.transform.SetLocalXY(offset + x - (max/2) - x_dim, scale * 8);
@@ -281,7 +281,7 @@ public class QuestReadyScene : SceneObject {
 
 		// The final joint at scale*12 is drawn only when the bracket has more than one top-level
 		// block.
-		if(_step.Count > 1) {
+		if(bracket.Count > 1) {
 			box = Factory.Instance.createGameObject(border, seed, null);
 			box.transform.SetLocalScaleY(scale);
 			box.transform.SetLocalXY(-x_dim, scale*12);
@@ -338,14 +338,14 @@ public class QuestReadyScene : SceneObject {
 
 		GoTweenChain chain = Factory.GoChain();
 
-		foreach(List<GameObject> steps in this.steps) {
+		foreach(List<GameObject> round in this.steps) {
 			GoTweenFlow flow = new GoTweenFlow();
 
-			foreach(GameObject step in steps) {
-				float y = step.transform.localScale.y;
-				step.transform.SetLocalScaleY(0);
+			foreach(GameObject segment in round) {
+				float y = segment.transform.localScale.y;
+				segment.transform.SetLocalScaleY(0);
 
-				GoTween tween = new GoTween (step.transform, 0.8f, Factory.GoC ().vector3YProp ("localScale", y));
+				GoTween tween = new GoTween (segment.transform, 0.8f, Factory.GoC ().vector3YProp ("localScale", y));
 				flow.insert(0, tween);
 			}
 
@@ -416,31 +416,31 @@ public class QuestReadyScene : SceneObject {
 		}
 
 		bool flag = true;
-		List<IList> tmp2 = null;
+		List<IList> block = null;
 		int range = GetOffsetRange(list.Count);
 		int l = list.Count - range;
 
 		int j = 1;
 
-		tmp2 = new List<IList>();
+		block = new List<IList>();
 
 		Debug.Log("#### L"+l);
-		foreach(IList l2 in list) {
-			tmp2.Add(l2);
+		foreach(IList group in list) {
+			block.Add(group);
 
 			if(flag) {
 				// The first item of a pair closes a block by itself only past the halfway point,
 				// and only when there are fewer groups than range. This gives an uneven bracket
 				// its single-entry blocks.
 				if(j > range/2 && l < 0) {
-					Debug.Log("dic "+tmp2.Count);
-					ret.Add(tmp2);
-					tmp2 = new List<IList>();
+					Debug.Log("dic "+block.Count);
+					ret.Add(block);
+					block = new List<IList>();
 				}
 			} else {
-				Debug.Log("dic "+tmp2.Count);
-				ret.Add(tmp2);
-				tmp2 = new List<IList>();
+				Debug.Log("dic "+block.Count);
+				ret.Add(block);
+				block = new List<IList>();
 			}
 			flag = !flag;
 			j++;
