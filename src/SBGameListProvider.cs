@@ -88,16 +88,16 @@ public class SBGameListItem : ListItem<SBGameListData>
 	
 	string __GetSteals(List<SBGameListData> list) {
 		string text = string.Empty;
-		int b1 = data.pid;
-		foreach(SBGameListData i in list) {
+		int pid = data.pid;
+		foreach(SBGameListData steal in list) {
 			text += LanguageManager.SPACE + SingletonMonoBehaviour<LanguageManager>.Instance.lang("bb_stl");
 			// Picks the runner-skill list matching the base this player started on.
-			if(i.b1 == b1) {
-				text += LanguageManager.SPACE + __GetSkillNameList(i.rfs);
-			} else if(i.b2 == b1) {
-				text += LanguageManager.SPACE + __GetSkillNameList(i.rss);
-			} else if(i.b3 == b1) {
-				text += LanguageManager.SPACE + __GetSkillNameList(i.rts);
+			if(steal.b1 == pid) {
+				text += LanguageManager.SPACE + __GetSkillNameList(steal.rfs);
+			} else if(steal.b2 == pid) {
+				text += LanguageManager.SPACE + __GetSkillNameList(steal.rss);
+			} else if(steal.b3 == pid) {
+				text += LanguageManager.SPACE + __GetSkillNameList(steal.rts);
 			}
 			text += LanguageManager.BR;
 		} 
@@ -114,9 +114,9 @@ public class SBGameListItem : ListItem<SBGameListData>
 		string text = string.Empty;
 		int len = array.Length;
 		int count = 0;
-		foreach(string i in array) {
+		foreach(string skill in array) {
 			count++;
-			text += __GetSkillName(i);
+			text += __GetSkillName(skill);
 			if(count == len) {
 				continue;
 			}
@@ -138,11 +138,11 @@ public class SBGameListProvider : ItemProvider<SBGameListData, SBGameListItem>
 	Camera camera2;
 	 
 	public void SetData(int id, IDictionary data) {
-		List<SBGameListData> l = __GetDataList(id, (IList)data["log"]);
+		List<SBGameListData> rows = __GetDataList(id, (IList)data["log"]);
 		int index = 0;
-		foreach(SBGameListData i in l) {
-			i.camera = camera2;
-			data_list.Add(i);
+		foreach(SBGameListData row in rows) {
+			row.camera = camera2;
+			data_list.Add(row);
 			index ++;
 		}
 		apply();
@@ -155,55 +155,55 @@ public class SBGameListProvider : ItemProvider<SBGameListData, SBGameListItem>
 	/// </summary>
 	List<SBGameListData> __GetDataList(int id, IList log) {
 		List<SBGameListData> list = new List<SBGameListData>();
-		foreach(IDictionary i in log) {
+		foreach(IDictionary entry in log) {
 			bool is_steal = false;
-			if((int)i["pid"] != id) {
-				if(((int)i["r1"] == 4 && (int)i["r2"] == 9 && (int)i["b1"] == id) ||
-					((int)i["r1"] == 4 && (int)i["r2"] == 10 && (int)i["b2"] == id) ||
-					((int)i["r1"] == 4 && (int)i["r2"] == 11 && (int)i["b3"] == id)) {
+			if((int)entry["pid"] != id) {
+				if(((int)entry["r1"] == 4 && (int)entry["r2"] == 9 && (int)entry["b1"] == id) ||
+					((int)entry["r1"] == 4 && (int)entry["r2"] == 10 && (int)entry["b2"] == id) ||
+					((int)entry["r1"] == 4 && (int)entry["r2"] == 11 && (int)entry["b3"] == id)) {
 					is_steal = true;
 				} else {
 					continue;
 				}
 			}
 			
-			if(!is_steal && (int)i["r1"] == 4) {
+			if(!is_steal && (int)entry["r1"] == 4) {
 				continue;
 			}
 			
 			SBGameListData data = new SBGameListData();
 			data.pid = id;
-			data.inn = (int)i["inn"];
-			data.turn = (bool)i["turn"];
-			data.r1 = (int)i["r1"];
-			data.r2 = (int)i["r2"];
-			data.d1 = (int)i["d1"];
-			data.d2 = (int)i["d2"];
-			data.fid = (int)i["fid"];
-			data.fr1 = (int)i["fr1"];
-			data.fr2 = (int)i["fr2"];
-			data.first = (int)i["first"];
-			data.second = (int)i["second"];
-			data.third = (int)i["third"];
+			data.inn = (int)entry["inn"];
+			data.turn = (bool)entry["turn"];
+			data.r1 = (int)entry["r1"];
+			data.r2 = (int)entry["r2"];
+			data.d1 = (int)entry["d1"];
+			data.d2 = (int)entry["d2"];
+			data.fid = (int)entry["fid"];
+			data.fr1 = (int)entry["fr1"];
+			data.fr2 = (int)entry["fr2"];
+			data.first = (int)entry["first"];
+			data.second = (int)entry["second"];
+			data.third = (int)entry["third"];
 			// Older logs use the b1id/b2id/b3id keys instead of b1/b2/b3.
-			if(i.Contains("b1")) {
-				data.b1 = (int)i["b1"];
-				data.b2 = (int)i["b2"];
-				data.b3 = (int)i["b3"];
+			if(entry.Contains("b1")) {
+				data.b1 = (int)entry["b1"];
+				data.b2 = (int)entry["b2"];
+				data.b3 = (int)entry["b3"];
 			} else {
-				data.b1 = (int)i["b1id"];
-				data.b2 = (int)i["b2id"];
-				data.b3 = (int)i["b3id"];
+				data.b1 = (int)entry["b1id"];
+				data.b2 = (int)entry["b2id"];
+				data.b3 = (int)entry["b3id"];
 			}
-			data.sc = (int)i["sc"];
-			data.tsc = (int)i["tsc"];
-			data.ot = (int)i["out"];
-			data.bs = i["bs"].ToString();
-			data.ps = i["ps"].ToString();
-			data.fs = i["fs"].ToString();
-			data.rfs = i["rfs"].ToString();
-			data.rts = i["rts"].ToString();
-			data.rss = i["rss"].ToString();
+			data.sc = (int)entry["sc"];
+			data.tsc = (int)entry["tsc"];
+			data.ot = (int)entry["out"];
+			data.bs = entry["bs"].ToString();
+			data.ps = entry["ps"].ToString();
+			data.fs = entry["fs"].ToString();
+			data.rfs = entry["rfs"].ToString();
+			data.rts = entry["rts"].ToString();
+			data.rss = entry["rss"].ToString();
 			  
 			if(is_steal && list.Count > 0) {
 				list[list.Count - 1].steals.Add(data);

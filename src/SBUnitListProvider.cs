@@ -107,37 +107,37 @@ public class SBUnitListProvider : ItemProvider<SBUnitListData, SBUnitListItem>
 	
 	public void Set(IList list) {
 		int index = 0;
-		foreach(IDictionary i in list) {
+		foreach(IDictionary row in list) {
 			SBUnitListData data = new SBUnitListData();
 			data.camera = camera2;
-			data.unit = Unit.GetUnitMaster(i["mid"].ToString());
+			data.unit = Unit.GetUnitMaster(row["mid"].ToString());
 			data.name = data.unit["name"].ToString();
 			data.nickname = data.unit["nickname"].ToString();
-			data.pos = (int)i["p"];
+			data.pos = (int)row["p"];
 			// Only the first character of the localized position name is kept for the title tag.
 			data.pos_name = SingletonMonoBehaviour<LanguageManager>.Instance.lang("unit_pos_"+data.pos.ToString()).Substring(0, 1);
-			data.uid = (int)i["id"];
-			data.bat = (int)i["bat"];
-			data.hit = (int)i["hit"];
-			data.h1b = (int)i["1b"];
-			data.h2b = (int)i["2b"];
-			data.h3b = (int)i["3b"];
-			data.hr = (int)i["hr"];
-			data.run = (int)i["run"];
-			data.rbi = (int)i["rbi"];
-			data.hp = (int)i["hp"];
-			data.bb = (int)i["bb"];
-			data.sb = (int)i["sb"];
-			data.so = (int)i["so"];
-			data.f_c = (int)i["f_c"];
-			data.f_o = (int)i["f_o"];
-			data.p_bb = (int)i["p_bb"];
-			data.p_hit = (int)i["p_hit"];
-			data.p_hp = (int)i["p_hp"];
-			data.p_inn = (int)i["p_inn"];
-			data.p_hr = (int)i["p_hr"];
-			data.p_run = (int)i["p_run"];
-			data.p_so = (int)i["p_so"];
+			data.uid = (int)row["id"];
+			data.bat = (int)row["bat"];
+			data.hit = (int)row["hit"];
+			data.h1b = (int)row["1b"];
+			data.h2b = (int)row["2b"];
+			data.h3b = (int)row["3b"];
+			data.hr = (int)row["hr"];
+			data.run = (int)row["run"];
+			data.rbi = (int)row["rbi"];
+			data.hp = (int)row["hp"];
+			data.bb = (int)row["bb"];
+			data.sb = (int)row["sb"];
+			data.so = (int)row["so"];
+			data.f_c = (int)row["f_c"];
+			data.f_o = (int)row["f_o"];
+			data.p_bb = (int)row["p_bb"];
+			data.p_hit = (int)row["p_hit"];
+			data.p_hp = (int)row["p_hp"];
+			data.p_inn = (int)row["p_inn"];
+			data.p_hr = (int)row["p_hr"];
+			data.p_run = (int)row["p_run"];
+			data.p_so = (int)row["p_so"];
 			data_list.Add(data);
 			index ++;
 		}
