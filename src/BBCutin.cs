@@ -34,19 +34,19 @@ public class BBCutin : MonoBehaviour
 		is_playing = true;
 		gameObject.SetActive(true);
 
-		BBCutinItem i = turn ? left : right;
+		BBCutinItem item = turn ? left : right;
 		// Left sits below centre, right above.
-		i.transform.SetLocalY( turn ? -120 : 120, false);
-		i.gameObject.SetActive(true);
+		item.transform.SetLocalY( turn ? -120 : 120, false);
+		item.gameObject.SetActive(true);
 
-		i.Init(turn);
-		i.SetText(GetSkillName(skill));
-		i.SetTexture(master_id);
+		item.Init(turn);
+		item.SetText(GetSkillName(skill));
+		item.SetTexture(master_id);
 
 		GoTweenChain c = Factory.GoChain();
 
-		c.append(i.Begin()).append(i.Wait());
-		c.append(i.Finish());
+		c.append(item.Begin()).append(item.Wait());
+		c.append(item.Finish());
 
 		return c;
 	}
@@ -57,24 +57,24 @@ public class BBCutin : MonoBehaviour
 	public GoTweenFlow Finish()
 	{
 		is_playing = false;
-		GoTweenFlow i = Factory.GoFlow();
+		GoTweenFlow flow = Factory.GoFlow();
 
 		if(left.IsPlaying()) {
-			i.insert(0f, __FadeOut(true));
+			flow.insert(0f, __FadeOut(true));
 		}
 		if(right.IsPlaying()) {
-			i.insert(0f, __FadeOut(false));
+			flow.insert(0f, __FadeOut(false));
 		}
 
-		i.insert(0f, SGTweener.Fade(gameObject, 0.2f, 0f));
+		flow.insert(0f, SGTweener.Fade(gameObject, 0.2f, 0f));
 
-		return i;
+		return flow;
 	}
 
 	AbstractGoTween __FadeOut(bool turn)
 	{
-		BBCutinItem i = turn ? left : right;
-		return i.Finish();
+		BBCutinItem item = turn ? left : right;
+		return item.Finish();
 	}
 
 	string GetSkillName(string skill)

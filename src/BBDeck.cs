@@ -11,7 +11,7 @@ public class BBDeck : MonoBehaviour {
 	GameObject fielding;
 	GameObject effect;
 
-	Dictionary<int,int> list;
+	Dictionary<int,int> positions;
 
 	// Use this for initialization
 	void Start () {
@@ -25,12 +25,12 @@ public class BBDeck : MonoBehaviour {
 	/// the last deck given here.
 	/// </summary>
 	public void SetDeck(IDictionary deck){
-		list = new Dictionary<int,int>();
+		positions = new Dictionary<int,int>();
 		foreach (string _pos in deck.Keys) {
 			var item = (IDictionary)deck [_pos];
 
 			// Add throws if two entries share an id.
-			list.Add((int)item["id"], (int)item["p"]);
+			positions.Add((int)item["id"], (int)item["p"]);
 			
 			Unit.MergeUnitMaster (item, "mid");
 			var go = transform.FindGo ("Thumb"+item["p"].ToString());
@@ -62,7 +62,7 @@ public class BBDeck : MonoBehaviour {
 	}
 
 	public Vector3 GetPosition(int pid){
-		var target = transform.Find ("Thumb" + list [pid].ToString ());
+		var target = transform.Find ("Thumb" + positions [pid].ToString ());
 		var tp = target.localPosition;
 		var ts = target.localScale;
 		// Nudges 5 units toward the thumbnail's facing side, judged by the sign of its x scale.

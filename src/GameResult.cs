@@ -17,11 +17,11 @@ public class GameResult : MonoBehaviour
 	private bool _is_finish_victory;
 
 	public void SetDropItem(IDictionary drop) {
-		int t = (int)drop["item_type"];
-		string i = (string)drop["item_id"];
-		int c = (int)drop["item_count"];
+		int item_type = (int)drop["item_type"];
+		string item_id = (string)drop["item_id"];
+		int item_count = (int)drop["item_count"];
 		BBItemGet get = transform.Find<BBItemGet>("ItemGet");
-		get.SetDropItem(t,i,c);
+		get.SetDropItem(item_type,item_id,item_count);
 
 		if (drop.Contains("free_text")) {
 			get.SetText(drop["free_text"].ToString());
@@ -108,9 +108,9 @@ public class GameResult : MonoBehaviour
 		// The quest is optional; without it the area name label is left untouched.
 		if (quest != null) {
 			IDictionary area = Quest.GetArea(quest["area_master_id"].ToString());
-			UILabel l = transform.FindLabel("AreaName");
-			l.text = area["name"] + LanguageManager.PIPE + quest["name"];
-			l.gameObject.SetActive(true);
+			UILabel label = transform.FindLabel("AreaName");
+			label.text = area["name"] + LanguageManager.PIPE + quest["name"];
+			label.gameObject.SetActive(true);
 		}
 		is_victory = true;
 		transform.FindGo("Fireworks").SetActive(true);
@@ -133,10 +133,10 @@ public class GameResult : MonoBehaviour
 		}));
 		chain.play();
 		// Kept so StopVictory can destroy the chain while it is still running.
-		__c = chain;
+		victory_chain = chain;
 	}
 
-	private GoTweenChain __c;
+	private GoTweenChain victory_chain;
 	/// <summary>
 	/// Stops the running victory chain and the looping fireworks sound. Does nothing once the chain
 	/// has finished.
@@ -145,8 +145,8 @@ public class GameResult : MonoBehaviour
 		if (_is_finish_victory) {
 			return;
 		}
-		if (__c != null) {
-			__c.destroy();
+		if (victory_chain != null) {
+			victory_chain.destroy();
 		}
 		SoundManager.Instance.StopSE();
 	}

@@ -31,7 +31,7 @@ public class QuestBusScene : SceneObject {
 	void Start () {
 		// temp_game is the quest execute response saved by the confirm scene.
 		IDictionary temp_game = (IDictionary)SingletonMonoBehaviour<DataManager>.Instance.Load("temp_game");
-		List<string> texts = new List<string>();
+		List<string> icons = new List<string>();
 
 		if (!is_debug_only) {
 			this._drop_list = (IList)temp_game["drop_unit_list"];
@@ -40,9 +40,9 @@ public class QuestBusScene : SceneObject {
 			
 			// Every entry in drop_unit_list must be a string, or the cast fails.
 			foreach(string drop in this._drop_list) {
-				texts.Add(drop);
+				icons.Add(drop);
 			}
-			this.bus.slot.icons = texts;
+			this.bus.slot.icons = icons;
 
 			this.bus.slot.resultItem = this._drop_unit;
 			this.bus.slot.unit_drop = (int)temp_game["unit_drop"];
@@ -129,8 +129,8 @@ public class QuestBusScene : SceneObject {
 			"outside_close", true,
 			"callbackOk", new Action(this.__OnNext)
 		}));
-		SGWindowEquipContent cnt = SingletonMonoBehaviour<Factory>.Instance.createGameObject(windowcontent, w.gameObject).GetComponent<SGWindowEquipContent>();	
-		cnt.SetData(data);
+		SGWindowEquipContent content = SingletonMonoBehaviour<Factory>.Instance.createGameObject(windowcontent, w.gameObject).GetComponent<SGWindowEquipContent>();	
+		content.SetData(data);
 		
 
 	}
