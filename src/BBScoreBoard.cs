@@ -37,8 +37,7 @@ public class BBScoreBoard : MonoBehaviour {
 	}
 
 	void _SetTotalScore(int score){
-		var name = "T";
-		_SetScore (name, score);
+		_SetScore ("T", score);
 	}
 
 	void _SetScore(string name, int score){

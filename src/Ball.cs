@@ -151,8 +151,7 @@ public class Ball : MonoBehaviour {
 	{
 		// Perspective shrink: z = 0 gives 1 and z = 300 gives 0.5 at s = 300; z near -s divides by
 		// zero.
-		float v = s / (s+z);
-		return v;
+		return s / (s+z);
 	}
 
 	bool    isRange(float a, float b, float r)

@@ -359,8 +359,7 @@ public class BattingSubScene : MonoBehaviour {
   /// Perspective factor s / (s + z): 1 at z = 0, and 0.5 when z equals s.
   /// </summary>
   float _zScale(float s) {
-    float ratio = s / (s + z);
-    return ratio;
+    return s / (s + z);
   }
 
 

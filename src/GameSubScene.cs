@@ -588,8 +588,7 @@ public class GameSubScene : MonoBehaviour {
 
   GoTween ShowAttack (bool turn) {
     // Moves the attack marker to the batting side: left for deck1, right for deck2.
-    float a = turn ? -115f:115f;
-    Attack.transform.SetLocalX (a, false);
+    Attack.transform.SetLocalX (turn ? -115f:115f, false);
     return SGTweener.ScaleY (Attack, 0.2f, 1.0f);
   }
 

@@ -60,8 +60,7 @@ public class QuestResultScene : SceneObject {
 		// When is_committed is set, the friend frame is skipped by recursing with current
 		// advanced. The recursion then lands on the final-frame exit.
 		if(current == 1) {
-			bool flag = (bool)data["is_committed"];
-			if(flag) {
+			if((bool)data["is_committed"]) {
 				current++;
 				OnNext();
 				return;
