@@ -114,7 +114,7 @@ public class QuestBusScene : SceneObject {
 
 	public override void DetachScene ()
 	{
-		ExtensionTransform.FindGo(transform, "Btns").SetActive(false);
+		transform.FindGo("Btns").SetActive(false);
 		__OnNext ();
 	}
 
