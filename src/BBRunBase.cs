@@ -91,32 +91,32 @@ public class BBRunBase : MonoBehaviour {
 	 */
 	void SetBaseResult(int fr, int sr, int tr){
 		//疾走三塁
-		if (tr == 4) {
+		if (tr == Config.BB_R_HB) {
 			// 4 means the third-base runner scored, 10 means he was put out; second and first
 			// follow the same pattern, with each code one base ahead of the base it starts from.
 			RunThird ();
 		}
-		if (tr == 10) {
+		if (tr == Config.BB_R_OT) {
 			RemThird ();
 		}
 		//疾走二塁
-		if (sr == 3) {
+		if (sr == Config.BB_R_3B) {
 			RunSecond (1);
-		} else if (sr == 4) {
+		} else if (sr == Config.BB_R_HB) {
 			RunSecond (2);
 		}
-		if (sr == 10) {
+		if (sr == Config.BB_R_OT) {
 			RemSecond ();
 		}
 		//疾走一塁
-		if (fr == 2) {
+		if (fr == Config.BB_R_2B) {
 			RunFirst (1);
-		} else if (fr == 3) {
+		} else if (fr == Config.BB_R_3B) {
 			RunFirst (2);
-		} else if (fr == 4) {
+		} else if (fr == Config.BB_R_HB) {
 			RunFirst (3);
 		}
-		if (fr == 10) {
+		if (fr == Config.BB_R_OT) {
 			RemFirst ();
 		}
 	}

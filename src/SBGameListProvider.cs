@@ -158,9 +158,9 @@ public class SBGameListProvider : ItemProvider<SBGameListData, SBGameListItem>
 		foreach(IDictionary entry in log) {
 			bool is_steal = false;
 			if((int)entry["pid"] != id) {
-				if(((int)entry["r1"] == 4 && (int)entry["r2"] == 9 && (int)entry["b1"] == id) ||
-					((int)entry["r1"] == 4 && (int)entry["r2"] == 10 && (int)entry["b2"] == id) ||
-					((int)entry["r1"] == 4 && (int)entry["r2"] == 11 && (int)entry["b3"] == id)) {
+				if(((int)entry["r1"] == 4 && (int)entry["r2"] == Config.BB_1B_STL && (int)entry["b1"] == id) ||
+					((int)entry["r1"] == 4 && (int)entry["r2"] == Config.BB_2B_STL && (int)entry["b2"] == id) ||
+					((int)entry["r1"] == 4 && (int)entry["r2"] == Config.BB_3B_STL && (int)entry["b3"] == id)) {
 					is_steal = true;
 				} else {
 					continue;
