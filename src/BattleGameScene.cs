@@ -18,7 +18,7 @@ public class BattleGameScene : SceneObject {
 		is_hide_header	= true;
 		is_fade			= false;
 		is_end_fade		= false;
-		// A battle has no drop: its scene sets the result's is_drop_item off (the scene is not here).
+		// A battle has no drop.
 		gameResult.is_drop_item	= false;
 		OnAwake();
 	}
