@@ -161,6 +161,6 @@ public class Ball : MonoBehaviour {
 
 	float Radian(float angle)
 	{
-		return angle / 180.0f * 3.141592653589f;
+		return angle / 180.0f * Mathf.PI;
 	}
 }
