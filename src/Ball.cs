@@ -151,8 +151,7 @@ public class Ball : MonoBehaviour {
 	{
 		// Perspective shrink: z = 0 gives 1 and z = 300 gives 0.5 at s = 300; z near -s divides by
 		// zero.
-		float v = s / (s+z);
-		return v;
+		return s / (s+z);
 	}
 
 	bool    isRange(float a, float b, float r)
@@ -162,6 +161,6 @@ public class Ball : MonoBehaviour {
 
 	float Radian(float angle)
 	{
-		return angle / 180.0f * 3.141592653589f;
+		return angle / 180.0f * Mathf.PI;
 	}
 }
