@@ -47,7 +47,7 @@ public class ItemEquipListProvider : MultiSelectListProvider<ItemEquipListData, 
 		List<ItemEquipListData> h = this.getMultSelectList();
 		string str = string.Empty;
 		foreach( var d in h ) {
-			string id = (string) d.id;
+			string id = d.id;
 			str = str + id + ":";
 		}
 		return str.Substring(0,str.Length - 1);

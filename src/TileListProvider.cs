@@ -36,7 +36,7 @@ public class TileListProvider : MultiSelectListProvider<TileListData, TileListIt
         // value is stored as sort2str text and turned back with str2sort.
         if (DataManager.Instance.exist(SceneManager.Instance.current() + "_sort")) {
             Debug.Log(DataManager.Instance.Load(SceneManager.Instance.current() + "_sort").ToString());
-            OnSorting((TileListData.SORT)TileListData.str2sort(DataManager.Instance.Load(SceneManager.Instance.current() + "_sort").ToString()));
+            OnSorting(TileListData.str2sort(DataManager.Instance.Load(SceneManager.Instance.current() + "_sort").ToString()));
         }
     }
     

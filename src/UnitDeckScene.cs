@@ -291,7 +291,7 @@ public class UnitDeckScene : SceneObject {
 			return;
 		}
 		Debug.Log(data);
-		IList deck = (IList)SingletonMonoBehaviour<DataManager>.Instance.unit_deck;
+		IList deck = SingletonMonoBehaviour<DataManager>.Instance.unit_deck;
 		deck = (IList)deck[deck_number];
 		SingletonMonoBehaviour<SceneManager>.Instance.changeScene("UnitDetailScene", SGUtil.Hash("data", deck[data.index], "captain_setting", deck_number), true);
 	}

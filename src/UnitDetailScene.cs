@@ -376,7 +376,7 @@ public class UnitDetailScene : SceneObject
 
             trans.FindLabel("Body/Label").text =
               d ["name"].ToString () +
-            Unit.GetSkillLevelString ((int)Unit.GetSkillActiveLevel ((int)d ["unit_bag_id"]), "Lv:") + 
+            Unit.GetSkillLevelString (Unit.GetSkillActiveLevel ((int)d ["unit_bag_id"]), "Lv:") + 
             LanguageManager.BR + 
             d ["description"].ToString ()
             ;
