@@ -161,7 +161,6 @@ public class EquipSellComponent : MonoBehaviour
         List<ItemEquipListData> list = provider.getMultSelectList();
         int value = 0;
         foreach (ItemEquipListData item in list) {
-            IDictionary dic = Equip.GetMaster(item.master_id);
             value += (int)item.master["price"];
         }
         string string_stock = DataManager.Instance.item_equip_bag.Count.ToString() + "/" + DataManager.Instance.equip_limit.ToString();
@@ -172,7 +171,6 @@ public class EquipSellComponent : MonoBehaviour
     
     protected string GetSelectedIdString()
     {
-        List<ItemEquipListData> list = provider.getMultSelectList();
         string ret = string.Empty;
         return ret.Length > 0 ? ret.Substring(0, ret.Length - 1) : ret;
     }

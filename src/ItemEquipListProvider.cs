@@ -47,8 +47,7 @@ public class ItemEquipListProvider : MultiSelectListProvider<ItemEquipListData, 
 		List<ItemEquipListData> h = this.getMultSelectList();
 		string str = string.Empty;
 		foreach( var d in h ) {
-			string id = d.id;
-			str = str + id + ":";
+			str = str + d.id + ":";
 		}
 		return str.Substring(0,str.Length - 1);
 	}

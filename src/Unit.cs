@@ -204,8 +204,7 @@ public class Unit {
 
 	public static System.Collections.IList GetActiveDeck() {
 		// unit_active_deck_id is 1-based while unit_deck is indexed from 0.
-		System.Collections.IList deck = (System.Collections.IList)DataManager.Instance.unit_deck[ DataManager.Instance.unit_active_deck_id - 1 ];
-		return deck;
+		return (System.Collections.IList)DataManager.Instance.unit_deck[ DataManager.Instance.unit_active_deck_id - 1 ];
 	}
 
 	// スキルキャプテンの名前を取得
@@ -242,8 +241,7 @@ public class Unit {
 		if ( skill == null ) {
 			return LanguageManager.PIPE;
 		}
-		System.Collections.IDictionary skill_active = (System.Collections.IDictionary)skill;
-		return skill_active[ "name" ].ToString();
+		return skill[ "name" ].ToString();
 	}
 	// アクティブスキルの説明を取得
 	public static string GetSkillActiveDescription( System.Collections.IDictionary unit ) {
@@ -251,8 +249,7 @@ public class Unit {
 		if ( skill == null ) {
 			return LanguageManager.PIPE;
 		}
-		System.Collections.IDictionary skill_active = (System.Collections.IDictionary)skill;
-		return skill_active[ "description" ].ToString();
+		return skill[ "description" ].ToString();
 	}
 	public static string GetAbilityName( System.Collections.IDictionary unit ) {
 		// Throws when ability is null; GetAbilityString guards that case.

@@ -98,8 +98,7 @@ public class UnitDeckScene : SceneObject {
 
 	protected IList getDeck()
 	{
-		IList deck = (IList)SingletonMonoBehaviour<DataManager>.Instance.unit_deck[deck_number];
-		return deck;
+		return (IList)SingletonMonoBehaviour<DataManager>.Instance.unit_deck[deck_number];
 	}
 
 	protected void SetStatus()
@@ -291,8 +290,7 @@ public class UnitDeckScene : SceneObject {
 			return;
 		}
 		Debug.Log(data);
-		IList deck = SingletonMonoBehaviour<DataManager>.Instance.unit_deck;
-		deck = (IList)deck[deck_number];
+		IList deck = (IList)SingletonMonoBehaviour<DataManager>.Instance.unit_deck[deck_number];
 		SingletonMonoBehaviour<SceneManager>.Instance.changeScene("UnitDetailScene", SGUtil.Hash("data", deck[data.index], "captain_setting", deck_number), true);
 	}
 

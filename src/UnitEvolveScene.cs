@@ -19,9 +19,7 @@ public class UnitEvolveScene : UnitListSceneObject<TileListProvider, TileListIte
 
     protected override TileListData ConfigureData(TileListData data)
     {
-        IDictionary d = data.data;
-
-        if ((bool)d ["use"]) {
+        if ((bool)data.data ["use"]) {
             data.status = TileListData.STATUS.USE;
         } 
 

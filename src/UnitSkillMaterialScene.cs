@@ -48,8 +48,7 @@ public class UnitSkillMaterialScene : UnitMulitSelectListObject
 	
 	void SetSelfSkill (string skill)
 	{
-		string key1 = "Panel/Skill";
-		transform.FindLabel (key1).text = skill;
+		transform.FindLabel ("Panel/Skill").text = skill;
 	}
 	
 	void SetSkill (int num, IDictionary skill = null)
@@ -123,8 +122,7 @@ public class UnitSkillMaterialScene : UnitMulitSelectListObject
 	private void CheckValidData ()
 	{
 		foreach (TileListData t in provider.data_list) {
-			bool enabled = isValidData (t.data);
-			t.enabled = enabled;
+			t.enabled = isValidData (t.data);
 			// The item is reassigned so its view reflects the new enabled flag.
 			t.GetView<TileListItem> ().data = t;
 		}
