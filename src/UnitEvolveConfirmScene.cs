@@ -89,7 +89,7 @@ public class UnitEvolveConfirmScene : SceneObject {
 
         // The old master id is saved before SetAllData replaces the bag, so the animation can show
         // the card before and after.
-        string before_master_id = unit["master_id"].ToString().Clone().ToString();
+        string before_master_id = unit["master_id"].ToString();
 
         DataManager.Instance.SetAllData(data);
         // Bag entries are keyed "id" plus the card id.
