@@ -179,7 +179,7 @@ public class UnitDeckPositionScene : SceneObject {
 			go.transform.SetLocalY(-30);
 			base_selected = data.index;
 
-			transform.FindLabel("Bg/BeforeLabel").text = SingletonMonoBehaviour<LanguageManager>.Instance.lang("unit_pos_" + unit["position_id"]) + " : " + unit["nickname"];;
+			transform.FindLabel("Bg/BeforeLabel").text = SingletonMonoBehaviour<LanguageManager>.Instance.lang("unit_pos_" + unit["position_id"]) + " : " + unit["nickname"];
 			transform.FindGo("Bg/Arrow").SetActive(false);
 			transform.FindGo("Bg/AfterLabel").SetActive(false);
 			SetEnabled();
@@ -214,7 +214,7 @@ public class UnitDeckPositionScene : SceneObject {
 
 		transform.FindGo("Bg/Arrow").SetActive(true);
 		transform.FindGo("Bg/AfterLabel").SetActive(true);
-		transform.FindLabel("Bg/AfterLabel").text = SingletonMonoBehaviour<LanguageManager>.Instance.lang("unit_pos_" + unit["position_id"]) + " : " + unit["nickname"];;
+		transform.FindLabel("Bg/AfterLabel").text = SingletonMonoBehaviour<LanguageManager>.Instance.lang("unit_pos_" + unit["position_id"]) + " : " + unit["nickname"];
 	}
 
 	protected void ChangePos(IDictionary unit1, IDictionary unit2)
