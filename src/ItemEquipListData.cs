@@ -93,17 +93,17 @@ public class ItemEquipListData: ListData {
 	/// count when is_sub, so the recursion goes one level deep.
 	/// </summary>
 	public int GetParamCount(IDictionary p = null) {
-		bool save = (p == null);
+		bool is_top = (p == null);
 		if (p == null) { p = master; }
-		int c = 0;
-		if ((int)p["meet_min"] > 0) { c++; }
-		if ((int)p["power_min"] > 0) { c++; }
-		if ((int)p["speed_min"] > 0) { c++; }
-		if ((int)p["fielding_min"] > 0) { c++; }
-		if ((int)p["throw_min"] > 0) { c++; }
-		if ((int)p["ballpower_min"] > 0) { c++; }
-		if (save && sub != null && is_sub) { return c + GetParamCount(sub); }
-		return c;
+		int count = 0;
+		if ((int)p["meet_min"] > 0) { count++; }
+		if ((int)p["power_min"] > 0) { count++; }
+		if ((int)p["speed_min"] > 0) { count++; }
+		if ((int)p["fielding_min"] > 0) { count++; }
+		if ((int)p["throw_min"] > 0) { count++; }
+		if ((int)p["ballpower_min"] > 0) { count++; }
+		if (is_top && sub != null && is_sub) { return count + GetParamCount(sub); }
+		return count;
 	}
 
 	/// <summary>

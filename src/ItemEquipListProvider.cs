@@ -18,7 +18,7 @@ public class ItemEquipListProvider : MultiSelectListProvider<ItemEquipListData, 
 	private float _dy;
 	private Vector2 _dv;
 
-	private SGWindowEquipContent ec;
+	private SGWindowEquipContent equip_content;
 
 	public GameObject GetWindowContent()
 	{
@@ -44,9 +44,9 @@ public class ItemEquipListProvider : MultiSelectListProvider<ItemEquipListData, 
 	/// </summary>
 	string GetSelectedIdString()
 	{
-		List<ItemEquipListData> h = this.getMultSelectList();
+		List<ItemEquipListData> selected = this.getMultSelectList();
 		string str = string.Empty;
-		foreach( var d in h ) {
+		foreach( var d in selected ) {
 			str = str + d.id + ":";
 		}
 		return str.Substring(0,str.Length - 1);
@@ -175,9 +175,9 @@ public class ItemEquipListProvider : MultiSelectListProvider<ItemEquipListData, 
 		// The window stays open after OK so the content can switch to upgrade view.
 		w.auto_close = false ;
 
-		ec = SingletonMonoBehaviour<Factory>.Instance.createGameObject(windowcontent,w.gameObject).GetComponent<SGWindowEquipContent>();
+		equip_content = SingletonMonoBehaviour<Factory>.Instance.createGameObject(windowcontent,w.gameObject).GetComponent<SGWindowEquipContent>();
 
-		ec.SetData( data );
+		equip_content.SetData( data );
 	}
 
 	/// <summary>
@@ -193,20 +193,20 @@ public class ItemEquipListProvider : MultiSelectListProvider<ItemEquipListData, 
 
 		w.auto_close = false ;
 
-		ec = SingletonMonoBehaviour<Factory>.Instance.createGameObject(windowcontent,w.gameObject).GetComponent<SGWindowEquipContent>();
+		equip_content = SingletonMonoBehaviour<Factory>.Instance.createGameObject(windowcontent,w.gameObject).GetComponent<SGWindowEquipContent>();
 		
-		ec.unit_bag_id = unit_bag_id;
-		ec.SetData( data );
-		ec.ChangeIntensify();
+		equip_content.unit_bag_id = unit_bag_id;
+		equip_content.SetData( data );
+		equip_content.ChangeIntensify();
 
 		// The callback is assigned after ChangeIntensify, so it is not yet set while that call
 		// runs.
-		ec.Callback = callback;
+		equip_content.Callback = callback;
 	}
 
 	void ChangeIntensify()
 	{
-		ec.ChangeIntensify();
+		equip_content.ChangeIntensify();
 	}
 
 	/// <summary>
