@@ -70,8 +70,8 @@ public class UnitDeckScene : SceneObject {
 
 		if(!is_edit_league_deck)
 		{
-			GameObject add_card_plus = deck_component.GetDeckObject(SingletonMonoBehaviour<DataManager>.Instance.league.league_active_deck - 1);
-			add_card_plus.transform.FindGo("Ng").SetActive(true);
+			GameObject league_page = deck_component.GetDeckObject(SingletonMonoBehaviour<DataManager>.Instance.league.league_active_deck - 1);
+			league_page.transform.FindGo("Ng").SetActive(true);
 		}
 
 		OnStart();
@@ -92,8 +92,8 @@ public class UnitDeckScene : SceneObject {
 		item.GetLevelLabel().transform.SetLocalY(-34);
 		item.SetCaptain();
 
-		string s = SingletonMonoBehaviour<LanguageManager>.Instance.lang("unit_pos_" + unit["position_id"]);
-		ExtendUILabel.SetVerticalText(item.transform.parent.FindLabel("P" + no), s, 6);
+		string position_name = SingletonMonoBehaviour<LanguageManager>.Instance.lang("unit_pos_" + unit["position_id"]);
+		ExtendUILabel.SetVerticalText(item.transform.parent.FindLabel("P" + no), position_name, 6);
 	}
 
 	protected IList getDeck()
@@ -127,26 +127,26 @@ public class UnitDeckScene : SceneObject {
 				{
 					//並び順変更
 					// 変更がなかったら、飛ばす
-					Dictionary<string, string> p = GetPostParams();
+					Dictionary<string, string> post_params = GetPostParams();
 					
-					if (p.Count == 0) {
+					if (post_params.Count == 0) {
 						SingletonMonoBehaviour<SceneManager>.Instance.ChangeSceneHack = null;
 						SingletonMonoBehaviour<SceneManager>.Instance.changeScene(name, param, is_save);
 						return;
 					}
 					
-					Post(p, name, param, is_save);
+					Post(post_params, name, param, is_save);
 				}
 				break;
 		}
 
 	}
 
-	private void Post(Dictionary<string, string> p, string name, System.Collections.Hashtable param = null, bool is_save = true)
+	private void Post(Dictionary<string, string> post_params, string name, System.Collections.Hashtable param = null, bool is_save = true)
 	{
 		// The scene changes only in the success callback; on failure the player stays here with
 		// the snapshots kept.
-		SingletonMonoBehaviour<NetworkManager>.Instance.POST(Config.getUrl("unit_deck/execute"), p, 
+		SingletonMonoBehaviour<NetworkManager>.Instance.POST(Config.getUrl("unit_deck/execute"), post_params, 
 		                                 (result, data) => {
 			SingletonMonoBehaviour<DataManager>.Instance.SetAllData(data);
 
@@ -183,23 +183,23 @@ public class UnitDeckScene : SceneObject {
 		{
 			// Expects a snapshot for every lineup; if none exists for index j, ToString on the
 			// result fails.
-			string data = SingletonMonoBehaviour<DataManager>.Instance.getMemory("before_deck" + j.ToString()).ToString();
-			string results = _GetResultString(deck);
+			string before = SingletonMonoBehaviour<DataManager>.Instance.getMemory("before_deck" + j.ToString()).ToString();
+			string current = _GetResultString(deck);
 			
-			if(data == results)
+			if(before == current)
 			{
 				j++;
 				continue;
 			}
 			
-			string dech_data = null;
+			string deck_data = null;
 			string captain = null;
 			
 			// The snapshot's text before ";" is the old captain's number, of any length.
-			string before_captain = data.Substring (0, data.IndexOf (';'));
+			string before_captain = before.Substring (0, before.IndexOf (';'));
 			foreach(IDictionary d in deck)
 			{
-				dech_data += ((d["no"] as string) + "_" + d["unit_bag_id"] + "_" + d["position_id"] + "_" + d["sort_num"]) + ":";
+				deck_data += ((d["no"] as string) + "_" + d["unit_bag_id"] + "_" + d["position_id"] + "_" + d["sort_num"]) + ":";
 				if((bool)d["captain"])
 				{
 					Debug.Log("captain=" + d["no"].ToString());
@@ -211,11 +211,11 @@ public class UnitDeckScene : SceneObject {
 			}
 			
 			
-			// Drops the trailing ":"; a lineup with no units leaves dech_data null here.
-			dech_data = dech_data.Substring(0, dech_data.Length - 1);
+			// Drops the trailing ":"; a lineup with no units leaves deck_data null here.
+			deck_data = deck_data.Substring(0, deck_data.Length - 1);
 			
 			
-			result.Add("deck" + (j + 1).ToString(), dech_data);
+			result.Add("deck" + (j + 1).ToString(), deck_data);
 			if(captain != null)
 			{
 				result.Add("c" + (j + 1).ToString(), captain);
@@ -253,19 +253,19 @@ public class UnitDeckScene : SceneObject {
 		if(deck == null)
 			return string.Empty;
 
-		string dech_data = null;
+		string deck_data = null;
 		string captain = null;
 		
 		foreach(IDictionary d in deck)
 		{
-			dech_data += ((d["no"] as string) + "_" + d["unit_bag_id"] + "_" + d["position_id"] + "_" + d["sort_num"]) + ":";
+			deck_data += ((d["no"] as string) + "_" + d["unit_bag_id"] + "_" + d["position_id"] + "_" + d["sort_num"]) + ":";
 			if((bool)d["captain"])
 			{
 				captain = d["no"] as string;
 			}
 		}
 		
-		return captain + ";" + dech_data;
+		return captain + ";" + deck_data;
 	}
 
 	protected void onPageing(int page)

@@ -219,9 +219,9 @@ public class UnitDetailScene : SceneObject
     /// </summary>
     public void OnSetCaptain()
     {
-        int n = getParam<int>("captain_setting");
-        IList  l = (IList)DataManager.Instance.unit_deck [n];
-        foreach (IDictionary d in l) {
+        int deck_number = getParam<int>("captain_setting");
+        IList  deck = (IList)DataManager.Instance.unit_deck [deck_number];
+        foreach (IDictionary d in deck) {
             d ["captain"] = false;
 
             // Compared as ints: new data (an equipment change) replaces the deck's entries, so
