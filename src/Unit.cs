@@ -413,8 +413,8 @@ public class Unit {
 					continue;
 				}
 				// 継承元のユニットを探す　
-				System.Collections.IDictionary acce = (System.Collections.IDictionary)DataManager.Instance.unit_bag[ "id" + skill[ "use_unit_bag_id" ] ];
-				System.Collections.IList actives = (System.Collections.IList)acce[ "skill_active" ];
+				System.Collections.IDictionary use_unit = (System.Collections.IDictionary)DataManager.Instance.unit_bag[ "id" + skill[ "use_unit_bag_id" ] ];
+				System.Collections.IList actives = (System.Collections.IList)use_unit[ "skill_active" ];
 				System.Collections.IDictionary skill_active = (System.Collections.IDictionary)actives[ 0 ];
 				System.Collections.IList skill_actives = (System.Collections.IList)data[ "skill_active" ];
 				// The list is changed in place, so repeated calls keep appending the same

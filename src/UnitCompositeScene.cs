@@ -77,14 +77,14 @@ public class UnitCompositeScene : UnitMulitSelectListObject
 			Result.text = string.Empty;
 			return;
 		}
-		List<TileListData> l = provider.getMultSelectList();
+		List<TileListData> selected = provider.getMultSelectList();
 		int exp = 0;
-		foreach (TileListData t in l)
+		foreach (TileListData t in selected)
 		{
 			exp += Unit.GetMaterialExp(base_unit, t.data);
 		}
 		int level = (int)base_unit["level"] + Unit.CalculateUpLevel(base_unit, exp);
-		Result.text = l.Count.ToString() + LanguageManager.BR + exp.ToString() + LanguageManager.BR +
+		Result.text = selected.Count.ToString() + LanguageManager.BR + exp.ToString() + LanguageManager.BR +
 			Unit.GetLevelString(base_unit) + " → " + Unit._GetLevelString(level, (int)base_unit["level_max"], "Lv:");
 	}
 

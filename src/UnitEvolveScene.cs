@@ -49,9 +49,9 @@ public class UnitEvolveScene : UnitListSceneObject<TileListProvider, TileListIte
         }
 
 
-        foreach (IDictionary l in evolve) {
+        foreach (IDictionary entry in evolve) {
 
-            if ((bool)l ["final"]) {
+            if ((bool)entry ["final"]) {
                 return false;
             }
 

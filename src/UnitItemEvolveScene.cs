@@ -8,23 +8,23 @@ public class UnitItemEvolveScene : SceneObject {
     {
         is_back_btn = true;
         IDictionary data = DataManager.Instance.item_evolve;
-        foreach (string k in data.Keys) {
-            IDictionary d = (IDictionary)data[k];
+        foreach (string key in data.Keys) {
+            IDictionary item = (IDictionary)data[key];
 
             // A key whose fifth character is "3" goes in Grid2, so keys must be at least five
             // characters long.
-            if (k.Substring(4,1) == "3") {
-                Debug.Log(k);
-                transform.FindLabel("Grid2/" + k + "/Label").text = "x" + d["cnt"].ToString();
-                transform.FindLabel("Grid2/" + k + "/Name").text = d["name"].ToString();
+            if (key.Substring(4,1) == "3") {
+                Debug.Log(key);
+                transform.FindLabel("Grid2/" + key + "/Label").text = "x" + item["cnt"].ToString();
+                transform.FindLabel("Grid2/" + key + "/Name").text = item["name"].ToString();
             } else {
 
                 // Items with no slot in Grid are skipped.
-                if (base.transform.Find("Grid/" + k) == null) {
+                if (base.transform.Find("Grid/" + key) == null) {
                     continue;
                 }
-                transform.FindLabel("Grid/" + k + "/Label").text = "x" + d["cnt"].ToString();
-                transform.FindLabel("Grid/" + k + "/Name").text = d["name"].ToString();
+                transform.FindLabel("Grid/" + key + "/Label").text = "x" + item["cnt"].ToString();
+                transform.FindLabel("Grid/" + key + "/Name").text = item["name"].ToString();
             }
         }
 

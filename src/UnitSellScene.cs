@@ -48,19 +48,19 @@ public class UnitSellScene : UnitMulitSelectListObject
 
     protected void UpdateResult()
     {
-        List<TileListData> l = provider.getMultSelectList();
+        List<TileListData> selected = provider.getMultSelectList();
 
         // The total is a long, so summing many int prices cannot overflow.
         long price = 0;
-        foreach (TileListData _d in l) {
-            price += (int)_d.data["sell_price"];
+        foreach (TileListData item in selected) {
+            price += (int)item.data["sell_price"];
         }
 
 
-        string value = DataManager.Instance.unit_bag.Count.ToString() + "/" + DataManager.Instance.unit_bag_limit.ToString();
+        string stock = DataManager.Instance.unit_bag.Count.ToString() + "/" + DataManager.Instance.unit_bag_limit.ToString();
 
-        Result.text = l.Count.ToString() + LanguageManager.BR + 
-             value + LanguageManager.BR + price.ToString();
+        Result.text = selected.Count.ToString() + LanguageManager.BR + 
+             stock + LanguageManager.BR + price.ToString();
     }
 
     // 表示設定
@@ -161,14 +161,14 @@ public class UnitSellScene : UnitMulitSelectListObject
     /// </summary>
     protected string GetSelectedIdString()
     {
-        List<TileListData> l = provider.getMultSelectList();
-        string s = string.Empty;
-        foreach (TileListData _d in l) {
-            string  id = _d.data["id"].ToString();
-            s = s + id + ":";
+        List<TileListData> selected = provider.getMultSelectList();
+        string ids = string.Empty;
+        foreach (TileListData item in selected) {
+            string  id = item.data["id"].ToString();
+            ids = ids + id + ":";
         }
 
-        return s.Substring(0,s.Length - 1);
+        return ids.Substring(0,ids.Length - 1);
     }
 
 

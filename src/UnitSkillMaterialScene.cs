@@ -51,13 +51,13 @@ public class UnitSkillMaterialScene : UnitMulitSelectListObject
 		transform.FindLabel ("Panel/Skill").text = skill;
 	}
 	
-	void SetSkill (int num, IDictionary skill = null)
+	void SetSkill (int slot, IDictionary skill = null)
 	{
-		string key1 = "Panel/Skill" + num + "/Label";
+		string path = "Panel/Skill" + slot + "/Label";
 		if (skill != null) {
-			transform.FindLabel (key1).text = GetSkillName (skill);
+			transform.FindLabel (path).text = GetSkillName (skill);
 		} else {
-			transform.FindLabel (key1).text = SingletonMonoBehaviour<LanguageManager>.Instance.lang ("no_setting");
+			transform.FindLabel (path).text = SingletonMonoBehaviour<LanguageManager>.Instance.lang ("no_setting");
 		}
 	}
 	
@@ -103,19 +103,19 @@ public class UnitSkillMaterialScene : UnitMulitSelectListObject
 	
 	protected void UpdateResult ()
 	{
-		List<TileListData> mults = provider.getMultSelectList ();
-		int num = 1;
+		List<TileListData> selected = provider.getMultSelectList ();
+		int slot = 1;
 		// All three labels are reset first so that a slot emptied by deselection shows
 		// "no_setting".
 		SetSkill (1, null);
 		SetSkill (2, null);
 		SetSkill (3, null);
-		foreach (TileListData t in mults) {
+		foreach (TileListData t in selected) {
 			IList data = (IList)t.data ["skill_active"];
 			// Each selected unit gives its first active skill, in selection order, so the first
 			// pick fills slot 1.
-			SetSkill (num, (IDictionary)data [0]);
-			num++;
+			SetSkill (slot, (IDictionary)data [0]);
+			slot++;
 		}
 	}
 	
@@ -155,11 +155,11 @@ public class UnitSkillMaterialScene : UnitMulitSelectListObject
 	
 	private bool existsSkill (int use_unit_bag_id)
 	{
-		bool unset = true;
+		bool is_first = true;
 		// The first entry is the unit's own skill and is skipped. Null slots are ignored.
 		foreach (IDictionary skill in skills) {
-			if (unset) {
-				unset = false;
+			if (is_first) {
+				is_first = false;
 				continue;
 			}
 			if (skill == null) {
