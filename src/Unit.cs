@@ -204,8 +204,7 @@ public class Unit {
 
 	public static System.Collections.IList GetActiveDeck() {
 		// unit_active_deck_id is 1-based while unit_deck is indexed from 0.
-		System.Collections.IList deck = (System.Collections.IList)DataManager.Instance.unit_deck[ DataManager.Instance.unit_active_deck_id - 1 ];
-		return deck;
+		return (System.Collections.IList)DataManager.Instance.unit_deck[ DataManager.Instance.unit_active_deck_id - 1 ];
 	}
 
 	// スキルキャプテンの名前を取得
@@ -242,8 +241,7 @@ public class Unit {
 		if ( skill == null ) {
 			return LanguageManager.PIPE;
 		}
-		System.Collections.IDictionary skill_active = (System.Collections.IDictionary)skill;
-		return skill_active[ "name" ].ToString();
+		return skill[ "name" ].ToString();
 	}
 	// アクティブスキルの説明を取得
 	public static string GetSkillActiveDescription( System.Collections.IDictionary unit ) {
@@ -251,8 +249,7 @@ public class Unit {
 		if ( skill == null ) {
 			return LanguageManager.PIPE;
 		}
-		System.Collections.IDictionary skill_active = (System.Collections.IDictionary)skill;
-		return skill_active[ "description" ].ToString();
+		return skill[ "description" ].ToString();
 	}
 	public static string GetAbilityName( System.Collections.IDictionary unit ) {
 		// Throws when ability is null; GetAbilityString guards that case.
@@ -416,8 +413,8 @@ public class Unit {
 					continue;
 				}
 				// 継承元のユニットを探す　
-				System.Collections.IDictionary acce = (System.Collections.IDictionary)DataManager.Instance.unit_bag[ "id" + skill[ "use_unit_bag_id" ] ];
-				System.Collections.IList actives = (System.Collections.IList)acce[ "skill_active" ];
+				System.Collections.IDictionary use_unit = (System.Collections.IDictionary)DataManager.Instance.unit_bag[ "id" + skill[ "use_unit_bag_id" ] ];
+				System.Collections.IList actives = (System.Collections.IList)use_unit[ "skill_active" ];
 				System.Collections.IDictionary skill_active = (System.Collections.IDictionary)actives[ 0 ];
 				System.Collections.IList skill_actives = (System.Collections.IList)data[ "skill_active" ];
 				// The list is changed in place, so repeated calls keep appending the same

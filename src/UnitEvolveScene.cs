@@ -19,9 +19,7 @@ public class UnitEvolveScene : UnitListSceneObject<TileListProvider, TileListIte
 
     protected override TileListData ConfigureData(TileListData data)
     {
-        IDictionary d = data.data;
-
-        if ((bool)d ["use"]) {
+        if ((bool)data.data ["use"]) {
             data.status = TileListData.STATUS.USE;
         } 
 
@@ -51,9 +49,9 @@ public class UnitEvolveScene : UnitListSceneObject<TileListProvider, TileListIte
         }
 
 
-        foreach (IDictionary l in evolve) {
+        foreach (IDictionary entry in evolve) {
 
-            if ((bool)l ["final"]) {
+            if ((bool)entry ["final"]) {
                 return false;
             }
 
