@@ -125,8 +125,8 @@ public class GachaConfirmScene : SceneObject {
 	
 	public void OnTap() {
 		// current is kept by onPageing, so the tapped page's character opens.
-		IDictionary arrived = (IDictionary)this.arrived[current];
-		IDictionary data = Unit.CreateDetailData(arrived["unit_master_id"].
+		IDictionary row = (IDictionary)this.arrived[current];
+		IDictionary data = Unit.CreateDetailData(row["unit_master_id"].
 			ToString(), true);
 		
 		SingletonMonoBehaviour<SceneManager>.Instance.attachScene(

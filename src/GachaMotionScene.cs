@@ -15,8 +15,8 @@ public class GachaMotionScene : SceneObject {
 	private Gacha10Component gacha10;
 	private GameObject go_rhea;
 	private bool is_update = true;
-	private GoTweenChain c;
-	private int r;
+	private GoTweenChain rhea_effect;
+	private int rhea;
 	
 	private void Awake() {
 
@@ -54,21 +54,21 @@ public class GachaMotionScene : SceneObject {
 		if (!existParam("loop")) {
 			IDictionary master = Unit.GetMaster(master_id);
 
-			r = (int)master["rhea"];
-			ExtensionTransform.Find<UnitStars>(base.transform, "UnitStars").SetRhea(r);
+			rhea = (int)master["rhea"];
+			ExtensionTransform.Find<UnitStars>(base.transform, "UnitStars").SetRhea(rhea);
 			Unit.LoadImg(ExtensionTransform.FindTexture(base.transform, "Texture"), master_id, null);
 
 			// Rarity 3 uses "Rhea", 4 "SRhea" and above 4 "SSRhea"; below 3 no effect is shown.
-			if (r == 4) {
+			if (rhea == 4) {
 				go_rhea = ExtensionTransform.FindGo(base.transform, "SRhea");
-			} else if (r > 4) {
+			} else if (rhea > 4) {
 				go_rhea = ExtensionTransform.FindGo(base.transform, "SSRhea");
-			} else if (r == 3) {
+			} else if (rhea == 3) {
 				go_rhea = ExtensionTransform.FindGo(base.transform, "Rhea");
 			}
 			
 			if (go_rhea != null) {
-				c = SGTweener.EffectC(go_rhea, null);
+				rhea_effect = SGTweener.EffectC(go_rhea, null);
 			}
 		} else {
 			gacha10.Init(getParam<IList>("units"));
@@ -202,11 +202,11 @@ public class GachaMotionScene : SceneObject {
 					}
 
 					// The get sound plays only for rarity 4 and above.
-					if (r >= 4) {
+					if (rhea >= 4) {
 						SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SoundManager.SE_LIST.GACHA_GET, 0f);
 					}
 					
-					if (c != null) c.play();
+					if (rhea_effect != null) rhea_effect.play();
 
 					base.GetComponent<SGDelayOrTap>().Set(0.5f, 1.5f, __Finish);
 				}, null);
@@ -221,11 +221,11 @@ public class GachaMotionScene : SceneObject {
 						go_rhea.SetActive(true);
 					}
 
-					if (r >= 4) {
+					if (rhea >= 4) {
 						SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(SoundManager.SE_LIST.GACHA_GET, 0f);
 					}
 					
-					if (c != null) c.play();
+					if (rhea_effect != null) rhea_effect.play();
 
 					base.GetComponent<SGDelayOrTap>().Set(0.5f, 1.5f, __Finish);
 				}, null);

@@ -37,7 +37,7 @@ public class GachaPremiumScene : SceneObject
 
 		int i = 0;
 
-		SGPagingView list = transform.Find<SGPagingView> ("ScrollView");
+		SGPagingView scroll_view = transform.Find<SGPagingView> ("ScrollView");
 
 		// The first arrived unit reuses the existing ScrollView/Unit object and is not added to
 		// page_list; every later unit is a clone placed one screen width to the right.
@@ -52,7 +52,7 @@ public class GachaPremiumScene : SceneObject
 				go = CreateUnit (i, unit ["unit_master_id"].ToString ());
 				go.GetComponent<GachaArrivedUnit>().Set (unit ["unit_master_id"].ToString ());
 
-				list.page_list.Add (go);
+				scroll_view.page_list.Add (go);
 			}
 
 			i++;
@@ -64,9 +64,9 @@ public class GachaPremiumScene : SceneObject
 
 		// Each pager page is 100 wide; page count and start page 0 must match the arrow and the
 		// paging view below.
-		list.pager.InitPager (100, list.page_list.Count, 0);						// js_sp_pagingarrow対応  1ページ当たりの幅が100
-		list.arrow.InitPaging (list.page_list.Count, 0);
-		list.InitPaging (new SGPagingView.OnFinish (onPageing),0);
+		scroll_view.pager.InitPager (100, scroll_view.page_list.Count, 0);						// js_sp_pagingarrow対応  1ページ当たりの幅が100
+		scroll_view.arrow.InitPaging (scroll_view.page_list.Count, 0);
+		scroll_view.InitPaging (new SGPagingView.OnFinish (onPageing),0);
 
 		OnStart ();
 	}

@@ -165,8 +165,8 @@ public class HomeScene : SceneObject {
 		IList list = DataManager.Instance.present;
 		int cnt = 0;
 		if(list != null){
-			foreach(IDictionary l in list){
-				if(! (bool)l["receive_flag"]) {
+			foreach(IDictionary present in list){
+				if(! (bool)present["receive_flag"]) {
 					cnt++;
 				}
 			}
@@ -219,10 +219,10 @@ public class HomeScene : SceneObject {
     void __SetPCampTick() {
         if (!camp_btn.gameObject.activeSelf) return;
 
-        int playable_time = DataManager.Instance.pcamp_rest;
+        int rest = DataManager.Instance.pcamp_rest;
         // pcamp_rest is a remaining time, so only the elapsed time is subtracted. When it goes
         // negative the button is hidden for good.
-        int remaining = playable_time - TimeManager.Instance.Elapsed();
+        int remaining = rest - TimeManager.Instance.Elapsed();
         if (remaining < 0) {
             camp_btn.gameObject.SetActive(false);
             return;

@@ -81,21 +81,21 @@ public class QuestAreaScene : ListSceneObject<QuestListProvider, QuestListData, 
 	/// </summary>
 	private bool __CheckSchedule()
 	{
-		bool found = false;
+		bool changed = false;
 		IDictionary schedule;
 
 		foreach (QuestListData data in provider.data_list) {
 			if (data.type == 2) {
 				schedule = Schedule.GetValidSchedule ("QUEST_" + data.master_id);
 				if (schedule == null) {
-					if (!found && data.active) {
-						found = true;
+					if (!changed && data.active) {
+						changed = true;
 					}
 
 					data.active = false;
 				} else {
-					if (!found && !data.active) {
-						found = true;
+					if (!changed && !data.active) {
+						changed = true;
 					}
 					
 					data.active = true;
@@ -135,7 +135,7 @@ public class QuestAreaScene : ListSceneObject<QuestListProvider, QuestListData, 
 			this.__SetSchedule(data, schedule);
 		}
 
-		return found;
+		return changed;
 	}
 
 	/// <summary>

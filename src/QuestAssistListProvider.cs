@@ -80,15 +80,15 @@ public class QuestAssistListProvider : ListProvider<QuestAssistListData, QuestAs
 			return;
 		}
 
-		foreach(IDictionary i in menues) {
+		foreach(IDictionary row in menues) {
 			QuestAssistListData data = new QuestAssistListData();
-			data.name = i["name"] as string; 
-			data.level = (int)i["level"];
-			data.user_id = i["user_id"].ToString();
+			data.name = row["name"] as string; 
+			data.level = (int)row["level"];
+			data.user_id = row["user_id"].ToString();
 			// is_friend is read from the is_committed key.
-			data.is_friend = (bool)i["is_committed"];
-			data.point = (int)i["pt"];
-			data.captain = (IDictionary)i["captain"];
+			data.is_friend = (bool)row["is_committed"];
+			data.point = (int)row["pt"];
+			data.captain = (IDictionary)row["captain"];
 			data_list.Add(data);
 		}
 		apply();

@@ -89,21 +89,21 @@ public class QuestListProvider : ListProvider<QuestListData, QuestListItem>
 	/// Fills data_list without calling apply, so the caller must apply the list.
 	/// </summary>
 	public void InitList(List<IDictionary> list) {
-		foreach(IDictionary i in list) {
+		foreach(IDictionary row in list) {
 			QuestListData data = new QuestListData();
-			Debug.Log(i["name"] as string);
-			data.text = i["name"] as string;
+			Debug.Log(row["name"] as string);
+			data.text = row["name"] as string;
 			data.sub_text = string.Empty;
 			data.type = type;
-			data.quests = (IList)i["quests"];
-			data.master_id = i["master_id"] as string;
-			data.clear = (bool)i["clear"];
-			data.thumb = i["thumb"].ToString();
+			data.quests = (IList)row["quests"];
+			data.master_id = row["master_id"] as string;
+			data.clear = (bool)row["clear"];
+			data.thumb = row["thumb"].ToString();
 			// An area is "new" when it is not cleared and has no saved area score.
 			data.is_first = !data.clear && !Score.Exist(Score.QUEST_AREA_SCORES, data.master_id);
-			data.group = i["group"] as string;
-			data.unit_drop = (bool)i["unit_drop"];
-			data.data = i;
+			data.group = row["group"] as string;
+			data.unit_drop = (bool)row["unit_drop"];
+			data.data = row;
 			data_list.Add(data);
 		}
 	}

@@ -20,9 +20,9 @@ public class QuestScene : SceneObject {
 		// The event button and banner are only toggled when is_qfsb is false. Otherwise they keep
 		// their scene defaults.
 		if(!DataManager.Instance.is_qfsb) {
-			bool flag = User.UnlockQuestEvent();
-			transform.Find<SGTapObject>("Btn2").enabled = flag;
-			transform.FindGo("Bnr").SetActive(flag);
+			bool unlocked = User.UnlockQuestEvent();
+			transform.Find<SGTapObject>("Btn2").enabled = unlocked;
+			transform.FindGo("Bnr").SetActive(unlocked);
 		}
 
 		SetBoost();

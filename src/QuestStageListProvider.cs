@@ -104,24 +104,24 @@ public class QuestStageListProvider : ListProvider<QuestStageListData, QuestStag
 		}
 		scores = (IDictionary)SingletonMonoBehaviour<DataManager>.Instance.Load("quest_stage_scores");
 		int count = 0;
-		foreach(IDictionary i in menues) {
+		foreach(IDictionary row in menues) {
 			QuestStageListData data = new QuestStageListData();
-			data.text = i["name"].ToString();
-			data.cost = (int)i["cost"];
-			data.sub_text = SingletonMonoBehaviour<LanguageManager>.Instance.lang("use_strength", i["cost"].ToString());
+			data.text = row["name"].ToString();
+			data.cost = (int)row["cost"];
+			data.sub_text = SingletonMonoBehaviour<LanguageManager>.Instance.lang("use_strength", row["cost"].ToString());
 			data.type = type;
-			data.master_id = i["master_id"] as string;
-			data.clear = (bool)i["clear"];
+			data.master_id = row["master_id"] as string;
+			data.clear = (bool)row["clear"];
 			// Only stages that are uncleared and have no entry in the saved stage scores are
 			// marked new.
 			data.is_first = !data.clear && !scores.Contains(data.master_id);
-			IList drops = (IList)i["drops"];
+			IList drops = (IList)row["drops"];
 			data.drops = drops;
 			data.index = count;
 			// The drop type comes from the parent area, so area must be assigned before Start
 			// runs.
 			data.unit_drop = area.unit_drop;
-			data.data = i;
+			data.data = row;
 			data_list.Add(data);
 			count++;
 		}

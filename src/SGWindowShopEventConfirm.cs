@@ -19,12 +19,12 @@ public class SGWindowShopEventConfirm : SGWindowContent {
 		up.transform.SetLocalXY(-30,26);
 		ti.transform.SetLocalXY(-90,10);
 
-		ShopEventListData seld = (ShopEventListData)data.tag;
+		ShopEventListData shop_data = (ShopEventListData)data.tag;
 
 		transform.FindLabel("Name").text = data.data["name"] as string;
 		// Required count and owned count are shown on two lines split by LanguageManager.BR.
-		transform.FindLabel("Value").text = seld.need_cnt.ToString()
-			+ LanguageManager.BR + seld.cnt.ToString();
+		transform.FindLabel("Value").text = shop_data.need_cnt.ToString()
+			+ LanguageManager.BR + shop_data.cnt.ToString();
 
 		UILabel text = transform.FindLabel("Text");
 		if( is_need ){

@@ -33,8 +33,8 @@ public class ShopCoinScene : ListSceneObject<ShopCoinListProvider, ShopCoinListD
         // Only item_type 1 has a unit detail view.
         if (data.item_type != 1) return;
 
-        var d = Unit.CreateDetailData(data.item_id, false);
-        SceneManager.Instance.attachScene("UnitDetailScene", SGUtil.Hash("data", d, "not_change_supporter", true));
+        var detail = Unit.CreateDetailData(data.item_id, false);
+        SceneManager.Instance.attachScene("UnitDetailScene", SGUtil.Hash("data", detail, "not_change_supporter", true));
     }   
     public void OnRefresh()
     {

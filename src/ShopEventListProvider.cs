@@ -12,8 +12,8 @@ public class ShopEventListProvider : ListProvider<TileListData, ThumbItem>
 	/// </summary>
 	override protected ThumbItem setItemProperty(ThumbItem item, TileListData data)
 	{
-		ShopEventListData d = (ShopEventListData)data.tag;
-		item.SetItem(Config.ITEM_TYPE_EVENT, d.master_id, d.need_cnt);
+		ShopEventListData shop_data = (ShopEventListData)data.tag;
+		item.SetItem(Config.ITEM_TYPE_EVENT, shop_data.master_id, shop_data.need_cnt);
 		return base.setItemProperty(item, data);
 	}
 }

@@ -80,12 +80,12 @@ public class ShopEventScene : UnitListSceneObject<ShopEventListProvider, ThumbIt
         selected = (ShopEventListData)data.tag;
         SGWindow w;
         //要求チケットを満たしていたら
-        bool b = selected.need_cnt <= selected.cnt;
-        if (b) w = SuccessWindow();
+        bool is_enough = selected.need_cnt <= selected.cnt;
+        if (is_enough) w = SuccessWindow();
         else w = NotEnoughWindow();
 
         SGWindowShopEventConfirm conf = Factory.Instance.createGameObject(windowcontent, w.gameObject).GetComponent<SGWindowShopEventConfirm>();
-        conf.SetData(data, b);
+        conf.SetData(data, is_enough);
     }
 
     SGWindow NotEnoughWindow()
