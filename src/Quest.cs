@@ -12,8 +12,7 @@ public class Quest {
 			return result;
 		}
 
-		result = __GetQuest(DataManager.Instance.quest_event, master_id);
-		return result;
+		return __GetQuest(DataManager.Instance.quest_event, master_id);
 	}
 
 
@@ -23,8 +22,7 @@ public class Quest {
 			return result;
 		}
 
-		result = __GetArea(DataManager.Instance.quest_event, master_id);
-		return result;
+		return __GetArea(DataManager.Instance.quest_event, master_id);
 	}
 
 

@@ -115,8 +115,7 @@ public class QuestStageListProvider : ListProvider<QuestStageListData, QuestStag
 			// Only stages that are uncleared and have no entry in the saved stage scores are
 			// marked new.
 			data.is_first = !data.clear && !scores.Contains(data.master_id);
-			IList drops = (IList)row["drops"];
-			data.drops = drops;
+			data.drops = (IList)row["drops"];
 			data.index = count;
 			// The drop type comes from the parent area, so area must be assigned before Start
 			// runs.
