@@ -102,7 +102,7 @@ public class QuestStageListProvider : ListProvider<QuestStageListData, QuestStag
 		if(menues == null) {
 			return;
 		}
-		scores = (IDictionary)SingletonMonoBehaviour<DataManager>.Instance.Load("quest_stage_scores");
+		scores = (IDictionary)SingletonMonoBehaviour<DataManager>.Instance.Load(Score.QUEST_STAGE_SCORES);
 		int count = 0;
 		foreach(IDictionary row in menues) {
 			QuestStageListData data = new QuestStageListData();

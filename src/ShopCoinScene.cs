@@ -31,7 +31,7 @@ public class ShopCoinScene : ListSceneObject<ShopCoinListProvider, ShopCoinListD
     void OnLongTap(ShopCoinListData data)
     {
         // Only item_type 1 has a unit detail view.
-        if (data.item_type != 1) return;
+        if (data.item_type != Config.ITEM_TYPE_UNIT) return;
 
         var detail = Unit.CreateDetailData(data.item_id, false);
         SceneManager.Instance.attachScene("UnitDetailScene", SGUtil.Hash("data", detail, "not_change_supporter", true));
