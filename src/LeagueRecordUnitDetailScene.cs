@@ -96,9 +96,9 @@ public class LeagueRecordUnitDetailScene : SceneObject
 	{
 		IDictionary master = Unit.GetMaster (this.data.unit ["master_id"].ToString ());
 
-		bool isPlayer = master ["position"].ToString () == "1";
+		bool isPitcher = master ["position"].ToString () == "1";
 
-		if (!isPlayer) {
+		if (!isPitcher) {
 			// Removes the second page, which holds pitching, for units whose position is not "1".
 			// Arrow paging must then count one page.
 			sv.page_list.RemoveAt (1);
@@ -136,7 +136,7 @@ public class LeagueRecordUnitDetailScene : SceneObject
 		bl1.text = string.Format (bl1.text, _aRate, this.data.bat, this.data.hit, this.data.hr, this.data.h1b, this.data.h2b, this.data.h3b);
 		bl2.text = string.Format (bl2.text, this.data.rbi, this.data.run, this.data.sb, this.data.so, this.data.bb, this.data.hp);
 
-		if (isPlayer) {
+		if (isPitcher) {
 			pl1.text = string.Format (pl1.text, SingletonMonoBehaviour<DataManager>.Instance.league.GetPitAvg (this.data.p_inn, this.data.p_run), this.data.p_inn, this.data.p_so, this.data.p_run);
 			pl2.text = string.Format (pl2.text, this.data.p_bb, this.data.p_hp, this.data.p_hit, this.data.p_hr);
 		}
