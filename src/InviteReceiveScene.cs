@@ -16,9 +16,9 @@ public class InviteReceiveScene : SceneObject {
     /// sent home.
     /// </summary>
     public void OnSubmit() {
-        UIInput e = gameObject.transform.Find("Content/Input").GetComponent<UIInput>();
-        Debug.Log(e.value);
-        uid = e.value;
+        UIInput input = gameObject.transform.Find("Content/Input").GetComponent<UIInput>();
+        Debug.Log(input.value);
+        uid = input.value;
 
         NetworkManager.Instance.POST(Config.getUrl("invite/execute"),
             SGUtil.StringDictionary("uid", uid), OnCallback, OnError);

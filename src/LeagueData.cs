@@ -75,16 +75,16 @@ public class LeagueData
 		return ((run * 9f * 3f) / (inn * 3f)).ToString("F2");
 	}
 
-	public string GetBatAvg(int bat, int hit, int b)
+	public string GetBatAvg(int bat, int hit, int bb_hp)
 	{
-		// b at-bats are taken out of bat first; e.g. 10 at-bats, 1 excluded, 3 hits gives 3/9 =
+		// bb_hp at-bats are taken out of bat first; e.g. 10 at-bats, 1 excluded, 3 hits gives 3/9 =
 		// ".333".
-		bat = bat - b;
+		bat = bat - bb_hp;
 		if (bat == 0) return "0.00";
 		if (bat == hit) return "1.00";
-		string d = ((float)hit / (float)bat).ToString("F3");
+		string avg = ((float)hit / (float)bat).ToString("F3");
 		// The leading "0" is cut to give baseball style ".333", which is why a perfect average
 		// returns "1.00" instead.
-		return d.Substring(1);
+		return avg.Substring(1);
 	}
 }

@@ -69,9 +69,9 @@ public class LeagueGameListScene : SceneObject {
         } else {
             // The current page is saved in this scene's params so that coming back reopens the
             // same date.
-            Hashtable ret = SceneManager.Instance.getParams(name);
-            ret["page"] = current;
-            SceneManager.Instance.setParams(name, ret);
+            Hashtable param = SceneManager.Instance.getParams(name);
+            param["page"] = current;
+            SceneManager.Instance.setParams(name, param);
             SceneManager.Instance.changeScene("LeagueGameDetailScene", SGUtil.Hash("data", data, "dates", getParam<IList>("dates"), "page", current));
         }
     }

@@ -38,21 +38,21 @@ public class MailListProvider : ListProvider<MailListData, MailListItem>
 			return;
 		}
 		resetData();
-		foreach(IDictionary i in list) {
+		foreach(IDictionary present in list) {
 			// Mail already received is dropped here, so every row kept has receive_flag false and
 			// the "New" marker always shows.
-			if((bool)i["receive_flag"]) {
+			if((bool)present["receive_flag"]) {
 				continue;
 			}
 			MailListData data = new MailListData();
-			data.id = (int)i["id"];
-			data.title = i["title"].ToString();
-			data.item_id = i["item_id"].ToString();
-			data.item_type = (int)i["item_type"];
-			data.item_count = (int)i["item_count"];
-			data.description = i["description"].ToString();
-			data.interval = i["created"].ToString();
-			data.receive_flag = (bool)i["receive_flag"];
+			data.id = (int)present["id"];
+			data.title = present["title"].ToString();
+			data.item_id = present["item_id"].ToString();
+			data.item_type = (int)present["item_type"];
+			data.item_count = (int)present["item_count"];
+			data.description = present["description"].ToString();
+			data.interval = present["created"].ToString();
+			data.receive_flag = (bool)present["receive_flag"];
 			data_list.Add(data);
 		}
 		refresh();

@@ -86,30 +86,30 @@ public class MissionListProvider : ListProvider<MissionListData, MissionListItem
 {
 	public void Set(IList list) {
 		int index = 0;
-		foreach(IDictionary i in list) {
+		foreach(IDictionary mission in list) {
 			MissionListData data = new MissionListData();
-			data.master_id = i["master_id"].ToString();
-			data.title = i["name"].ToString();
-			data.message = i["message"].ToString();
-			data.clear_score = (int)i["clear_score"];
-			data.score = (int)i["score"];
-			data.item_type = (int)i["item_type"];
-			data.item_id = i["item_id"].ToString();
-			data.item_count = (int)i["item_count"];
-			data.is_clear = (bool)i["is_clear"];
-			data.is_received = (bool)i["is_received"];
-			data.daily = (bool)i["daily"];
+			data.master_id = mission["master_id"].ToString();
+			data.title = mission["name"].ToString();
+			data.message = mission["message"].ToString();
+			data.clear_score = (int)mission["clear_score"];
+			data.score = (int)mission["score"];
+			data.item_type = (int)mission["item_type"];
+			data.item_id = mission["item_id"].ToString();
+			data.item_count = (int)mission["item_count"];
+			data.is_clear = (bool)mission["is_clear"];
+			data.is_received = (bool)mission["is_received"];
+			data.daily = (bool)mission["daily"];
 			// The index is taken before the filter below, so it counts only the kept rows and
 			// stays gapless for the sort's tie-break.
 			data.index = index;
-			data.link = i["link"].ToString();
-			data.link_text = i["link_text"].ToString();
-			data.is_max = (bool)i["is_max"];
+			data.link = mission["link"].ToString();
+			data.link_text = mission["link_text"].ToString();
+			data.is_max = (bool)mission["is_max"];
 			 
 			// Only a cleared mission whose reward is still unclaimed reads form_key; for other
 			// missions the field is left null.
 			if(data.is_clear && !data.is_received) {
-				data.form_key = i["form_key"].ToString();
+				data.form_key = mission["form_key"].ToString();
 			}
 			
 			// Missions linking to "Review" are hidden unless the user is flagged as invited.
