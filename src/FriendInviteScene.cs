@@ -21,8 +21,7 @@ public class FriendInviteScene : ShopSceneObject
 
 		// The label's designed text is used as the format string, so it must contain {0} for the
 		// count to appear.
-		string str = invite.text;
-		invite.text = string.Format(str,	SingletonMonoBehaviour<DataManager>.Instance.invite_send_cnt.ToString());
+		invite.text = string.Format(invite.text,	SingletonMonoBehaviour<DataManager>.Instance.invite_send_cnt.ToString());
 
 		this.OnStart();
 	}

@@ -7,7 +7,6 @@ public class FriendSummary : MonoBehaviour
 	{
 		DataManager dm  = SingletonMonoBehaviour<DataManager>.Instance;
 		// Shows the friend count as "committed/limit".
-		var txt         = dm.friend_summary["commit_count"].ToString() + "/" + dm.friend_limit.ToString();
-		transform.FindLabel("Value").text = txt;
+		transform.FindLabel("Value").text = dm.friend_summary["commit_count"].ToString() + "/" + dm.friend_limit.ToString();
 	}
 }
