@@ -33,7 +33,7 @@ public class MailScene : ListSceneObject<MailListProvider,MailListData,MailListI
 		// updated at once.
 		WindowManager.Instance.createWindow (SGUtil.Hash (
 			"title",
-			LanguageManager.Instance.lang ("receive_finish").ToString (), 
+			LanguageManager.Instance.lang ("receive_finish"), 
 			"body",
 			data ["receive_mes"].ToString (), 
 			"blackout", true,
