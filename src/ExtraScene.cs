@@ -36,8 +36,8 @@ public class ExtraScene : LabelListSceneObject {
 		// Debug rows follow the normal ones, so their indices are offset by however many normal
 		// rows there are (4 in review, else 7).
 		debug_index = scenes.Count;
-		// Debug rows and their handling exist only when Config.GetStage() is 0.
-		if(Config.GetStage() == 0) {
+		// Debug rows and their handling exist only when Config.GetStage() is STAGE.ALPHA.
+		if(Config.GetStage() == Config.STAGE.ALPHA) {
 
 			provider.menues.Add("Heal");
 			provider.menues.Add("Add Coin");
@@ -56,7 +56,7 @@ public class ExtraScene : LabelListSceneObject {
 	protected override void onSelect(LabelListData data) {
 		// Each debug row either calls a debug URL and applies the reply, or opens a scene or
 		// clears cache and returns first.
-		if(Config.GetStage() == 0 && debug_index <= data.index) {
+		if(Config.GetStage() == Config.STAGE.ALPHA && debug_index <= data.index) {
 			string url = string.Empty;
 
 			if(data.index == debug_index + 0) {		url = "debug/user_heal";
