@@ -54,15 +54,15 @@ public class ItemProvider<D,I> : MonoBehaviour where D : ListData where I : List
 		int i = 0;
 		
 		foreach(D data in data_list) {
-			GameObject tmp = (GameObject)Instantiate(itemRenderer,new Vector3(0,0,0), Quaternion.identity);
-			tmp.transform.parent = gameObject.transform;
-			tmp.transform.localScale = new Vector3(1, 1, 1);
-			tmp.transform.position = new Vector3(0,0,0);
+			GameObject go = (GameObject)Instantiate(itemRenderer,new Vector3(0,0,0), Quaternion.identity);
+			go.transform.parent = gameObject.transform;
+			go.transform.localScale = new Vector3(1, 1, 1);
+			go.transform.position = new Vector3(0,0,0);
 			
-			I item_script = tmp.GetComponent<I>();	
+			I item_script = go.GetComponent<I>();	
 			// An index of 0 counts as unset and takes the loop position, so an explicit 0 and an
 			// unset index look the same.
-			tmp.name = "Item" + ( (data.index > 0) ? data.index.ToString() : i.ToString() );
+			go.name = "Item" + ( (data.index > 0) ? data.index.ToString() : i.ToString() );
 			item_script.index = (data.index > 0) ? data.index : i;
 			if( data.index == 0 ) data.index = i;
 			item_script = setItemProperty(item_script, data);

@@ -123,25 +123,25 @@ public class ListProvider<D,I> : MonoBehaviour where D : ListData where I : List
 		
 		int i = 0;
 		foreach(D data in data_list) {
-			GameObject tmp ;
+			GameObject go ;
 			// With an owner set, items are created through the owner-aware factory call.
 			if( _owner > 0 ) {
-				tmp = SingletonMonoBehaviour<Factory>.Instance.CreateGameObject(_owner , itemRenderer , gameObject , null);
+				go = SingletonMonoBehaviour<Factory>.Instance.CreateGameObject(_owner , itemRenderer , gameObject , null);
 			} else {
-				tmp = SingletonMonoBehaviour<Factory>.Instance.createGameObject(itemRenderer , gameObject , null);
+				go = SingletonMonoBehaviour<Factory>.Instance.createGameObject(itemRenderer , gameObject , null);
 			}
 			
-			tmp.transform.parent = this.gameObject.transform;
-			tmp.transform.localScale = new Vector3(1, 1, 1);
-			tmp.transform.position = new Vector3(0,0,0);
+			go.transform.parent = this.gameObject.transform;
+			go.transform.localScale = new Vector3(1, 1, 1);
+			go.transform.position = new Vector3(0,0,0);
 
-			I item_script = tmp.GetComponent<I>();	
-			if( tmp.GetComponent<UIDragScrollView>() != null ) {
-				tmp.GetComponent<UIDragScrollView>().scrollView = this.GetComponent<UIScrollView>();
+			I item_script = go.GetComponent<I>();	
+			if( go.GetComponent<UIDragScrollView>() != null ) {
+				go.GetComponent<UIDragScrollView>().scrollView = this.GetComponent<UIScrollView>();
 			}
 
 			// An index of 0 counts as unset and is replaced by the loop position.
-			tmp.name = "Item" + ( (data.index > 0) ? data.index.ToString() : i.ToString() );
+			go.name = "Item" + ( (data.index > 0) ? data.index.ToString() : i.ToString() );
 			item_script.index = (data.index > 0) ? data.index : i;
 			if(data.index == 0 ) data.index = i;
 			item_script = setItemProperty(item_script, data);

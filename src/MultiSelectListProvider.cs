@@ -91,8 +91,8 @@ public class MultiSelectListProvider<D, I> : ListProvider<D, I>
 		}
 	}
 
-	protected void _SetMultiSelectLabel(GameObject num, int number) {
-		UILabel l = num.transform.FindLabel("Label");
+	protected void _SetMultiSelectLabel(GameObject label, int number) {
+		UILabel l = label.transform.FindLabel("Label");
 		l.text = number.ToString();
 	}
 

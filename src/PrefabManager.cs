@@ -22,9 +22,9 @@ public class PrefabManager : SingletonMonoBehaviour<PrefabManager>
 
 	public Material LoadMaterial(string name)
 	{
-		foreach (Material go in _materials)
+		foreach (Material material in _materials)
 		{
-			if (go.name == name) return go;
+			if (material.name == name) return material;
 		}
 		return null;
 	}
