@@ -1,22 +1,22 @@
 using UnityEngine;
 
 public class Finger : MonoBehaviour {
-	private float dy;
+	private float start_y;
 	private int index;
 	private int wait;
 
 	private bool is_play;
-	private UIWidget w;
+	private UIWidget widget;
 
 	/// <summary>
 	/// The finger slides 80 units down over 36 frames, then fades out during the 60-frame pause.
 	/// </summary>
-	private float ty		= -80f;
-	private int offset		= 36;
+	private float slide_y		= -80f;
+	private int slide_frames		= 36;
 
 	void Start () {
-		dy			= transform.localPosition.y;
-		w = GetComponent<UIWidget>();
+		start_y			= transform.localPosition.y;
+		widget = GetComponent<UIWidget>();
 		Play();
 	}
 
@@ -32,16 +32,16 @@ public class Finger : MonoBehaviour {
 			if (wait < 30) {
 				// Fades to nothing over the last 29 pause frames; alpha snaps back to 1 when the
 				// motion resumes.
-				w.alpha -= 1f / 29;
+				widget.alpha -= 1f / 29;
 			}
 			wait--;
 			return;
 		}
-		w.alpha = 1f;
+		widget.alpha = 1f;
 
 		index ++;
-		transform.SetLocalY(dy + ty * index / offset);
-		if (index >= offset) {
+		transform.SetLocalY(start_y + slide_y * index / slide_frames);
+		if (index >= slide_frames) {
 			index = 0;
 			wait = 60;
 		}

@@ -53,13 +53,13 @@ public class SGAnchor : MonoBehaviour {
 
 		// Places the object at the top or bottom edge of the screen, using the root's active
 		// height. y is measured inward from that edge.
-		float __y = direction == Dicrection.Bottom ? -mRoot.activeHeight / 2 : mRoot.activeHeight / 2;
+		float edge_y = direction == Dicrection.Bottom ? -mRoot.activeHeight / 2 : mRoot.activeHeight / 2;
 		if (direction == Dicrection.Top && Config.Android())
 		{
 			// On Android only, the top edge gets an extra 18 units of offset.
-			__y += 18f;
+			edge_y += 18f;
 		}
-		return __y;
+		return edge_y;
 	}
 
 	/// <summary>

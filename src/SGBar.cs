@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 
 public class SGBar : MonoBehaviour {
-	protected float w;
+	protected float full_width;
 	protected EventDelegate.Callback MaxCallback;
 	protected UIWidget bar;
 
@@ -18,7 +18,7 @@ public class SGBar : MonoBehaviour {
 		bar		= transform.Find<UIWidget>("Bar");
 		// The bar's starting width in the editor is taken as full width; values scale it from 0 to
 		// 1.
-		w		= bar.width;
+		full_width		= bar.width;
 	}
 
 	public void Value(int value, int max){
@@ -28,7 +28,7 @@ public class SGBar : MonoBehaviour {
 		}
 		// A max of 0 shows a full bar here but an empty one in ValueAnimation.
 		float v		= max == 0 ? 1 : (float)value / (float)max;
-		bar.width	= (int)(w * v);
+		bar.width	= (int)(full_width * v);
 	}
 
 	public void Scale(float s)
@@ -37,14 +37,14 @@ public class SGBar : MonoBehaviour {
 		{
 			Init();
 		}
-		bar.width = (int)(w * s);
+		bar.width = (int)(full_width * s);
 	}
 
 	public AbstractGoTween ValueAnimation(float duration, int value, int max)
 	{
-		// This uses w without calling Init, so it relies on Awake having run first.
+		// This uses full_width without calling Init, so it relies on Awake having run first.
 		float v 	= max == 0 ? 0 : (float)value / (float)max;
-		int width	= (int)(w * v);
+		int width	= (int)(full_width * v);
 
 		var p		= Factory.GoC().intProp("width", width);
 		return Factory.GoT(bar, duration, p);
@@ -52,7 +52,7 @@ public class SGBar : MonoBehaviour {
 
 	public AbstractGoTween ScaleAnimation(float duration, float s, Action onComplete = null)
 	{
-		int width	= (int)(w * s);
+		int width	= (int)(full_width * s);
 
 		AbstractGoTween t;
 		if (onComplete != null)

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class SGBlink : MonoBehaviour
 {
-	private UIWidget sp;
+	private UIWidget widget;
 	protected float speed	= 0.05f;
 	private float f;
 	private int __wait;
@@ -22,8 +22,8 @@ public class SGBlink : MonoBehaviour
 	}
 	public void Reset()
 	{
-		sp					= GetComponent<UIWidget>();
-		sp.alpha			= 1;
+		widget					= GetComponent<UIWidget>();
+		widget.alpha			= 1;
 		__wait				= 0;
 		fadein				= false;
 	}
@@ -31,7 +31,7 @@ public class SGBlink : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		sp					= GetComponent<UIWidget>();
+		widget					= GetComponent<UIWidget>();
 	}
 	
 	// Update is called once per frame
@@ -53,17 +53,17 @@ public class SGBlink : MonoBehaviour
 		// Each cycle fades out by 0.05 per frame, holds 20 frames, fades back in, then holds 40
 		// frames.
 		if (fadein) {
-			sp.alpha += speed;
-			if (sp.alpha >= 1.0f) {
+			widget.alpha += speed;
+			if (widget.alpha >= 1.0f) {
 				fadein		= false;
 				__wait		= 40;
 			}
 		} else {
-			sp.alpha -= speed;
-			if (sp.alpha <= 0.01f) {
+			widget.alpha -= speed;
+			if (widget.alpha <= 0.01f) {
 				// Alpha is clamped just above zero, and OnChange fires once per cycle at that low
 				// point.
-				sp.alpha = 0.01f;
+				widget.alpha = 0.01f;
 				if (OnChange != null)
 				{
 					OnChange();

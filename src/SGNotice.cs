@@ -4,7 +4,7 @@ public class SGNotice : SingletonMonoBehaviour<SGNotice> {
 
     protected UILabel label;
 
-    protected Vector3 dv;
+    protected Vector3 rest_position;
     protected GoTweenChain chain;
 
     void Awake() {
@@ -12,8 +12,8 @@ public class SGNotice : SingletonMonoBehaviour<SGNotice> {
     }
 
     void Start() {
-        // dv is the resting position every pass slides back to.
-        dv = transform.localPosition;
+        // The resting position every pass slides back to.
+        rest_position = transform.localPosition;
     }
 
     public void setNotice(string text) {
@@ -32,18 +32,18 @@ public class SGNotice : SingletonMonoBehaviour<SGNotice> {
             Go.removeTween(chain);
         }
         
-        var init_position = transform.localPosition;
+        var end_position = transform.localPosition;
         transform.SetLocalX(SingletonMonoBehaviour<UIRootScale>.Instance.manualWidth, false);
         
         chain = new GoTweenChain();
-        var p1 = new GoTween(transform, 0.3f, Factory.GoC().localPosition(dv, false));
+        var slide_in = new GoTween(transform, 0.3f, Factory.GoC().localPosition(rest_position, false));
 
-        init_position = dv;
-        init_position.x -= 640.0f;
+        end_position = rest_position;
+        end_position.x -= 640.0f;
 
-        // Completing p2 calls moveNotice again, so the banner loops until the chain is removed.
-        var p2 = new GoTween(transform, 6.0f, Factory.GoC().localPosition(init_position,false).onComplete(moveNotice));
+        // Completing scroll_out calls moveNotice again, so the banner loops until the chain is removed.
+        var scroll_out = new GoTween(transform, 6.0f, Factory.GoC().localPosition(end_position,false).onComplete(moveNotice));
 
-        chain.append(p1).appendDelay(1.0f).append(p2).play();
+        chain.append(slide_in).appendDelay(1.0f).append(scroll_out).play();
     }
 }

@@ -11,9 +11,9 @@ public class SGTapObject : MonoBehaviour
 	// タッチで進められない様にする
 	bool is_pressed = false;
 
-	TweenScale _s;
-	Vector3 dv = new Vector3(1.07f, 1.07f, 1f);
-	Vector3 ms = Vector3.zero;
+	TweenScale scale_tween;
+	Vector3 grow_scale = new Vector3(1.07f, 1.07f, 1f);
+	Vector3 rest_scale = Vector3.zero;
 
 	// クリックイベント
 	bool is_drag = false;
@@ -75,12 +75,12 @@ public class SGTapObject : MonoBehaviour
 		if(is_tween) {
 			// Records the resting scale on the first click only, so rapid clicks cannot compound
 			// the 1.07 growth.
-			if(ms == Vector3.zero) {
-				ms = transform.localScale;
+			if(rest_scale == Vector3.zero) {
+				rest_scale = transform.localScale;
 			}
-			_s = TweenScale.Begin(gameObject, 0.06f, Vector3.Scale(ms, dv));
-			_s.method = UITweener.Method.EaseInOut;
-			_s.SetOnFinished(__TweenEnd);
+			scale_tween = TweenScale.Begin(gameObject, 0.06f, Vector3.Scale(rest_scale, grow_scale));
+			scale_tween.method = UITweener.Method.EaseInOut;
+			scale_tween.SetOnFinished(__TweenEnd);
 		} else {
 			__OnClick();
 		}
@@ -90,15 +90,15 @@ public class SGTapObject : MonoBehaviour
 
 	void __TweenEnd()
 	{
-		_s = TweenScale.Begin(gameObject, 0.06f, ms);
-		_s.SetOnFinished(__OnClick);
+		scale_tween = TweenScale.Begin(gameObject, 0.06f, rest_scale);
+		scale_tween.SetOnFinished(__OnClick);
 	}
 
 	void __Finish()
 	{
 		is_pressed = false;
-		if(_s!=null) {
-			Destroy(_s);
+		if(scale_tween!=null) {
+			Destroy(scale_tween);
 		}
 	}
 

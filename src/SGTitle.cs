@@ -11,7 +11,7 @@ public class SGTitle : MonoBehaviour
 	/// <summary>
 	/// Title position when the back button shows; without it the title shifts 40 further left.
 	/// </summary>
-	protected Vector3 tv = new Vector3(-110,-100,1);
+	protected Vector3 title_position = new Vector3(-110,-100,1);
 
 	void Awake()
 	{
@@ -80,13 +80,13 @@ public class SGTitle : MonoBehaviour
 	void hideBackBtn()
 	{
 		backBtn.SetActive(false);
-		title.transform.localPosition = new Vector3(tv.x-40,tv.y,tv.z);
+		title.transform.localPosition = new Vector3(title_position.x-40,title_position.y,title_position.z);
 	}
 
 	void activeBackBtn()
 	{
 		backBtn.SetActive(true);
-		title.transform.localPosition = tv;
+		title.transform.localPosition = title_position;
 	}
 
 	/// <summary>
