@@ -10,8 +10,8 @@ public class LayoutManager : SingletonMonoBehaviour<LayoutManager> {
 	public bool is_hide_header;
 	public bool is_hide_footer;
 	
-	protected Vector3 hv;
-	protected Vector3 fv;
+	protected Vector3 header_position;
+	protected Vector3 footer_position;
 	
 	protected GameObject exp_bar;
 	protected GameObject strength_bar;
@@ -43,8 +43,8 @@ public class LayoutManager : SingletonMonoBehaviour<LayoutManager> {
 		exp_bar = header.transform.FindGo("ExpBar");
 		strength_bar = header.transform.FindGo("StrengthBar");
 		healLabel = header.transform.FindLabel("HealLabel");
-		fv = footer.transform.localPosition;
-		hv = header.transform.localPosition;
+		footer_position = footer.transform.localPosition;
+		header_position = header.transform.localPosition;
 		// With isAdd false, Y is set to 0 outright instead of being offset.
 		BgForward.transform.SetLocalY(0f, isAdd:false);
 		healLabel.gameObject.SetActive (false);
@@ -168,7 +168,7 @@ public class LayoutManager : SingletonMonoBehaviour<LayoutManager> {
 		header.SetActive(true);
 		
 		Vector3 v = Vector3.zero;
-		// The header always slides back to local zero, not to the position saved in hv.
+		// The header always slides back to local zero, not to the position saved in header_position.
 		Go.to(header.transform, 0.2f, Factory.GoC().localPosition(v, false).setEaseType(GoEaseType.CubicOut).onComplete((tw) =>{
 			// Unlike fadeOutHeader, the flag clears only when the tween completes, so
 			// fadeOutHeader is ignored while the header is still sliding in.

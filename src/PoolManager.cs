@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 public class PoolManager : SingletonMonoBehaviour<PoolManager>
 {
-	private int index;
+	private int lent_count;
 	
 	private int _owner = 0;
 	
@@ -87,7 +87,7 @@ public class PoolManager : SingletonMonoBehaviour<PoolManager>
 		
 		obj.SetActive(true);
 		
-		index++;
+		lent_count++;
 		
 		//Retun borrowed objects
 		return obj;
@@ -128,7 +128,7 @@ public class PoolManager : SingletonMonoBehaviour<PoolManager>
 			borrow_keys[owner].RemoveAt(i);
 			break;
 		}
-		index--;
+		lent_count--;
 		obj.transform.SetParent(transform);
 		obj.GetComponent<PoolObject>().Return();
 		obj.SetActive(false);

@@ -401,23 +401,23 @@ public class SceneManager : SingletonMonoBehaviour<SceneManager>
 		GoTweenChain chain = Factory.GoChain();
 		// The slide panel starts at x=1024, covers the screen at 0 in 0.3s, the scene change runs
 		// then, and after 0.2s it leaves to -1024 and is destroyed.
-		GoTween go_1 = Factory.GoT(go.transform, 0.3f,
+		GoTween slide_in = Factory.GoT(go.transform, 0.3f,
 		                           Factory.GoC().vector3XProp("localPosition", 0),
 		                           (g) =>
 		{
 			changeScene(scene, param, is_save);
 		}
 		);
-		GoTween go_2 = Factory.GoT(go.transform, 0.3f,
+		GoTween slide_out = Factory.GoT(go.transform, 0.3f,
 		                           Factory.GoC().vector3XProp("localPosition", -1024f),
 		                           (g) =>
 		{
 			Destroy(go);
 		}
 		);
-		chain.append(go_1);
+		chain.append(slide_in);
 		chain.appendDelay(0.2f);
-		chain.append(go_2);
+		chain.append(slide_out);
 		chain.play();
 	}
 

@@ -16,7 +16,7 @@ public class SceneObject : MonoBehaviour
     /// Frames to wait before the fade steps; counted down once per OnUpdate.
     /// </summary>
     private uint delay;
-    private UIPanel w;
+    private UIPanel panel;
     public string title;
     public bool is_hide_header;
     public bool is_hide_footer;
@@ -28,7 +28,7 @@ public class SceneObject : MonoBehaviour
     /// Children still fading out; endMotionFinish counts it down and destroys the scene when it
     /// reaches zero.
     /// </summary>
-    protected int n;
+    protected int fading_count;
     protected string notice = null;
 
     private void Awake()
@@ -82,27 +82,27 @@ public class SceneObject : MonoBehaviour
             return;
         }
 
-        if (w == null)
+        if (panel == null)
         {
             // The panel is looked up lazily on the first frame that actually fades.
-            w = gameObject.GetComponent<UIPanel>();
+            panel = gameObject.GetComponent<UIPanel>();
         }
 
         switch (fade_mode)
         {
             case 1:
                 // The step grows with deltaTime, so the fade takes 0.2 seconds at any frame rate.
-                w.alpha -= Time.deltaTime / 0.2f;
+                panel.alpha -= Time.deltaTime / 0.2f;
 
-                if (w.alpha <= 0)
+                if (panel.alpha <= 0)
                 {
                     fade_mode = 0;
                 }
                 break;
             case 2:
-                w.alpha += Time.deltaTime / 0.2f;
+                panel.alpha += Time.deltaTime / 0.2f;
 
-                if (w.alpha >= 1)
+                if (panel.alpha >= 1)
                 {
                     fade_mode = 0;
 
@@ -265,9 +265,9 @@ public class SceneObject : MonoBehaviour
             {
                 LayoutManager.Instance.moveNotice();
 
-                UIPanel w = this.gameObject.GetComponent<UIPanel>();
+                UIPanel panel = this.gameObject.GetComponent<UIPanel>();
 
-                w.alpha = 0;
+                panel.alpha = 0;
 
                 // With FRAMERATE at 60, the fade-in waits 12 frames.
                 delay = (uint)(Config.FRAMERATE / 5);
@@ -334,7 +334,7 @@ public class SceneObject : MonoBehaviour
 
             // Taken before the fades start so every child callback is counted; with no children
             // the scene is destroyed only once a callback fires.
-            n = gameObject.transform.childCount;
+            fading_count = gameObject.transform.childCount;
 
             Factory.Instance.fadeOutForChildren(gameObject, endMotionFinish);
 
@@ -430,9 +430,9 @@ public class SceneObject : MonoBehaviour
 
     protected void endMotionFinish(AbstractGoTween gt = null)
     {
-        n--;
+        fading_count--;
 
-        if (n <= 0)
+        if (fading_count <= 0)
         {
             destroyScene();
         }

@@ -55,7 +55,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 	AudioSource se1;
 
 	AudioSource se2;
-	AudioClip bgm_;
+	AudioClip next_bgm;
 	bool is_playing = false;
 	bool odd = false;
 
@@ -207,7 +207,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 			yield return null;
 		}
 		bgm.Stop();
-		bgm.clip = bgm_;
+		bgm.clip = next_bgm;
 		bgm.volume = volume.bgm;
 		bgm.Play();
 		is_playing = true;
@@ -241,7 +241,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 			bgm.Play();
 		}else{
 			is_playing = false;
-			bgm_ = BGM[index];
+			next_bgm = BGM[index];
 			StartCoroutine(Fade());
 		}
 	}
