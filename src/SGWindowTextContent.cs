@@ -46,8 +46,7 @@ public class SGWindowTextContent : SGWindowContent {
 	/// a 260 by 310 background and a label width of (300 - 60) * 2 = 480.
 	/// </summary>
 	public override void SetRect(int w,int h){
-		int ch = h - 90;
-		body_bg.SetDimensions(w - 40,ch);
+		body_bg.SetDimensions(w - 40,h - 90);
 		body_label.width = (w - 60)*2;
 		bar.transform.SetLocalXY(124,-75);
 		body_label.transform.SetLocalY(-4);

@@ -396,9 +396,7 @@ public class SceneObject : MonoBehaviour
             return false;
         }
 
-        string s = this.GetType().FullName;
-
-        Hashtable h = SceneManager.Instance.getParams(s);
+        Hashtable h = SceneManager.Instance.getParams(this.GetType().FullName);
 
         if (h == null)
         {
@@ -423,8 +421,7 @@ public class SceneObject : MonoBehaviour
             return default(T);
         }
 
-        string s = this.GetType().FullName;
-        Hashtable h = SceneManager.Instance.getParams(s);
+        Hashtable h = SceneManager.Instance.getParams(this.GetType().FullName);
         return (T)h[name];
     }
 
