@@ -48,7 +48,7 @@ public class BBScoreBoard : MonoBehaviour {
 		Go.to (transform.Find (name), 0.1f, Factory.GoC ()
 			.vector3XProp ("localScale", 0f)
 			.onComplete (Factory.GoComplete (() => {
-				base.transform.FindLabel (name).text = score.ToString ();
+				transform.FindLabel (name).text = score.ToString ();
 				// Restores the scale to 0.5, not 1, after the flip.
 				transform.Find (name).scaleTo (0.1f, new Vector3 (0.5f, 0.5f,1f), false);
 			})));

@@ -87,9 +87,9 @@ public class BattingSubScene : MonoBehaviour {
 
   void Start() {
     Result = transform.FindSprite("Result");
-    ball = base.transform.Find("Ball");
-    shadow = base.transform.Find("Shadow");
-    cursor = base.transform.Find("Cursor");
+    ball = transform.Find("Ball");
+    shadow = transform.Find("Shadow");
+    cursor = transform.Find("Cursor");
     Batter = transform.FindSprite("Batter");
     Pitcher = transform.FindSprite("Pitcher");
     btn = transform.Find<StopButtonSSObject>("Btn");

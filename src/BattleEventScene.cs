@@ -109,7 +109,7 @@ public class BattleEventScene : FriendListSceneObject
 						SingletonMonoBehaviour<WindowManager>.Instance.closeWindowAll();
 						// The windows are closed before healing starts. A HealComponent must be on
 						// this GameObject.
-						base.gameObject.GetComponent<HealComponent> ().EventExecute(this.HealComplete, this.HealError);
+						gameObject.GetComponent<HealComponent> ().EventExecute(this.HealComplete, this.HealError);
 					}),
 					"callbackNg",  (Action)(() => {
 						SingletonMonoBehaviour<WindowManager>.Instance.closeWindowAll();
