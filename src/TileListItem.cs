@@ -48,7 +48,7 @@ public class TileListItem : ListItem<TileListData>
 	/// </summary>
 	void Start()
 	{
-		pool = base.GetComponent<PoolObject>();
+		pool = GetComponent<PoolObject>();
 		pool.OnBorrow = OnBorrow;
 		pool.OnReturn = OnReturn;
 	}

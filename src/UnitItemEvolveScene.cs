@@ -20,7 +20,7 @@ public class UnitItemEvolveScene : SceneObject {
             } else {
 
                 // Items with no slot in Grid are skipped.
-                if (base.transform.Find("Grid/" + key) == null) {
+                if (transform.Find("Grid/" + key) == null) {
                     continue;
                 }
                 transform.FindLabel("Grid/" + key + "/Label").text = "x" + item["cnt"].ToString();
