@@ -45,7 +45,7 @@ public class GachaConfirmScene : SceneObject {
 			// The first page reuses the Unit already in the scroll view; later pages are copies
 			// placed one screen width apart.
 			if (count == 0) {
-				unit = ExtensionTransform.FindGo(sv.transform, "Unit");
+				unit = sv.transform.FindGo("Unit");
 				unit.GetComponent<GachaArrivedUnit>()
 					.Set(row["unit_master_id"].ToString());
 			} else {
@@ -283,17 +283,17 @@ public class GachaConfirmScene : SceneObject {
 
 	private void onPageing(int page) {
 		current = page;
-		ExtensionTransform.Find<SGPager>(base.transform, "Pager").SetPage(page);
-		ExtensionTransform.Find<SGPagingArrow>(base.transform, "SGPagingArrow").SetPage(page);
+		transform.Find<SGPager>("Pager").SetPage(page);
+		transform.Find<SGPagingArrow>("SGPagingArrow").SetPage(page);
 	}
 
 	private GameObject CreateUnit(int index, string master_id) {
-		var copy = ExtensionTransform.FindGo(base.transform, "ScrollView/Unit");
-		var parent = ExtensionTransform.FindGo(base.transform, "ScrollView");
+		var copy = transform.FindGo("ScrollView/Unit");
+		var parent = transform.FindGo("ScrollView");
 		var go = SingletonMonoBehaviour<Factory>.Instance.createGameObject(copy, parent, null);
 
 		// Page index times the UI root width, e.g. page 2 at width 640 sits at x 1280.
-		ExtensionTransform.SetLocalX(go.transform, index * SingletonMonoBehaviour<UIRootScale>.Instance.manualWidth, false);
+		go.transform.SetLocalX(index * SingletonMonoBehaviour<UIRootScale>.Instance.manualWidth, false);
 
 		return go;
 	}

@@ -44,7 +44,7 @@ public class GachaMotionScene : SceneObject {
 		// anime selects the animation prefab; 3 and any other value use the normal one.
 		var prefab = Loader.Load<GameObject>("Animation/" + GetAnimation(anime));
 		var view = SingletonMonoBehaviour<Factory>.Instance.createGameObject(prefab,
-			ExtensionTransform.FindGo(base.transform, "View"), null);
+			transform.FindGo("View"), null);
 
 		sc = view.GetComponent<SSController>();
 		sc.auto_play = false;
@@ -55,16 +55,16 @@ public class GachaMotionScene : SceneObject {
 			IDictionary master = Unit.GetMaster(master_id);
 
 			rhea = (int)master["rhea"];
-			ExtensionTransform.Find<UnitStars>(base.transform, "UnitStars").SetRhea(rhea);
-			Unit.LoadImg(ExtensionTransform.FindTexture(base.transform, "Texture"), master_id, null);
+			transform.Find<UnitStars>("UnitStars").SetRhea(rhea);
+			Unit.LoadImg(transform.FindTexture("Texture"), master_id, null);
 
 			// Rarity 3 uses "Rhea", 4 "SRhea" and above 4 "SSRhea"; below 3 no effect is shown.
 			if (rhea == 4) {
-				go_rhea = ExtensionTransform.FindGo(base.transform, "SRhea");
+				go_rhea = transform.FindGo("SRhea");
 			} else if (rhea > 4) {
-				go_rhea = ExtensionTransform.FindGo(base.transform, "SSRhea");
+				go_rhea = transform.FindGo("SSRhea");
 			} else if (rhea == 3) {
-				go_rhea = ExtensionTransform.FindGo(base.transform, "Rhea");
+				go_rhea = transform.FindGo("Rhea");
 			}
 			
 			if (go_rhea != null) {
@@ -92,13 +92,12 @@ public class GachaMotionScene : SceneObject {
 			}
 		}
 
-		ExtensionTransform.Find<PullObject>(
-			base.transform, "PullObject").OnTrigger = StartAnimation;
+		transform.Find<PullObject>("PullObject").OnTrigger = StartAnimation;
 	}
 
 	private void StartAnimation() {
-		ExtensionTransform.FindGo(base.transform, "PullObject").SetActive(false);
-		ExtensionTransform.FindGo(base.transform, "Finger").SetActive(false);
+		transform.FindGo("PullObject").SetActive(false);
+		transform.FindGo("Finger").SetActive(false);
 		// Playback starts only after the player pulls, since auto_play is off.
 		sc.Play(-1, 1, -1, null);
 	}
@@ -208,7 +207,7 @@ public class GachaMotionScene : SceneObject {
 					
 					if (rhea_effect != null) rhea_effect.play();
 
-					base.GetComponent<SGDelayOrTap>().Set(0.5f, 1.5f, __Finish);
+					GetComponent<SGDelayOrTap>().Set(0.5f, 1.5f, __Finish);
 				}, null);
 			}
 		} else {
@@ -227,7 +226,7 @@ public class GachaMotionScene : SceneObject {
 					
 					if (rhea_effect != null) rhea_effect.play();
 
-					base.GetComponent<SGDelayOrTap>().Set(0.5f, 1.5f, __Finish);
+					GetComponent<SGDelayOrTap>().Set(0.5f, 1.5f, __Finish);
 				}, null);
 			}
 		}
@@ -240,7 +239,7 @@ public class GachaMotionScene : SceneObject {
 	}
 
 	private void ShowUnit(Dictionary<SSController.ANIME_KEYS, object> data) {
-		ExtensionTransform.FindGo(base.transform, "Texture").SetActive(true);
-		ExtensionTransform.FindGo(base.transform, "UnitStars").SetActive(true);
+		transform.FindGo("Texture").SetActive(true);
+		transform.FindGo("UnitStars").SetActive(true);
 	}
 }
