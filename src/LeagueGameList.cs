@@ -98,7 +98,7 @@ public class LeagueGameListItem : ListItem<LeagueGameListData>
 
 
 
-		TileListItem tile = ExtensionTransform.Find<TileListItem>(transform,"Thumb");
+		TileListItem tile = transform.Find<TileListItem>("Thumb");
 		TileListData d = new TileListData();
 		d.show_rhea = true;
 		d.hide_level = true;

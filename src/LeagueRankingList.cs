@@ -60,7 +60,7 @@ public class LeagueRankingListItem : ListItem<LeagueRankingListData>
 
 	private void __SetBgColor()
 	{
-		ExtensionTransform.FindSprite(transform,"Bg").spriteName = "list_item_bl";
+		transform.FindSprite("Bg").spriteName = "list_item_bl";
 	}
 
 	/// <summary>

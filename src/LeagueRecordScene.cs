@@ -41,7 +41,7 @@ public class LeagueRecordScene : SceneObject
 				InitTotal ((IDictionary)data ["data"]);
 			}, null, true);
 
-			ExtensionTransform.FindLabel (wrap.transform, "NavigationBtn/Label").text = LanguageManager.Instance.lang ("league_weekly");
+			wrap.transform.FindLabel ("NavigationBtn/Label").text = LanguageManager.Instance.lang ("league_weekly");
 		} else {
 			title = LanguageManager.Instance.lang ("league_weekly");
 
@@ -63,12 +63,12 @@ public class LeagueRecordScene : SceneObject
 				// The navigation button is hidden whenever a user_id is given, that is when
 				// viewing a user by id.
 				if (getParam<string> ("user_id") != string.Empty) {
-					ExtensionTransform.FindGo (transform, "Wrap/NavigationBtn").SetActive (false);
+					transform.FindGo ("Wrap/NavigationBtn").SetActive (false);
 				}
 			
 			}, null, true);
 
-			ExtensionTransform.FindLabel (wrap.transform, "NavigationBtn/Label").text = LanguageManager.Instance.lang ("league_total");
+			wrap.transform.FindLabel ("NavigationBtn/Label").text = LanguageManager.Instance.lang ("league_total");
 		}
 
 		OnStart ();
